@@ -1,0 +1,12 @@
+namespace Garlalor.WarriorMonk
+{
+	public enum CharacterExpressionType
+	{
+		HuihaiCalm,
+		HuihaiRage,
+		HuihaiSerious,
+		WuzhengConfuse,
+		WuzhengRage,
+		WuzhengSmile
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Two item pack sizes: big and small.
+ */
+namespace Garlalor.WarriorMonk
+{
+    public enum ItemPackType
+    {
+        ItemPackBig,
+        ItemPackSmall
+    }
+}

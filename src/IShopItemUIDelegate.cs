@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IShopItemUIDelegate 
+{
+    void ConfigureCard(ShopItemCard card, object data);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PadUIInput : MonoSingleton<PadUIInput> {
+    [SerializeField]
+    private GameObject _padSelector;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+#if UNITY_IPHONE && !UNITY_EDITOR
+#endif
+
+public enum ShareSDKAppkey {
+    KeyNormal,
+    KeyMiGame
+}

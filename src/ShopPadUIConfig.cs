@@ -1,0 +1,7 @@
+using UnityEngine;
+using Garlalor.UI;
+
+public class ShopPadUIConfig : MonoBehaviour 
+{
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Garlalor.WarriorMonk;
+
+public class WoodenfishMission : IMissionDelegate {
+    public string GetDescription(MissionConfig config) {
+        return string.Format(LocalizedStrings.Get(config.DescriptionID), config.Target);
+    }
+    
+    public bool CheckIfCompleted(MissionConfig config, Player player) {
+        return player.Model.CoinCountThisRound >= config.Target;    
+    }
+}
