@@ -57,7 +57,7 @@ public class CameraManager : MonoSingleton<CameraManager>
             UpdatePlayerCamera();
         }
 
-        if (mode == CameraMode.Menu)
+        if (mode == CameraMode.UI)
         {
             SetUICameraAsMain();
             _scoreMarkerCamera.gameObject.SetActive(false);

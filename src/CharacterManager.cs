@@ -26,7 +26,7 @@ public class CharacterManager : MonoSingleton<CharacterManager>
     private readonly string CharacterConfigsDirectoryPath = "Characters";
     private readonly string CharacterConfigsAssetName = "CharacterConfigs";
 
-    public static readonly CharacterType DefaultCharacterType = CharacterType.YellowMonk;
+    public static readonly CharacterType DefaultCharacterType = CharacterType.Wuzheng;
 
     public ReadOnlyCollection<CharacterConfig> Characters
     {

@@ -52,7 +52,7 @@ public class GiftBagPane : MonoBehaviour
 	private bool _isItemPackSmall;
 	private Action _onHide;
 
-	public void Show(bool popupMode, bool itemPackSmall, Action onHide)
+	public void Show(bool popupMode, bool itemPackSmall, Action onHide = null)
 	{
 		_onHide = onHide;
 		_isItemPackSmall = itemPackSmall;

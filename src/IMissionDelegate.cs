@@ -1,3 +1,6 @@
+/*
+ * Logic for one mission type: its description text and its completion check against a player.
+ */
 using Garlalor.WarriorMonk;
 
 public interface IMissionDelegate {

@@ -212,7 +212,7 @@ public class InboxWindow : MonoBehaviour
                 bool unread = bool.Parse(requestEntry["unread"].ToString());
                 RequestType requestType = requestEntry.ContainsKey("data") ? RequestMessage.ParseTypeFromJson(requestEntry["data"].ToString()) : RequestType.Message;
 
-                RequestMessage requestMsg = new RequestMessage(requestType) { MessageID = messageID, Message = message, SenderName = senderName, SentTime = time, Unread = unread };
+                RequestMessage requestMsg = new RequestMessage(requestType, false) { MessageID = messageID, Message = message, SenderName = senderName, SentTime = time, Unread = unread };
                 if (requestType != RequestType.Message)
                 {
                     requestMsg.ParseData(requestEntry["data"].ToString());

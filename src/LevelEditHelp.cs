@@ -76,8 +76,8 @@ class LevelEditHelp : MonoBehaviour
 
     private void Start()
     {
-        // A ParallaxScroller in the scene selects perspective camera mode, otherwise orthographic.
-        MonoSingleton<CameraManager>.Instance.SetMode(FindObjectOfType(typeof(ParallaxScroller)) == null ? CameraMode.Orthographic : CameraMode.Perspective);
+        // A ParallaxScroller in the scene selects the parallax camera mode, otherwise the one without.
+        MonoSingleton<CameraManager>.Instance.SetMode(FindObjectOfType(typeof(ParallaxScroller)) == null ? CameraMode.InGameNoParallax : CameraMode.InGameParallax);
 
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         // Subscribed before the respawn queued by StartGameNextFrame, so the first spawn also runs

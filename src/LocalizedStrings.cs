@@ -498,16 +498,22 @@ public static class LocalizedStrings
 
     //skill introduion
     public static string SKYSKILL = "default";
+    public static string SKYSKILL_TITLE = "default";
 
     public static string WUBAO_SPECIALSKILL = "default";
+    public static string WUBAO_SPECIALSKILL_TITLE = "default";
 
     public static string WUXING_SPECIALSKILL = "default";
+    public static string WUXING_SPECIALSKILL_TITLE = "default";
 
     public static string HUIHAI_SPECIALSKILL = "default";
+    public static string HUIHAI_SPECIALSKILL_TITLE = "default";
 
     public static string PANDA_SPECIALSKILL = "default";
+    public static string PANDA_SPECIALSKILL_TITLE = "default";
 
     public static string PANDA_WALKONWATER = "can walk on water in max level";
+    public static string PANDA_WALKONWATER_TITLE = "default";
     public static string PANDA_CAN_WALKONWATER = "can walk on water";
 
     //mystious Pack

@@ -124,7 +124,7 @@ public class LoginController : MonoBehaviour {
 		Debug.Log (res);
 		System.Collections.Generic.Dictionary<string, object> dict = Json.Deserialize (res) as System.Collections.Generic.Dictionary<string, object>;
 		var errorCode = WebServiceUtil.GetErrorCode (dict);
-		if (errorCode == WebServiceErrorCode.Success) {
+		if (errorCode == WebServiceErrorCode.None) {
 			PlayerPreservation.UserNetworkID = dict["_id"] as string;
 			PlayerPreservation.UserName = dict["name"] as string;
 			PlayerProfileWindow.RequestRefresh ();

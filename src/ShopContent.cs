@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Garlalor;
 using Garlalor.WarriorMonk;
+using WarriorMonk = Garlalor.WarriorMonk;
 
 public class ShopContent : MonoBehaviour {
 	public struct ShopCardItemPair 

@@ -50,7 +50,7 @@ public static class SocialAdapter
     }
     
 	public static void RetrieveScores(string userID, string leaderboardID, string suffix, int start, int end, bool friendScoreOnly,
-                                      Action<List<ScoreInfo>, bool> onRetrieveSucceeded, Action<string> onRetrieveFailed)
+                                      Action<List<ScoreInfo>, bool> onRetrieveSucceeded, Action<string> onRetrieveFailed = null)
 	{
         // Friend results are always ranked from 1, since that request takes no start; global
         // results are ranked from start.

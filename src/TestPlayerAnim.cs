@@ -22,7 +22,7 @@ class TestPlayerAnim : MonoBehaviour
 
         if (GUILayout.Button("Jump"))
         {
-            _anim.Jump();
+            _anim.Jump(false);
         }
 
         if (GUILayout.Button("Knockback"))

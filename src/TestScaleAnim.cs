@@ -1,6 +1,7 @@
 #define DEF_TESTSCALEANIM
 #if DEF_TESTSCALEANIM
 using UnityEngine;
+using Garlalor.Utils.Animation;
 
 public class TestScaleAnim : MonoBehaviour
 {

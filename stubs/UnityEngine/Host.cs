@@ -102,6 +102,8 @@ namespace UnityEngine {
 			LoadedScene = null;
 			IsQuitting = false;
 			Time.Reset();
+			Screen.Reset();
+			Input.Reset();
 			PlayerPrefs.Reload();
 			Exceptions.Clear();
 		}

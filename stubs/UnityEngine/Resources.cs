@@ -66,13 +66,19 @@ namespace UnityEngine {
 					return text;
 				}
 			}
-			bool isArt = type != typeof(Object) && !typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)
-				&& !typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(TextAsset);
-			if (!isArt) {
+			if (type == typeof(Object) || typeof(GameObject).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(TextAsset)) {
 				return null;
 			}
-			Object placeholder = (Object)Activator.CreateInstance(type, true);
-			placeholder.name = path;
+			// missing art: a blank object of the type asked for (a component, such as a sprite collection, on a blank prefab)
+			Object placeholder;
+			if (typeof(Component).IsAssignableFrom(type)) {
+				GameObject art = new GameObject(path, true);
+				placeholder = art;
+				art.AddComponent(type);
+			} else {
+				placeholder = (Object)Activator.CreateInstance(type, true);
+				placeholder.name = path;
+			}
 			_loaded[path] = placeholder;
 			return placeholder;
 		}

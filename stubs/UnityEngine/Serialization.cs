@@ -20,7 +20,7 @@ namespace UnityEngine {
 			list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(Flags)) {
-					if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
+					if (!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
 						&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType)) {
 						list.Add(f);
 					}
@@ -38,7 +38,7 @@ namespace UnityEngine {
 				return IsSerializable(type.GetGenericArguments()[0]);
 			}
 			return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-				|| (type.IsSerializable && !type.IsAbstract && !type.IsInterface && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
+				|| (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !type.IsInterface && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
 		}
 
 		// a deep copy of a serialized value; references to objects in the map point to their copies
@@ -71,7 +71,7 @@ namespace UnityEngine {
 				}
 				return copy;
 			}
-			object instance = type.IsValueType ? value : Activator.CreateInstance(type, true);
+			object instance = type.IsValueType ? value : New(type);
 			CopyFields(value, instance, map, depth + 1);
 			return instance;
 		}
@@ -80,6 +80,12 @@ namespace UnityEngine {
 			foreach (FieldInfo f in Fields(source.GetType())) {
 				f.SetValue(target, Copy(f.GetValue(source), map, depth));
 			}
+		}
+
+		// Unity makes serialized objects with the parameterless constructor, or none where there is none
+		private static object New(Type type) {
+			return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		internal static Type FindType(string name) {
@@ -160,7 +166,7 @@ namespace UnityEngine {
 				}
 				return list;
 			}
-			object instance = Activator.CreateInstance(type, true);
+			object instance = type.IsValueType ? Activator.CreateInstance(type) : New(type);
 			Populate(instance, (JObject)token, resolveRef);
 			return instance;
 		}

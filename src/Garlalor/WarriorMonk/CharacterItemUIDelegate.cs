@@ -51,7 +51,7 @@ namespace Garlalor.WarriorMonk {
 
             if (PlayerPreservation.IsCharacterPurchased(character.Type)) {
 
-                if (character.Type == CharacterType.Wukong) {
+                if (character.Type == CharacterType.Wuzheng) {
                     card.HideBackSpecialTime();
                 }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Garlalor.WarriorMonk
 {
-    public interface ITutorial
+    public interface ITutorial : Garlalor.Utils.IState
     {
         bool ShouldRepeatSegment { get; }
         LevelSegment StartSegment { get; }

@@ -79,7 +79,7 @@ namespace Garlalor.WarriorMonk
                 _curPurchasedPackage = package;
 
                 Iap.Delegate.OnPurchaseSucceeded = OnPurchaseSuccessful;
-                Iap.Delegate.StartPurchase(CostumeConfig.SpecialCostumeProductID);
+                Iap.Delegate.StartPurchase(CostumeConfig.SpecialCostumeProductID, 1, 0);
             }
         }
 

@@ -1,0 +1,54 @@
+// Stand-in for Unity's Screen and Input: a fixed 960x640 landscape screen, and no input device (no touch, no mouse button, no key).
+using System;
+
+namespace UnityEngine {
+	public enum ScreenOrientation {
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4
+	}
+
+	public static class Screen {
+		public static int width { get { return 960; } }
+		public static int height { get { return 640; } }
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+
+		internal static void Reset() { orientation = ScreenOrientation.LandscapeLeft; }
+	}
+
+	public enum TouchPhase {
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public struct Touch {
+		public TouchPhase phase { get; private set; }
+		public Vector2 deltaPosition { get; private set; }
+	}
+
+	public enum KeyCode {
+		Escape = 27,
+		R = 114,
+		Menu = 319
+	}
+
+	public static class Input {
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static int touchCount { get { return 0; } }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+		// there are no touches: any index is out of bounds, as in Unity
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		internal static void Reset() { multiTouchEnabled = true; }
+	}
+}
