@@ -21,6 +21,9 @@ namespace UnityEngine {
 
 		public static bool IsQuitting { get; private set; }
 
+		// a GameObject outside the scene, as a prefab is: it gets no messages, and Instantiate makes scene copies of it
+		public static GameObject Prefab(string name) { return new GameObject(name, true); }
+
 		public static void Frame(float deltaTime) {
 			Time.Advance(deltaTime);
 			RunStarts();

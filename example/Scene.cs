@@ -1,0 +1,173 @@
+// The scenes' part: the game's objects that Unity's scenes would hold, made here as the scenes would make them,
+// with their serialized references set (UI and model objects blank, data assets from Resources).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scene {
+	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	// the managers the Preload scene keeps alive
+	static readonly Type[] Managers = {
+		typeof(AlertManager), typeof(ItemManager), typeof(CharacterManager), typeof(CameraManager), typeof(AudioManager),
+		typeof(LoadingManager), typeof(EffectManager), typeof(ShareManager)
+	};
+
+	static Dictionary<Type, List<string>> _assets;
+
+	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
+	public static Preload BuildPreload() {
+		List<GameObject> managers = new List<GameObject>();
+		foreach (Type type in Managers) {
+			managers.Add(Make(type, type.Name).gameObject);
+		}
+		Preload preload = Make<Preload>("Preload");
+		GameObject debug = Make<DebugConsole>("Debug").gameObject;
+		debug.SetActive(false);
+		debug.AddComponent<DebugConsoleControl>();
+		Set(preload, "_objects", managers.ToArray());
+		Set(preload, "_debug", debug);
+		foreach (GameObject manager in managers) {
+			manager.SetActive(true);
+		}
+		preload.gameObject.SetActive(true);
+		return preload;
+	}
+
+	// a scene object carrying T, wired and awake
+	public static T Blank<T>(string name) where T : Component {
+		T component = Make<T>(name);
+		component.gameObject.SetActive(true);
+		return component;
+	}
+
+	// a scene object carrying T, wired, still inactive
+	public static T Make<T>(string name) where T : Component { return (T)Make(typeof(T), name); }
+
+	static Component Make(Type type, string name) {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		Component component = go.AddComponent(type);
+		Wire(component, 0);
+		return component;
+	}
+
+	public static void Set(object target, string field, object value) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(field, Fields);
+			if (f != null) {
+				f.SetValue(target, value);
+				return;
+			}
+		}
+		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
+	}
+
+	public static object Get(object target, string field) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(field, Fields);
+			if (f != null) {
+				return f.GetValue(target);
+			}
+		}
+		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
+	}
+
+	// fills each empty serialized reference as the scene would: a blank child object carrying the component
+	// (a prefab for fields named so), a data asset of that class from Resources, art as a blank object,
+	// empty lists, empty strings; a UI item with the collider it is touched on
+	public static void Wire(Component component, int depth) {
+		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(Fields)) {
+				if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)
+					|| !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) {
+					continue;
+				}
+				object value = f.GetValue(component);
+				if (value is Object ? (Object)value : value != null) {
+					continue;
+				}
+				object made = Value(f.FieldType, f.Name, component, depth);
+				if (made != null) {
+					f.SetValue(component, made);
+				}
+			}
+		}
+	}
+
+	static object Value(Type type, string name, Component owner, int depth) {
+		bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+		if (type == typeof(string)) {
+			return string.Empty;
+		}
+		if (type.IsArray) {
+			return Array.CreateInstance(type.GetElementType(), 0);
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+			return Activator.CreateInstance(type);
+		}
+		if (type == typeof(GameObject)) {
+			return Child(name, owner, isPrefab);
+		}
+		if (typeof(Component).IsAssignableFrom(type)) {
+			if (type.IsAbstract || depth >= 4) {
+				return null;
+			}
+			Component child = Child(name, owner, isPrefab).AddComponent(type);
+			if (child is tk2dUIItem) {
+				child.gameObject.AddComponent<BoxCollider>();
+			}
+			Wire(child, depth + 1);
+			return child;
+		}
+		if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+			return Data(type, name);
+		}
+		if (typeof(Object).IsAssignableFrom(type)) {
+			return type.IsAbstract ? null : Activator.CreateInstance(type, true);
+		}
+		if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null) {
+			return Activator.CreateInstance(type);
+		}
+		return null;
+	}
+
+	static GameObject Child(string name, Component owner, bool isPrefab) {
+		name = name.TrimStart('_');
+		if (isPrefab) {
+			return Host.Prefab(name);
+		}
+		GameObject go = new GameObject(name);
+		go.transform.parent = owner.transform;
+		return go;
+	}
+
+	// the asset of that class under Resources; of several, the one whose file name the field names
+	public static Object Data(Type type, string field) {
+		if (_assets == null) {
+			_assets = new Dictionary<Type, List<string>>();
+			string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+			foreach (string file in Directory.GetFiles(root, "*.asset", SearchOption.AllDirectories)) {
+				string className = (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["$type"];
+				Type assetType = typeof(Preload).Assembly.GetType(className) ?? typeof(Object).Assembly.GetType("UnityEngine." + className);
+				if (assetType == null) {
+					continue;
+				}
+				if (!_assets.ContainsKey(assetType)) {
+					_assets[assetType] = new List<string>();
+				}
+				_assets[assetType].Add(Path.ChangeExtension(Path.GetRelativePath(root, file), null));
+			}
+		}
+		List<string> paths;
+		if (!_assets.TryGetValue(type, out paths)) {
+			return null;
+		}
+		string path = paths.Find(p => field.IndexOf(Path.GetFileName(p), StringComparison.OrdinalIgnoreCase) >= 0) ?? paths[0];
+		return Resources.Load(path, type);
+	}
+}
