@@ -18,6 +18,7 @@ public static class Scene {
 	};
 
 	static Dictionary<Type, List<string>> _assets;
+	static readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
 
 	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
 	public static Preload BuildPreload() {
@@ -79,7 +80,8 @@ public static class Scene {
 
 	// fills each empty serialized reference as the scene would: a blank child object carrying the component
 	// (a prefab for fields named so), a data asset of that class from Resources, art as a blank object,
-	// empty lists, empty strings; a UI item with the collider it is touched on
+	// empty lists, empty strings; each blank object a UI item with the collider it is touched on; a prefab named after a
+	// game class carries it
 	public static void Wire(Component component, int depth) {
 		for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType) {
 			foreach (FieldInfo f in t.GetFields(Fields)) {
@@ -111,17 +113,25 @@ public static class Scene {
 			return Activator.CreateInstance(type);
 		}
 		if (type == typeof(GameObject)) {
-			return Child(name, owner, isPrefab);
+			GameObject go = Child(name, owner, isPrefab);
+			Type named = isPrefab ? typeof(Preload).Assembly.GetType(name.Trim('_').Replace("Prefab", string.Empty), false, true) : null;
+			if (named != null && typeof(Component).IsAssignableFrom(named)) {
+				Wire(go.AddComponent(named), depth + 1);
+			}
+			ListEntry(go, owner, isPrefab);
+			return go;
 		}
 		if (typeof(Component).IsAssignableFrom(type)) {
-			if (type.IsAbstract || depth >= 4) {
+			if (type.IsAbstract || depth >= 8) {
 				return null;
 			}
 			Component child = Child(name, owner, isPrefab).AddComponent(type);
-			if (child is tk2dUIItem) {
-				child.gameObject.AddComponent<BoxCollider>();
+			if (child.GetComponent<tk2dUIItem>() == null) {
+				child.gameObject.AddComponent<tk2dUIItem>();
 			}
+			child.gameObject.AddComponent<BoxCollider>();
 			Wire(child, depth + 1);
+			ListEntry(child.gameObject, owner, isPrefab);
 			return child;
 		}
 		if (typeof(ScriptableObject).IsAssignableFrom(type)) {
@@ -136,12 +146,24 @@ public static class Scene {
 		return null;
 	}
 
+	// a prefab of the entries of a list that its owner lays out in an Element2D is an Element2D too
+	static void ListEntry(GameObject prefab, Component owner, bool isPrefab) {
+		if (isPrefab && prefab.GetComponent<Element2D>() == null
+			&& Array.Exists(owner.GetType().GetFields(Fields), f => f.FieldType == typeof(Element2D))) {
+			prefab.AddComponent<Element2D>();
+		}
+	}
+
+	// a prefab, or a child of the owner (inside a prefab, itself a part of the prefab)
 	static GameObject Child(string name, Component owner, bool isPrefab) {
 		name = name.TrimStart('_');
 		if (isPrefab) {
-			return Host.Prefab(name);
+			GameObject prefab = Host.Prefab(name);
+			_prefabs.Add(prefab);
+			return prefab;
 		}
-		GameObject go = new GameObject(name);
+		bool inPrefab = _prefabs.Contains(owner.transform.root.gameObject);
+		GameObject go = inPrefab ? Host.Prefab(name) : new GameObject(name);
 		go.transform.parent = owner.transform;
 		return go;
 	}

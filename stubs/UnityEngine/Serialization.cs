@@ -132,6 +132,28 @@ namespace UnityEngine {
 					Debug.LogWarning("No serialized field " + property.Name + " on " + type.Name);
 				}
 			}
+			FillDefaults(target, 0);
+		}
+
+		// Unity's serializer leaves no serialized string, array, list or serializable class null
+		private static void FillDefaults(object target, int depth) {
+			foreach (FieldInfo f in Fields(target.GetType())) {
+				Type type = f.FieldType;
+				if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(type)) {
+					continue;
+				}
+				if (type == typeof(string)) {
+					f.SetValue(target, string.Empty);
+				} else if (type.IsArray) {
+					f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+				} else if (type.IsGenericType) {
+					f.SetValue(target, Activator.CreateInstance(type));
+				} else if (type.IsClass && depth < 7) {
+					object instance = New(type);
+					FillDefaults(instance, depth + 1);
+					f.SetValue(target, instance);
+				}
+			}
 		}
 
 		internal static object Read(JToken token, Type type, Func<string, Type, Object> resolveRef) {

@@ -1,13 +1,28 @@
 // Stand-in for 2D Toolkit's sprite collection data and sprite definitions: named sprites with their bounds and texel size (no textures).
+// A collection whose art is missing (a blank placeholder, made without definitions) has every sprite asked of it, blank.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
+	private List<tk2dSpriteDefinition> _blankSprites;
 
 	public int GetSpriteIdByName(string name)
 	{
+		if (spriteDefinitions.Length == 0 || _blankSprites != null)
+		{
+			_blankSprites = _blankSprites ?? new List<tk2dSpriteDefinition>();
+			int blank = _blankSprites.FindIndex(d => d.name == name);
+			if (blank < 0)
+			{
+				_blankSprites.Add(new tk2dSpriteDefinition { name = name });
+				spriteDefinitions = _blankSprites.ToArray();
+				blank = _blankSprites.Count - 1;
+			}
+			return blank;
+		}
 		for (int i = 0; i < spriteDefinitions.Length; i++)
 		{
 			if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
