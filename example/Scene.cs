@@ -26,6 +26,10 @@ public static class Scene {
 		foreach (Type type in Managers) {
 			managers.Add(Make(type, type.Name).gameObject);
 		}
+		CameraManager cameras = managers[3].GetComponent<CameraManager>();
+		foreach (string uiCamera in new[] { "_uiCamera", "_popupCamera" }) {
+			((Camera)Get(cameras, uiCamera)).gameObject.AddComponent<tk2dUICamera>();
+		}
 		Preload preload = Make<Preload>("Preload");
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);

@@ -106,7 +106,7 @@ public class Preload : MonoSingleton<Preload> {
 		AllowToPopupQuitDialog = true;
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 		// if still need the notification and the lives is not currently full
 		if (_needNotification && PlayerPreservation.NumOfLives < GameConfig.Player_MaxExplicitLives) {
 			

@@ -57,6 +57,7 @@ namespace UnityEngine {
 					_pendingScene = operation.SceneName;
 				}
 			}
+			Input._keysDown.Clear();
 			FlushDestroys();
 			if (_pendingScene != null) {
 				string scene = _pendingScene;
@@ -69,6 +70,9 @@ namespace UnityEngine {
 				OnSceneLoaded(scene);
 			}
 		}
+
+		// a key held down during the next frame (the Back and Menu keys of a device)
+		public static void PressKey(KeyCode key) { Input._keysDown.Add(key); }
 
 		public static void Pause(bool pause) {
 			if (pause) {

@@ -1,5 +1,6 @@
-// Stand-in for Unity's Screen and Input: a fixed 960x640 landscape screen, and no input device (no touch, no mouse button, no key).
+// Stand-in for Unity's Screen and Input: a fixed 960x640 landscape screen, and no input device (no touch, no mouse button; a key only when the host presses one).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum ScreenOrientation {
@@ -46,9 +47,15 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKey(KeyCode key) { return _keysDown.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 
-		internal static void Reset() { multiTouchEnabled = true; }
+		// keys the host presses for the next frame (Host.PressKey)
+		internal static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
+
+		internal static void Reset() {
+			multiTouchEnabled = true;
+			_keysDown.Clear();
+		}
 	}
 }
