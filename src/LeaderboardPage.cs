@@ -83,6 +83,7 @@ public class LeaderboardPage : MonoBehaviour
             _scopeButtonsGroup.OnChange += ScopeButtonsGroup_OnChange;
             _prevRankingButton.OnClick += PrevLeaderboard;
             _nextRankingButton.OnClick += NextLeaderboard;
+            _draggableElement.OnDragOverTopMargin = OnDragOverTopMargin;
 
             _leaderboardButton.gameObject.SetActive(false);
         }

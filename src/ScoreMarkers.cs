@@ -54,7 +54,7 @@ public class ScoreMarkers : MonoBehaviour {
     void OnRetrieveScoreSucceeded(List<ScoreInfo> friendsInfo, bool friendScoreOnly) {
         if (friendsInfo != null) {
             for (int i = 0; i < friendsInfo.Count; i++) {
-                if (!friendsInfo[i].name.Equals(PlayerPreservation.UserNetworkID)) {
+                if (!friendsInfo[i].name.Equals(PlayerPreservation.UserName)) {
                     ScoreInfo info = friendsInfo[i];
                     AddMarker(info.name, info.score);
                 }

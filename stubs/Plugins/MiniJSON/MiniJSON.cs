@@ -111,7 +111,7 @@ namespace MiniJSON
 			{
 				writer.WriteValue(Convert.ToDouble(value));
 			}
-			else if (value is Enum || !(value is IConvertible))
+			else if (value is Enum || value is DateTime || !(value is IConvertible))
 			{
 				writer.WriteValue(value.ToString());
 			}

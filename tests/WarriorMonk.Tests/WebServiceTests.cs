@@ -1,0 +1,589 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using Garlalor.WarriorMonk;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The account, social, inbox, check-in, redeem and admin jobs against the web service stand-in.
+public class WebServiceTests : ServerTest {
+	static readonly HttpClient Http = new HttpClient();
+	static int _score = int.MaxValue - 1000000;
+	const string NamePrompt = "敢问师兄，如何称呼（最长8个字哟）";
+
+	// the stand-in server's reply to a call made outside the game
+	static JToken Call(string path, params string[] query) {
+		string url = Server.UrlBase + path + "?appKey=k";
+		for (int i = 0; i < query.Length; i += 2) {
+			url += "&" + query[i] + "=" + Uri.EscapeDataString(query[i + 1]);
+		}
+		return JToken.Parse(Http.GetStringAsync(url).Result);
+	}
+
+	static string NewName() { return "u" + Guid.NewGuid().ToString("N").Substring(0, 7); }
+
+	static string NewUser(string name, int score = 0) {
+		string id = (string)Call("/auth/device", "deviceID", Guid.NewGuid().ToString(), "name", name)["_id"];
+		if (score != 0) {
+			Call("/score/report", "userID", id, "leaderboardName", LeaderboardConfig.LeaderboardBestDistance, "score", score.ToString());
+		}
+		return id;
+	}
+
+	// a score above every one given before
+	static int Top() { return ++_score; }
+
+	static string LogIn(string name, int score = 0) {
+		string id = NewUser(name, score);
+		PlayerPreservation.UserNetworkID = id;
+		PlayerPreservation.UserName = name;
+		return id;
+	}
+
+	static void Befriend(string id, params string[] names) {
+		foreach (string name in names) {
+			Call("/friends/add", "userID", id, "newFriendName", name);
+		}
+	}
+
+	static JArray Inbox(string id) { return (JArray)Call("/requests/list", "userID", id); }
+
+	static void Saved() {
+		PlayerPreservation.Save();
+		PreviewLabs.PlayerPrefs.LoadEncrypted();
+	}
+
+	static object Invoke(object target, string method, params object[] args) {
+		Type type = target as Type ?? target.GetType();
+		return type.GetMethod(method, BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(target is Type ? null : target, args);
+	}
+
+	static T Field<T>(object owner, string field) { return (T)Scene.Get(owner, field); }
+
+	static void Click(object owner, string button) { Field<tk2dUIItem>(owner, button).Click(); }
+
+	static AlertWindow Alert { get { return Field<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow"); } }
+
+	// the alert's message, or its input's title, while it is shown
+	static string AlertText {
+		get {
+			if (!Alert.gameObject.activeSelf) {
+				return null;
+			}
+			SingleInput input = Field<SingleInput>(Alert, "_singleInput");
+			return input.gameObject.activeSelf ? input.Title.text : Field<TextMesh>(Alert, "_messageText").text.Replace("\n", "");
+		}
+	}
+
+	static void AlertOk(string typed = null) {
+		if (typed != null) {
+			Scene.Set(Field<SingleInput>(Alert, "_singleInput"), "_messageString", typed);
+		}
+		Click(Alert, "_okButton");
+	}
+
+	static bool Loading { get { return Field<Component>(MonoSingleton<AlertManager>.Instance, "_loadingIndicator").gameObject.activeSelf; } }
+
+	static string Banner {
+		get {
+			AchievementBanner banner = Field<AchievementBanner>(MonoSingleton<AlertManager>.Instance, "_achievementBanner");
+			return banner.gameObject.activeSelf ? Field<TextMesh>(banner, "_messageText").text : null;
+		}
+	}
+
+	// the game on its home screen, the alert manager's popups hidden as its scene holds them
+	static new void Boot() {
+		ServerTest.Boot();
+		foreach (string popup in new[] { "_alertWindow", "_achievementBanner", "_loadingIndicator" }) {
+			Field<Component>(MonoSingleton<AlertManager>.Instance, popup).gameObject.SetActive(false);
+		}
+		FriendsPage.NeedToRefresh = false;
+		LeaderboardPage.NeedToRefresh = false;
+	}
+
+	// a hidden part of a window, in the field that holds it
+	static T Part<T>(Component owner, string field) where T : Component {
+		GameObject go = new GameObject(field);
+		go.SetActive(false);
+		go.transform.parent = owner.transform;
+		T part = go.AddComponent<T>();
+		Scene.Set(owner, field, part);
+		return part;
+	}
+
+	// the profile window as its scene holds it: the pages hidden and pointing at each other, the compose window beside it,
+	// list entries on a sliced background
+	static PlayerProfileWindow Profile() {
+		GameObject window = new GameObject("PlayerProfileWindow");
+		window.SetActive(false);
+		PlayerProfileWindow profile = window.AddComponent<PlayerProfileWindow>();
+		StatsPage stats = Part<StatsPage>(profile, "_statsPage");
+		LeaderboardPage leaderboard = Part<LeaderboardPage>(profile, "_leaderboardPage");
+		FriendsPage friends = Part<FriendsPage>(profile, "_friendsPage");
+		Scene.Set(stats, "_playerProfileWindow", profile);
+		Scene.Set(friends, "_playerProfileWindow", profile);
+		Scene.Set(leaderboard, "_friendsPage", friends);
+		Scene.Set(friends, "_messageComposeWindow", Scene.Make<MessageComposeWindow>("MessageComposeWindow"));
+		foreach (Component part in new Component[] { profile, stats, leaderboard, friends }) {
+			Scene.Wire(part, 1);
+		}
+		Field<Component>(friends, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
+		Field<Component>(leaderboard, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
+		return profile;
+	}
+
+	static List<FriendEntryView> FriendRows(PlayerProfileWindow profile) {
+		return Field<Element2D>(Field<FriendsPage>(profile, "_friendsPage"), "_list").ChildElements
+			.Select(e => e.GetComponent<FriendEntryView>()).Where(v => Field<GameObject>(v, "_friendInfo").activeSelf).ToList();
+	}
+
+	// the leaderboard's rows as "name score", text rows as their text
+	static List<string> BoardRows(PlayerProfileWindow profile) {
+		return Field<Element2D>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_list").ChildElements
+			.Select(e => e.GetComponent<EntryView>())
+			.Select(v => v.IsLeaderboardEntry ? v.Name + " " + Field<TextMesh>(v, "_score").text : Field<TextMesh>(v, "_caption").text).ToList();
+	}
+
+	static EntryView BoardRow(PlayerProfileWindow profile, string name) {
+		return Field<Element2D>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_list").ChildElements
+			.Select(e => e.GetComponent<EntryView>()).First(v => v.IsLeaderboardEntry && v.Name == name);
+	}
+
+	[Fact]
+	public void GuestLoginSavesTheDeviceAccountAndAsksForAName() {
+		Boot();
+		LoginWindow window = Scene.Make<LoginWindow>("LoginWindow");
+		GameObject profile = new GameObject("Profile");
+		window.Show(profile);
+
+		Click(window, "_tryGameButton");
+		Assert.True(Loading);
+		Until(() => PlayerPreservation.IsPlayerLoggedIn);
+		Saved();
+
+		Assert.Equal((string)Call("/auth/device", "deviceID", Environment.MachineName, "name", "x")["_id"], PlayerPreservation.UserNetworkID);
+		Assert.Equal(Environment.MachineName, PlayerPreservation.UserName);
+		Assert.Equal(NamePrompt, AlertText);
+		Assert.False(Loading);
+		Assert.False(window.gameObject.activeSelf);
+		Assert.True(profile.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ReconnectingTheDeviceRefreshesTheSavedAccount() {
+		Boot();
+		string id = (string)Call("/auth/device", "deviceID", Environment.MachineName, "name", Environment.MachineName)["_id"];
+		PlayerPreservation.UserNetworkID = id;
+		PlayerPreservation.UserName = "stale";
+
+		LoginController.ConnectDevice();
+		Until(() => PlayerPreservation.UserName != "stale");
+		Saved();
+
+		Assert.Equal(id, PlayerPreservation.UserNetworkID);
+		Assert.Equal(Environment.MachineName, PlayerPreservation.UserName);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ChoosingANameRejectsSensitiveAndTakenNamesThenSavesIt() {
+		Boot();
+		string taken = NewName();
+		NewUser(taken);
+		string friend = LogIn(NewName());
+		string id = LogIn(NewName());
+		Befriend(friend, PlayerPreservation.UserName);
+		Invoke(typeof(LoginController), "PromptUserToEnterName");
+
+		AlertOk("GM" + "小明");
+		Assert.Equal("这个称呼太敏感了……", AlertText);
+		AlertOk();
+		Assert.Equal(NamePrompt, AlertText);
+		AlertOk(taken);
+		Until(() => AlertText == "名字已被人使用，请重新输入");
+		AlertOk();
+		string name = NewName();
+		AlertOk(" " + name + " ");
+		Until(() => PlayerPreservation.UserName == name);
+		Saved();
+
+		Assert.Equal(name, PlayerPreservation.UserName);
+		Assert.Equal(new[] { name }, Call("/friends/list", "userID", friend).Select(n => (string)n));
+		Assert.Equal("欢迎师兄: " + name, Banner);
+		Assert.Empty(Host.Exceptions);
+	}
+	[Fact]
+	public void TheFriendsTabListsTheFriends() {
+		Boot();
+		string b = NewName(), c = NewName();
+		NewUser(b);
+		NewUser(c);
+		Befriend(LogIn(NewName()), b, c);
+		PlayerProfileWindow profile = Profile();
+
+		profile.Show(new GameObject("Home"), 2);
+		Until(() => FriendRows(profile).Count == 2);
+
+		Assert.True(Field<FriendsPage>(profile, "_friendsPage").gameObject.activeSelf);
+		Assert.False(Field<LeaderboardPage>(profile, "_leaderboardPage").gameObject.activeSelf);
+		Assert.Equal(new[] { b, c }, FriendRows(profile).Select(v => v.Name));
+		Assert.True(FriendRows(profile).All(v => Field<tk2dUIItem>(v, "_giftedButton").gameObject.activeSelf));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SendingALifeToAFriendPostsTheGiftAndCountsIt() {
+		Boot();
+		PlayerLivesManager.RefreshImplicitCharge();
+		string b = NewName();
+		string bId = NewUser(b);
+		string me = NewName();
+		Befriend(LogIn(me), b);
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 2);
+		Until(() => FriendRows(profile).Count == 1);
+
+		Click(FriendRows(profile)[0], "_giftedButton");
+		Until(() => !Field<tk2dUIItem>(FriendRows(profile)[0], "_giftedButton").gameObject.activeSelf);
+		Saved();
+
+		JToken gift = Inbox(bId).Single();
+		Assert.Equal(me, (string)gift["sender"]);
+		Assert.Equal(LocalizedStrings.MESSAGE_SEND_LIFE_TO_YOU, (string)gift["message"]);
+		Assert.Equal(RequestType.Life, RequestMessage.ParseTypeFromJson((string)gift["data"]));
+		Assert.Contains(b, PlayerPreservation.GiftedFriends);
+		Assert.True(PlayerLivesManager.CanSendGiftToFriend(b));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void MessagingAFriendPostsWhatWasTyped() {
+		Boot();
+		string b = NewName();
+		string bId = NewUser(b);
+		string me = NewName();
+		Befriend(LogIn(me), b);
+		PlayerProfileWindow profile = Profile();
+		FriendsPage friends = Field<FriendsPage>(profile, "_friendsPage");
+		MessageComposeWindow compose = Field<MessageComposeWindow>(friends, "_messageComposeWindow");
+		profile.Show(new GameObject("Home"), 2);
+		Until(() => FriendRows(profile).Count == 1);
+
+		Click(FriendRows(profile)[0], "_msgButton");
+		Assert.True(compose.gameObject.activeSelf);
+		Assert.False(friends.gameObject.activeSelf);
+		Assert.Equal(b, Field<TextMesh>(compose, "_messageTo").text);
+		Frames(1);
+		Scene.Set(compose, "_messageString", "师兄好");
+		Click(compose, "_sendButton");
+		Until(() => !compose.gameObject.activeSelf);
+
+		JToken message = Inbox(bId).Single();
+		Assert.Equal(me, (string)message["sender"]);
+		Assert.Equal("师兄好", (string)message["message"]);
+		Assert.True(friends.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheLeaderboardShowsFriendsThenGlobalRanksAroundThePlayer() {
+		Boot();
+		string friend = NewName();
+		NewUser(friend, Top());
+		List<string> others = Enumerable.Range(0, 10).Select(i => NewName()).ToList();
+		others.ForEach(n => NewUser(n, Top()));
+		string me = NewName();
+		Befriend(LogIn(me, 7), friend);
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 1);
+		Frames(1);
+		Until(() => Field<FriendsPage>(profile, "_friendsPage").IsAFriend(friend));
+
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardBestDistance);
+		Until(() => BoardRows(profile).Contains(me + " 7米"));
+		Assert.Equal(new[] { friend + " " + (_score - 10) + "米", me + " 7米" }, BoardRows(profile));
+		Assert.Equal(Color.blue, Field<TextMesh>(BoardRow(profile, friend), "_name").color);
+		Assert.Equal(Color.red, Field<TextMesh>(BoardRow(profile, me), "_name").color);
+
+		Field<tk2dUIToggleButtonGroup>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_scopeButtonsGroup").SelectedIndex = 1;
+		Until(() => BoardRows(profile).Contains(me + " 7米"));
+		List<string> top = Call("/score/retrieve", "leaderboardName", LeaderboardConfig.LeaderboardBestDistance, "rangeStart", "1", "rangeEnd", "10")
+			.Select(e => e["name"] + " " + e["score"] + "米").ToList();
+		Assert.Equal(top, BoardRows(profile).Take(10));
+		Assert.Equal("...", BoardRows(profile)[10]);
+		Assert.Equal(Color.red, Field<TextMesh>(BoardRow(profile, me), "_name").color);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PullingTheLeaderboardPastItsTopReloadsIt() {
+		Boot();
+		string friend = NewName();
+		string friendId = NewUser(friend);
+		string me = NewName();
+		Befriend(LogIn(me, 5), friend);
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 1);
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardBestDistance);
+		Until(() => BoardRows(profile).SequenceEqual(new[] { me + " 5米" }));
+
+		Call("/score/report", "userID", friendId, "leaderboardName", LeaderboardConfig.LeaderboardBestDistance, "score", "9");
+		DraggableElement drag = Field<DraggableElement>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_draggableElement");
+		drag.OnDragOverTopMargin(3f);
+		Until(() => BoardRows(profile).Count == 2);
+
+		Assert.Equal(new[] { friend + " 9米", me + " 5米" }, BoardRows(profile));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AddingAFriendFromTheLeaderboardTakesAConfirmingTouch() {
+		Boot();
+		string stranger = NewName();
+		NewUser(stranger, Top());
+		string me = NewName();
+		string id = LogIn(me, Top());
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 1);
+		Field<tk2dUIToggleButtonGroup>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_scopeButtonsGroup").SelectedIndex = 1;
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardBestDistance);
+		Until(() => BoardRows(profile).Count >= 2);
+		FriendsPage.NeedToRefresh = false;
+		EntryView row = BoardRow(profile, stranger);
+
+		Click(row, "_button");
+		Assert.Equal("点击确认", Field<TextMesh>(row, "_buttonCaption").text);
+		Assert.Empty(Call("/friends/list", "userID", id));
+		Click(row, "_button");
+		Until(() => Banner != null);
+
+		Assert.Equal("添加好友成功", Banner);
+		Assert.Equal(new[] { stranger }, Call("/friends/list", "userID", id).Select(n => (string)n));
+		Assert.False(Field<tk2dUIItem>(row, "_button").gameObject.activeSelf);
+		Assert.True(FriendsPage.NeedToRefresh);
+		Assert.False(Field<tk2dUIItem>(BoardRow(profile, me), "_button").gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+	[Fact]
+	public void AReportedScoreStaysUnsentUntilASendGoesThrough() {
+		Boot();
+		string board = LeaderboardConfig.LeaderboardTotalDistance;
+		string id = LogIn(NewName());
+		WebServiceUtil.UrlBase = "http://127.0.0.1:" + GameServer.FreePort();
+		bool failed = false;
+
+		SocialAdapter.ReportScore(board, 500);
+		Garlalor.Utils.HttpRequestUnity.Get(WebServiceUtil.UrlBase, null, error => failed = true);
+		Until(() => failed);
+		Saved();
+		Assert.Equal(500, PlayerPreservation.GetUnsentScore(board));
+
+		WebServiceUtil.UrlBase = Server.UrlBase;
+		SocialAdapter.ReportScore(board, 300);
+		Until(() => PlayerPreservation.GetUnsentScore(board) == 0);
+		Saved();
+
+		Assert.Equal(0, PlayerPreservation.GetUnsentScore(board));
+		Assert.Equal(500, (int)Call("/score/retrieve/friends", "userID", id, "leaderboardName", board).Single()["score"]);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void FriendsBestDistancesGetMarkersButThePlayersOwnDoesNot() {
+		Boot();
+		string b = NewName(), c = NewName();
+		NewUser(b, 300);
+		NewUser(c, 1200);
+		Befriend(LogIn(NewName(), 500), b, c);
+		ScoreMarkers markers = Scene.Make<ScoreMarkers>("ScoreMarkers");
+		TextMesh shadow = Field<TextMesh>(Field<ScoreMarker>(markers, "_markerPrefab"), "_nameShadow");
+		shadow.gameObject.AddComponent<MeshRenderer>().material = Resources.Load<Material>("font");
+
+		markers.Show();
+		Func<List<string>> shown = () => markers.GetComponentsInChildren<ScoreMarker>()
+			.Select(m => Field<TextMesh>(m, "_name").text + " " + m.transform.position.x).ToList();
+		Until(() => shown().Count >= 2);
+		Frames(5);
+
+		Assert.Equal(new[] { c + " 1200", b + " 300" }, shown());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheInboxAcceptsGiftsDeletesAndMarksMessagesRead() {
+		Boot();
+		string friend = NewName();
+		string friendId = NewUser(friend);
+		string id = LogIn(NewName());
+		Call("/requests/sendMessage", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "first");
+		Call("/requests/sendMessage", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "second");
+		Call("/requests/send", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "life",
+			"data", "{\"type\":\"life\",\"quantity\":1}", "deleteOnRead", "false");
+		Call("/requests/send", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "coins",
+			"data", "{\"type\":\"coin\",\"quantity\":50}", "deleteOnRead", "false");
+		int lives = PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge);
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		InboxButton button = Scene.Make<InboxButton>("InboxButton");
+		InboxWindow window = Field<InboxWindow>(button, "_inboxWindow");
+		window.gameObject.SetActive(false);
+		Field<Component>(window, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
+		Func<string, InboxEntryView> row = message => Field<Element2D>(window, "_list").ChildElements.Select(e => e.GetComponent<InboxEntryView>())
+			.FirstOrDefault(v => Field<TextMesh>(v, "_name").gameObject.activeSelf && Field<TextMesh>(v, "_message").text == message);
+
+		button.gameObject.SetActive(true);
+		Until(() => Field<TextMesh>(button, "_messageCount").text == "4");
+		Assert.True(Field<GameObject>(button, "_messageCountGroup").activeSelf);
+		Click(button, "_button");
+		Until(() => row("coins") != null);
+		Assert.Equal(LocalizedStrings.ACCEPT, Field<TextMesh>(row("life"), "_buttonCaption").text);
+		Assert.Equal(LocalizedStrings.DELETE, Field<TextMesh>(row("first"), "_buttonCaption").text);
+		Click(row("life"), "_button");
+		Click(row("coins"), "_button");
+		Click(row("first"), "_button");
+		Until(() => row("life") == null && row("coins") == null && row("first") == null);
+		Click(window, "_closeButton");
+		Until(() => !(bool)Inbox(id).Single()["unread"]);
+		Frames(1);
+		Saved();
+
+		Assert.Equal("second", (string)Inbox(id).Single()["message"]);
+		Assert.Equal(lives + 1, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
+		Assert.Equal(woodenfish + 50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.False(window.gameObject.activeSelf);
+		Assert.False(Field<GameObject>(button, "_messageCountGroup").activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void CheckingInOnTheSecondDayShowsTheStreakAndGivesItsReward() {
+		Boot();
+		string id = LogIn(NewName());
+		try {
+			Server.Clock = () => DateTime.Now.AddDays(-1);
+			Call("/checkin", "userID", id);
+		} finally {
+			Server.Clock = () => DateTime.Now;
+		}
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		CheckinWindow.AlreadyTriedCheckingIn = false;
+		GameObject go = new GameObject("HomeScreen");
+		go.SetActive(false);
+		HomeScreen home = go.AddComponent<HomeScreen>();
+		CheckinWindow checkin = Scene.Make<CheckinWindow>("CheckinWindow");
+		Scene.Set(home, "_checkinWindow", checkin);
+
+		Invoke(home, "TryShowCheckinWindow");
+		Until(() => Alert.gameObject.activeSelf);
+		Assert.Equal("2", Field<TextMesh>(checkin, "_daysInARowText").text);
+		List<RewardItemTile> tiles = Field<List<RewardItemTile>>(checkin, "_tiles");
+		Assert.Equal(new[] { true, true, false }, tiles.Take(3).Select(t => Field<tk2dSprite>(t, "_checkIcon").gameObject.activeSelf));
+		Assert.True(Field<tk2dUIItem>(checkin, "_closeButton").enabled);
+		AlertOk();
+		Saved();
+
+		Assert.Equal(woodenfish + 200, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(CheckinWindow.AlreadyTriedCheckingIn);
+		Assert.False((bool)Call("/checkin", "userID", id)["success"]);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static string NewCode(string adminId, string data, int days = 1) {
+		List<string> before = Server.UnusedRedeemCodes();
+		Call("/admin/createRedeemCode", "token", "1234567890", "adminID", adminId, "quantity", "1", "message", "gift",
+			"data", data, "effectiveDays", days.ToString());
+		return Server.UnusedRedeemCodes().Except(before).Single();
+	}
+
+	static void Redeem(string code) {
+		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
+		shop.Show(null);
+		Click(shop, "_restoreButton");
+		Assert.Equal(LocalizedStrings.POPUP_INPUT_REDEEM_CODE, AlertText);
+		AlertOk(code);
+	}
+
+	[Fact]
+	public void RedeemingACodeAlertsSuccessAndTheServerSendsTheGift() {
+		Boot();
+		string code = NewCode(NewUser(NewName()), "{\"type\":\"coin\",\"quantity\":100}");
+		string id = LogIn(NewName());
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+
+		Redeem(code);
+		Until(() => AlertText == LocalizedStrings.POPUP_REDEEM_SUCCESS);
+
+		Assert.DoesNotContain(code, Server.UnusedRedeemCodes());
+		Assert.Equal(RequestType.Coin, RequestMessage.ParseTypeFromJson((string)Inbox(id).Single()["data"]));
+		Assert.Equal(woodenfish, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static AdminConsole Console(string admin) {
+		LogIn(admin);
+		AdminConsole console = Scene.Blank<AdminConsole>("AdminConsole");
+		Frames(1);
+		return console;
+	}
+
+	[Fact]
+	public void TheAdminConsoleCreatesRedeemCodesOfCoins() {
+		Boot();
+		AdminConsole console = Console(NewName());
+		Scene.Set(console, "_rewardCount", " 100 ");
+		Scene.Set(console, "_redeemCodeQuantity", "3");
+		Scene.Set(console, "_currentValidationIndex", 1);
+		List<string> before = Server.UnusedRedeemCodes();
+
+		Invoke(console, "_button_OnClick");
+		Assert.Equal("是否确定?", AlertText);
+		AlertOk();
+		Until(() => AlertText == "成功");
+
+		List<string> codes = Server.UnusedRedeemCodes().Except(before).ToList();
+		Assert.Equal(3, codes.Count);
+		string user = NewUser(NewName());
+		Call("/redeem", "userID", user, "redeemCode", codes[0]);
+		JToken gift = Inbox(user).Single();
+		Assert.Equal("亲，恭喜您获得木鱼礼包，打开后可获得木鱼个,请查收", (string)gift["message"]);
+		RequestMessage data = new RequestMessage(RequestMessage.ParseTypeFromJson((string)gift["data"]), false);
+		data.ParseData((string)gift["data"]);
+		Assert.Equal(RequestType.Coin, data.Type);
+		Assert.Equal(100, data.Quantity);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheAdminConsoleNotifiesOnePlayerOrAll() {
+		Boot();
+		string one = NewName(), other = NewName();
+		string oneId = NewUser(one), otherId = NewUser(other);
+		AdminConsole console = Console(NewName());
+		Scene.Set(console, "_currentPageIndex", 1);
+		Scene.Set(console, "_currentMessageTypeIndex", 1);
+		Scene.Set(console, "_currentScopeIndex", 1);
+		Scene.Set(console, "_recipientName", one);
+		Scene.Set(console, "_messageString", "pack");
+
+		Invoke(console, "_button_OnClick");
+		AlertOk();
+		Until(() => AlertText == "Succeeded");
+		Assert.Equal("{\"type\":\"pack\",\"quantity\":1,\"subdata\":\"CoinPack\"}", (string)Inbox(oneId).Single()["data"]);
+		Assert.Empty(Inbox(otherId));
+
+		Scene.Set(console, "_currentMessageTypeIndex", 2);
+		Scene.Set(console, "_currentScopeIndex", 0);
+		Scene.Set(console, "_messageString", "all");
+		Invoke(console, "_button_OnClick");
+		AlertOk();
+		Until(() => Inbox(otherId).Any());
+
+		Assert.Equal(new[] { "pack", "all" }, Inbox(oneId).Select(r => (string)r["message"]));
+		Assert.Equal(RequestType.Message, RequestMessage.ParseTypeFromJson((string)Inbox(otherId).Single()["data"]));
+		Assert.Empty(Host.Exceptions);
+	}
+}
