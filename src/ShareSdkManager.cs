@@ -118,33 +118,33 @@ public class ShareSdkManager
         {
             if (type == PlatformType.SinaWeibo)
             {
-                OnWeiboShareSucceeded(state.ToString());
+                if (OnWeiboShareSucceeded != null) OnWeiboShareSucceeded(state.ToString());
             }
             else if (type == PlatformType.WeChatMoments)
             {
-                OnWeChatShareSucceeded(state.ToString());
+                if (OnWeChatShareSucceeded != null) OnWeChatShareSucceeded(state.ToString());
             }
         }
         else if (state == ResponseState.Fail)
         {
             if (type == PlatformType.SinaWeibo)
             {
-                OnWeiboShareFailed(state.ToString());
+                if (OnWeiboShareFailed != null) OnWeiboShareFailed(state.ToString());
             }
             else if (type == PlatformType.WeChatMoments)
             {
-                OnWeChatShareFailed(state.ToString());
+                if (OnWeChatShareFailed != null) OnWeChatShareFailed(state.ToString());
             }
         }
         else if (state == ResponseState.Cancel)
         {
             if (type == PlatformType.SinaWeibo)
             {
-                OnWeiboShareCanceled();
+                if (OnWeiboShareCanceled != null) OnWeiboShareCanceled();
             }
             else if (type == PlatformType.WeChatMoments)
             {
-                OnWeChatShareCanceled();
+                if (OnWeChatShareCanceled != null) OnWeChatShareCanceled();
             }
         }
     }

@@ -23,8 +23,8 @@ public static class WebServiceUtil {
 			// Each pair adds "&key=value", with both parts URI-escaped and values turned to text
 			// by ToString. For example, {a:1, b:"x y"} builds "&a=1&b=x%20y", and Substring(1)
 			// then drops the leading "&".
-			encodedUriParams += "&" + System.Uri.EscapeUriString(pair.Key)
-				                    + "=" + System.Uri.EscapeUriString(pair.Value.ToString());
+			encodedUriParams += "&" + System.Uri.EscapeDataString(pair.Key)
+				                    + "=" + System.Uri.EscapeDataString(pair.Value.ToString());
 		}
 
 		return encodedUriParams.Substring(1);

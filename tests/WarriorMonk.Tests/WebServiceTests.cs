@@ -115,7 +115,7 @@ public class WebServiceTests : ServerTest {
 		return part;
 	}
 
-	// the profile window as its scene holds it: the pages hidden and pointing at each other, the compose window beside it,
+	// the profile window as its scene holds it: the pages pointing at each other, the first tab shown, the compose window beside it,
 	// list entries on a sliced background
 	static PlayerProfileWindow Profile() {
 		GameObject window = new GameObject("PlayerProfileWindow");
@@ -131,6 +131,7 @@ public class WebServiceTests : ServerTest {
 		foreach (Component part in new Component[] { profile, stats, leaderboard, friends }) {
 			Scene.Wire(part, 1);
 		}
+		stats.gameObject.SetActive(true);
 		Field<Component>(friends, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
 		Field<Component>(leaderboard, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
 		return profile;
@@ -217,6 +218,7 @@ public class WebServiceTests : ServerTest {
 		Assert.Equal("欢迎师兄: " + name, Banner);
 		Assert.Empty(Host.Exceptions);
 	}
+
 	[Fact]
 	public void TheFriendsTabListsTheFriends() {
 		Boot();
@@ -226,9 +228,11 @@ public class WebServiceTests : ServerTest {
 		Befriend(LogIn(NewName()), b, c);
 		PlayerProfileWindow profile = Profile();
 
-		profile.Show(new GameObject("Home"), 2);
+		GameObject home = new GameObject("Home");
+		profile.Show(home, 2);
 		Until(() => FriendRows(profile).Count == 2);
 
+		Assert.False(home.activeSelf);
 		Assert.True(Field<FriendsPage>(profile, "_friendsPage").gameObject.activeSelf);
 		Assert.False(Field<LeaderboardPage>(profile, "_leaderboardPage").gameObject.activeSelf);
 		Assert.Equal(new[] { b, c }, FriendRows(profile).Select(v => v.Name));
@@ -279,13 +283,13 @@ public class WebServiceTests : ServerTest {
 		Assert.False(friends.gameObject.activeSelf);
 		Assert.Equal(b, Field<TextMesh>(compose, "_messageTo").text);
 		Frames(1);
-		Scene.Set(compose, "_messageString", "师兄好");
+		Scene.Set(compose, "_messageString", "师兄 & #1 a+b=c");
 		Click(compose, "_sendButton");
 		Until(() => !compose.gameObject.activeSelf);
 
 		JToken message = Inbox(bId).Single();
 		Assert.Equal(me, (string)message["sender"]);
-		Assert.Equal("师兄好", (string)message["message"]);
+		Assert.Equal("师兄 & #1 a+b=c", (string)message["message"]);
 		Assert.True(friends.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -369,6 +373,7 @@ public class WebServiceTests : ServerTest {
 		Assert.False(Field<tk2dUIItem>(BoardRow(profile, me), "_button").gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
+
 	[Fact]
 	public void AReportedScoreStaysUnsentUntilASendGoesThrough() {
 		Boot();
@@ -523,20 +528,16 @@ public class WebServiceTests : ServerTest {
 		Assert.Empty(Host.Exceptions);
 	}
 
-	static AdminConsole Console(string admin) {
-		LogIn(admin);
-		AdminConsole console = Scene.Blank<AdminConsole>("AdminConsole");
-		Frames(1);
-		return console;
-	}
-
 	[Fact]
 	public void TheAdminConsoleCreatesRedeemCodesOfCoins() {
 		Boot();
-		AdminConsole console = Console(NewName());
+		LogIn(NewName());
+		AdminConsole console = Scene.Make<AdminConsole>("AdminConsole");
 		Scene.Set(console, "_rewardCount", " 100 ");
-		Scene.Set(console, "_redeemCodeQuantity", "3");
+		Scene.Set(console, "_redeemCodeQuantity", "2");
 		Scene.Set(console, "_currentValidationIndex", 1);
+		console.gameObject.SetActive(true);
+		Frames(1);
 		List<string> before = Server.UnusedRedeemCodes();
 
 		Invoke(console, "_button_OnClick");
@@ -545,11 +546,18 @@ public class WebServiceTests : ServerTest {
 		Until(() => AlertText == "成功");
 
 		List<string> codes = Server.UnusedRedeemCodes().Except(before).ToList();
-		Assert.Equal(3, codes.Count);
+		Assert.Equal(2, codes.Count);
 		string user = NewUser(NewName());
-		Call("/redeem", "userID", user, "redeemCode", codes[0]);
+		try {
+			Server.Clock = () => DateTime.Now.AddDays(8);
+			Assert.Equal(20402, (int)Call("/redeem", "userID", user, "redeemCode", codes[1])["error_code"]);
+			Server.Clock = () => DateTime.Now.AddDays(6);
+			Assert.True((bool)Call("/redeem", "userID", user, "redeemCode", codes[0]));
+		} finally {
+			Server.Clock = () => DateTime.Now;
+		}
 		JToken gift = Inbox(user).Single();
-		Assert.Equal("亲，恭喜您获得木鱼礼包，打开后可获得木鱼个,请查收", (string)gift["message"]);
+		Assert.Equal("亲，恭喜您获得木鱼礼包，打开后可获得木鱼 100 个,请查收", (string)gift["message"]);
 		RequestMessage data = new RequestMessage(RequestMessage.ParseTypeFromJson((string)gift["data"]), false);
 		data.ParseData((string)gift["data"]);
 		Assert.Equal(RequestType.Coin, data.Type);
@@ -562,7 +570,9 @@ public class WebServiceTests : ServerTest {
 		Boot();
 		string one = NewName(), other = NewName();
 		string oneId = NewUser(one), otherId = NewUser(other);
-		AdminConsole console = Console(NewName());
+		LogIn(NewName());
+		AdminConsole console = Scene.Blank<AdminConsole>("AdminConsole");
+		Frames(1);
 		Scene.Set(console, "_currentPageIndex", 1);
 		Scene.Set(console, "_currentMessageTypeIndex", 1);
 		Scene.Set(console, "_currentScopeIndex", 1);
@@ -584,6 +594,207 @@ public class WebServiceTests : ServerTest {
 
 		Assert.Equal(new[] { "pack", "all" }, Inbox(oneId).Select(r => (string)r["message"]));
 		Assert.Equal(RequestType.Message, RequestMessage.ParseTypeFromJson((string)Inbox(otherId).Single()["data"]));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LoggingOutClearsTheSavedAccount() {
+		Boot();
+		LogIn(NewName());
+		PlayerProfileWindow profile = Profile();
+		StatsPage stats = Field<StatsPage>(profile, "_statsPage");
+		profile.Show(new GameObject("Home"));
+		Frames(1);
+		Assert.True(Field<tk2dUIItem>(stats, "_logoutButton").gameObject.activeSelf);
+
+		Click(stats, "_logoutButton");
+		Frames(1);
+		Saved();
+
+		Assert.False(PlayerPreservation.IsPlayerLoggedIn);
+		Assert.Equal("", PlayerPreservation.UserName);
+		Assert.True(FriendsPage.NeedToRefresh && LeaderboardPage.NeedToRefresh);
+		Assert.False(Field<tk2dUIItem>(stats, "_logoutButton").gameObject.activeSelf);
+		Assert.True(Field<tk2dUIItem>(stats, "_loginButton").gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void WeiboAndQQSignInsEndAtTheSdkWithTheSpinnerGone() {
+		Boot();
+		LoginWindow window = Scene.Make<LoginWindow>("LoginWindow");
+		window.Show(new GameObject("Profile"));
+
+		Click(window, "_connectSocialPlatformButton");
+		Assert.True(Loading);
+		Frames(2);
+		Assert.False(Loading);
+		LoginController.LoginWithQZone();
+		Frames(2);
+
+		Assert.False(Loading);
+		Assert.False(PlayerPreservation.IsPlayerLoggedIn);
+		Assert.True(window.gameObject.activeSelf);
+		Assert.Null(AlertText);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void WithNoWeiboServiceSignInAndFriendImportAlertANetworkError() {
+		Boot();
+		LoginWindow window = Scene.Make<LoginWindow>("LoginWindow");
+		window.Show(new GameObject("Profile"));
+
+		ShareSdkManager.OnWeiboLoginSucceeded("Success");
+		Until(() => AlertText != null);
+		Assert.Equal(LocalizedStrings.MESSAGE_NETWORK_ERROR, AlertText);
+		Assert.False(PlayerPreservation.IsPlayerLoggedIn);
+		AlertOk();
+		LogIn(NewName());
+		bool imported = false;
+		LoginController.ImportWeiboFriends(() => imported = true);
+		Assert.True(Loading);
+		Until(() => AlertText != null);
+
+		Assert.Equal(LocalizedStrings.MESSAGE_NETWORK_ERROR, AlertText);
+		Assert.False(Loading);
+		Assert.False(imported);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SharingToWeiboOrWeixinCapturesTheScreenAndEndsAtTheSdk() {
+		Boot();
+		PlayerProfileWindow profile = Profile();
+		StatsPage stats = Field<StatsPage>(profile, "_statsPage");
+		profile.Show(new GameObject("Home"));
+		Host.Platform = RuntimePlatform.Android;
+		try {
+			Click(stats, "_weiboShareButton");
+			Click(stats, "_weixinShareButton");
+			Frames(3);
+		} finally {
+			Host.Platform = RuntimePlatform.LinuxPlayer;
+		}
+
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "Screenshot.png")));
+		Assert.Empty(Host.Exceptions);
+	}
+	static string Unreachable() { return "http://127.0.0.1:" + GameServer.FreePort(); }
+
+	[Fact]
+	public void WithTheServerUnreachableThePagesShowANetworkErrorAndNothingIsSpent() {
+		Boot();
+		PlayerLivesManager.RefreshImplicitCharge();
+		string friend = NewName();
+		NewUser(friend);
+		Befriend(LogIn(NewName()), friend);
+		PlayerProfileWindow profile = Profile();
+		FriendsPage friends = Field<FriendsPage>(profile, "_friendsPage");
+		profile.Show(new GameObject("Home"), 2);
+		Until(() => FriendRows(profile).Count == 1);
+		WebServiceUtil.UrlBase = Unreachable();
+
+		Click(FriendRows(profile)[0], "_giftedButton");
+		Until(() => AlertText != null);
+		Assert.Equal(LocalizedStrings.MESSAGE_NETWORK_ERROR, AlertText);
+		Assert.True(Field<tk2dUIItem>(FriendRows(profile)[0], "_giftedButton").gameObject.activeSelf);
+		Assert.False(PlayerLivesManager.CanSendGiftToFriend(friend));
+		AlertOk();
+		friends.RoloadFriends();
+		FriendEntryView text = Field<Element2D>(friends, "_textEntry").GetComponent<FriendEntryView>();
+		Until(() => Field<TextMesh>(text, "_caption").text == LocalizedStrings.MESSAGE_NETWORK_ERROR);
+		Assert.Empty(FriendRows(profile));
+
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardBestDistance);
+		Until(() => BoardRows(profile).Contains(LocalizedStrings.MESSAGE_NETWORK_ERROR));
+
+		Invoke(typeof(LoginController), "SetUserName", NewName());
+		Until(() => AlertText != null);
+		Assert.Equal(LocalizedStrings.MESSAGE_NETWORK_ERROR, AlertText);
+		AlertOk();
+		Assert.Equal(NamePrompt, AlertText);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ErrorCodesLeaveTheAccountAsItWasAndAlertWhatFailed() {
+		Boot();
+		string owner = (string)Call("/auth/device", "deviceID", Environment.MachineName, "name", Environment.MachineName)["_id"];
+		string me = NewName();
+		string id = LogIn(me);
+		bool answered = false;
+		LoginController.ConnectDevice();
+		Garlalor.Utils.HttpRequestUnity.Get(Server.UrlBase, null, error => answered = true);
+		Until(() => answered);
+		Frames(2);
+		Assert.Equal(id, PlayerPreservation.UserNetworkID);
+		Assert.Equal(me, PlayerPreservation.UserName);
+		Assert.Equal(owner, (string)Call("/connect/device", "userID", owner, "deviceID", Environment.MachineName)["_id"]);
+
+		string admin = NewUser(NewName());
+		string used = NewCode(admin, "{\"type\":\"coin\",\"quantity\":1}");
+		Call("/redeem", "userID", admin, "redeemCode", used);
+		string expired = NewCode(admin, "{\"type\":\"coin\",\"quantity\":1}");
+		foreach (string code in new[] { "NOSUCHCODE", used, expired }) {
+			Server.Clock = () => DateTime.Now.AddDays(code == expired ? 2 : 0);
+			try {
+				Redeem(code);
+				Until(() => AlertText != LocalizedStrings.POPUP_INPUT_REDEEM_CODE && AlertText != null);
+			} finally {
+				Server.Clock = () => DateTime.Now;
+			}
+			Assert.Equal(LocalizedStrings.POPUP_INVALID_REDEEM_CODE, AlertText);
+			AlertOk();
+		}
+		Assert.Contains(expired, Server.UnusedRedeemCodes());
+		Assert.Empty(Inbox(id));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AddingSomeoneAlreadyAFriendFailsWithABanner() {
+		Boot();
+		string friend = NewName();
+		NewUser(friend, Top());
+		string id = LogIn(NewName(), Top());
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 1);
+		Field<tk2dUIToggleButtonGroup>(Field<LeaderboardPage>(profile, "_leaderboardPage"), "_scopeButtonsGroup").SelectedIndex = 1;
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardBestDistance);
+		Until(() => BoardRows(profile).Any(r => r.StartsWith(friend)));
+		Befriend(id, friend);
+		EntryView row = BoardRow(profile, friend);
+
+		Click(row, "_button");
+		Click(row, "_button");
+		Until(() => Banner != null);
+
+		Assert.Equal("添加好友失败，请稍候再试", Banner);
+		Assert.Equal(LocalizedStrings.ADD_FRIEND, Field<TextMesh>(row, "_buttonCaption").text);
+		Assert.True(Field<tk2dUIItem>(row, "_button").gameObject.activeSelf);
+		Assert.Equal(new[] { friend }, Call("/friends/list", "userID", id).Select(n => (string)n));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AtMostTenLivesAreGivenADay() {
+		Boot();
+		PlayerPreservation.GiftedFriends = MiniJSON.Json.Serialize(new Dictionary<string, object> {
+			{ "date", DateTime.Now.ToString() }, { "friends", Enumerable.Range(0, 10).Select(i => (object)("f" + i)).ToList() } });
+		PlayerLivesManager.RefreshImplicitCharge();
+		string friend = NewName();
+		string friendId = NewUser(friend);
+		Befriend(LogIn(NewName()), friend);
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 2);
+		Until(() => FriendRows(profile).Count == 1);
+
+		Click(FriendRows(profile)[0], "_giftedButton");
+		Frames(5);
+
+		Assert.Equal("你每天最多只能赠送10点体力", AlertText);
+		Assert.Empty(Inbox(friendId));
 		Assert.Empty(Host.Exceptions);
 	}
 }

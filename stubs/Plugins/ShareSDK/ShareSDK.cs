@@ -1,5 +1,6 @@
-// Stand-in for the ShareSDK social sign-in and sharing SDK: there is no SDK or network behind it, so authorizing and sharing answer at once through the given callback with ResponseState.Fail and an error table, nothing is ever authorized, and tokens and user ids are empty.
+// Stand-in for the ShareSDK social sign-in and sharing SDK: there is no SDK or network behind it, so authorizing and sharing answer through the given callback on the next frame (the SDK answers through a message to its callback object) with ResponseState.Fail and an error table, nothing is ever authorized, and tokens and user ids are empty.
 using System.Collections;
+using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
@@ -33,7 +34,7 @@ namespace cn.sharesdk.unity3d
 		{
 			if (resultHandler != null)
 			{
-				resultHandler(ResponseState.Fail, type, NotAvailable());
+				Answer(() => resultHandler(ResponseState.Fail, type, NotAvailable()));
 			}
 		}
 
@@ -52,6 +53,12 @@ namespace cn.sharesdk.unity3d
 		public static string getUserId(PlatformType type)
 		{
 			return string.Empty;
+		}
+
+		// the answer comes on the next frame
+		internal static void Answer(System.Action answer)
+		{
+			new GameObject("ShareSDK answer").AddComponent<ShareSDKAnswer>().Send = answer;
 		}
 
 		internal static Hashtable NotAvailable()
@@ -80,8 +87,19 @@ namespace cn.sharesdk.unity3d
 		{
 			if (resultHandler != null)
 			{
-				resultHandler(ResponseState.Fail, (PlatformType)platform, null, ShareSDK.NotAvailable(), true);
+				ShareSDK.Answer(() => resultHandler(ResponseState.Fail, (PlatformType)platform, null, ShareSDK.NotAvailable(), true));
 			}
+		}
+	}
+
+	internal sealed class ShareSDKAnswer : MonoBehaviour
+	{
+		public System.Action Send;
+
+		void Update()
+		{
+			Destroy(gameObject);
+			Send();
 		}
 	}
 }
