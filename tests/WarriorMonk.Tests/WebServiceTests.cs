@@ -49,6 +49,8 @@ public class WebServiceTests : ServerTest {
 		}
 	}
 
+	static string Unreachable() { return "http://127.0.0.1:" + GameServer.FreePort(); }
+
 	static JArray Inbox(string id) { return (JArray)Call("/requests/list", "userID", id); }
 
 	static void Saved() {
@@ -95,8 +97,11 @@ public class WebServiceTests : ServerTest {
 		}
 	}
 
-	// the game on its home screen, the alert manager's popups hidden as its scene holds them
+	// the game on its home screen, the alert manager's popups hidden as its scene holds them; the sign-in handlers
+	// that the last test's login controllers left (clearing the engine, they find no alert manager to unregister with) dropped
 	static new void Boot() {
+		ShareSdkManager.OnWeiboLoginSucceeded = ShareSdkManager.OnQZoneLoginSucceeded = null;
+		ShareSdkManager.OnWeiboLoginFailed = ShareSdkManager.OnQZoneLoginFailed = null;
 		ServerTest.Boot();
 		foreach (string popup in new[] { "_alertWindow", "_achievementBanner", "_loadingIndicator" }) {
 			Field<Component>(MonoSingleton<AlertManager>.Instance, popup).gameObject.SetActive(false);
@@ -379,7 +384,7 @@ public class WebServiceTests : ServerTest {
 		Boot();
 		string board = LeaderboardConfig.LeaderboardTotalDistance;
 		string id = LogIn(NewName());
-		WebServiceUtil.UrlBase = "http://127.0.0.1:" + GameServer.FreePort();
+		WebServiceUtil.UrlBase = Unreachable();
 		bool failed = false;
 
 		SocialAdapter.ReportScore(board, 500);
@@ -431,6 +436,8 @@ public class WebServiceTests : ServerTest {
 			"data", "{\"type\":\"life\",\"quantity\":1}", "deleteOnRead", "false");
 		Call("/requests/send", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "coins",
 			"data", "{\"type\":\"coin\",\"quantity\":50}", "deleteOnRead", "false");
+		Call("/requests/send", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "pack",
+			"data", "{\"type\":\"pack\",\"quantity\":1,\"subdata\":\"CoinPack\"}", "deleteOnRead", "false");
 		int lives = PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge);
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
 		InboxButton button = Scene.Make<InboxButton>("InboxButton");
@@ -441,7 +448,7 @@ public class WebServiceTests : ServerTest {
 			.FirstOrDefault(v => Field<TextMesh>(v, "_name").gameObject.activeSelf && Field<TextMesh>(v, "_message").text == message);
 
 		button.gameObject.SetActive(true);
-		Until(() => Field<TextMesh>(button, "_messageCount").text == "4");
+		Until(() => Field<TextMesh>(button, "_messageCount").text == "5");
 		Assert.True(Field<GameObject>(button, "_messageCountGroup").activeSelf);
 		Click(button, "_button");
 		Until(() => row("coins") != null);
@@ -449,8 +456,9 @@ public class WebServiceTests : ServerTest {
 		Assert.Equal(LocalizedStrings.DELETE, Field<TextMesh>(row("first"), "_buttonCaption").text);
 		Click(row("life"), "_button");
 		Click(row("coins"), "_button");
+		Click(row("pack"), "_button");
 		Click(row("first"), "_button");
-		Until(() => row("life") == null && row("coins") == null && row("first") == null);
+		Until(() => row("life") == null && row("coins") == null && row("pack") == null && row("first") == null);
 		Click(window, "_closeButton");
 		Until(() => !(bool)Inbox(id).Single()["unread"]);
 		Frames(1);
@@ -458,7 +466,7 @@ public class WebServiceTests : ServerTest {
 
 		Assert.Equal("second", (string)Inbox(id).Single()["message"]);
 		Assert.Equal(lives + 1, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
-		Assert.Equal(woodenfish + 50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(woodenfish + 50 + 1000, PlayerPreservation.CurrentNumOfWoodenfish);
 		Assert.False(window.gameObject.activeSelf);
 		Assert.False(Field<GameObject>(button, "_messageCountGroup").activeSelf);
 		Assert.Empty(Host.Exceptions);
@@ -680,8 +688,6 @@ public class WebServiceTests : ServerTest {
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "Screenshot.png")));
 		Assert.Empty(Host.Exceptions);
 	}
-	static string Unreachable() { return "http://127.0.0.1:" + GameServer.FreePort(); }
-
 	[Fact]
 	public void WithTheServerUnreachableThePagesShowANetworkErrorAndNothingIsSpent() {
 		Boot();
