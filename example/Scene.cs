@@ -34,9 +34,6 @@ public static class Scene {
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
 		debug.AddComponent<DebugConsoleControl>();
-		// the UI camera carries 2D Toolkit's UI camera, as the scene's does
-		GameObject cameras = managers[Array.IndexOf(Managers, typeof(CameraManager))];
-		((Camera)Get(cameras.GetComponent<CameraManager>(), "_uiCamera")).gameObject.AddComponent<tk2dUICamera>();
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {
