@@ -30,6 +30,10 @@ public static class Scene {
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
 		debug.AddComponent<DebugConsoleControl>();
+		// the UI cameras carry tk2d's UI camera, the layers they take touches on
+		CameraManager cameras = managers.Find(m => m.GetComponent<CameraManager>() != null).GetComponent<CameraManager>();
+		((Camera)Get(cameras, "_uiCamera")).gameObject.AddComponent<tk2dUICamera>();
+		((Camera)Get(cameras, "_popupCamera")).gameObject.AddComponent<tk2dUICamera>();
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {

@@ -81,7 +81,7 @@ namespace Garlalor.WarriorMonk {
 
                 card.OnBuyButtonClicked = () => {
                     if (character.TryPurchaseWithItem(null)) {
-                        OnPurchaseSuccessful();
+                        ActivateAndUpdateCard(card, character);
                     } else {
                         BuyCharacterWithRealMoney(card, character);
                     }
