@@ -161,4 +161,213 @@ public class EconomyTests : HostTest {
 		Assert.Equal(3, PlayerPreservation.GetCharacterLevel(CharacterType.Wuzheng));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void ACostumeIsBoughtWithWoodenfishOrRealMoneyAndWorn() {
+		Billing(RuntimePlatform.Android, true);
+		OpenShop();
+		ShopItemCard green = Card(Costume(CostumeType.Wuzheng_Green));
+		Tap(green, "_buyButton");
+		Tap(green, "_activateButton");
+		Tap(Card(Costume(CostumeType.Wuzheng_Black)), "_buyButton");
+
+		Saved();
+		Assert.True(PlayerPreservation.IsCostumePurchased(CostumeType.Wuzheng_Green));
+		Assert.True(PlayerPreservation.IsCostumePurchased(CostumeType.Wuzheng_Black));
+		Assert.Equal(CostumeType.Wuzheng_Green, PlayerPreservation.GetCurrentActiveCostumeType(CharacterType.Wuzheng));
+		Assert.Equal(0, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ACostumeNeedsItsCharacterAndWearingOneOfAnotherSwitchesCharacter() {
+		OpenShop();
+		Tap(Card(Costume(CostumeType.Wubao_Yellow)), "_buyButton");
+		Tap(Alert, "_okButton");
+		Assert.False(PlayerPreservation.IsCostumePurchased(CostumeType.Wubao_Yellow));
+		Assert.Same(Scene.Get(Preload.Instance.ShopScreen.Content, "_characterPage"), Scene.Get(Preload.Instance.ShopScreen.Content, "_curShownPage"));
+
+		PlayerPreservation.SetCharacterPurchased(CharacterType.Wubao);
+		Preload.Instance.ShopScreen.Content.ShowCostumesPage();
+		ShopItemCard yellow = Card(Costume(CostumeType.Wubao_Yellow));
+		Tap(yellow, "_buyButton");
+		Tap(yellow, "_activateButton");
+		Tap(Alert, "_okButton");
+		Saved();
+		Assert.Equal(CharacterType.Wubao, PlayerPreservation.CurrentActiveCharacterType);
+		Assert.Equal(CostumeType.Wubao_Yellow, PlayerPreservation.GetCurrentActiveCostumeType(CharacterType.Wubao));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheWinterPackIsBoughtWithWoodenfishWornAndTakenOff() {
+		OpenShop();
+		bool changed = false;
+		CharacterManager.OnWinterCostumeChange += () => changed = true;
+		ShopItemCard card = Card(ItemManager.Instance.GetSpecialPackageConfig(SpecialIapPackageType.WinterCostume));
+		Tap(card, "_buyButton");
+		Assert.True(PlayerPreservation.IsSpecialIapPackageEquipped(SpecialIapPackageType.WinterCostume));
+		Tap(card, "_activateButton");
+
+		Saved();
+		Assert.True(PlayerPreservation.IsSpecialIapPurchased(SpecialIapPackageType.WinterCostume));
+		Assert.False(PlayerPreservation.IsSpecialIapPackageEquipped(SpecialIapPackageType.WinterCostume));
+		Assert.Equal(1000, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(changed);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AWoodenfishPackAddsItsWoodenfishAndAFirstTimeBonus() {
+		Billing(RuntimePlatform.Android, true);
+		OpenShop();
+		WoodenfishPackageConfig small = ItemManager.Instance.WoodenfishPackages[0];
+		Tap(Card(small), "_buyButton");
+		Assert.True(Alert.gameObject.activeSelf);
+		Tap(Alert, "_okButton");
+		Tap(Card(small), "_buyButton");
+
+		Saved();
+		Assert.Equal(2000 + 10000 + 1000 + 10000, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(PlayerPreservation.IsWoodenfishPackageEverPurchased(WoodenfishPackageType.W_Small));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void FollowingForFreeWoodenfishGrantsThemOnce() {
+		ShopScreen shop = OpenShop();
+		FreeCoinsPackageConfig follow = ItemManager.Instance.FreeCoinsPackages[0];
+		Tap(Card(follow), "_activateButton");
+
+		Saved();
+		Assert.Equal(3000, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(PlayerPreservation.IsFreeCoinsPackagePurchased(FreeCoinsPackageType.Weibo_Follow));
+		Host.Frame(0.02f);
+		Assert.DoesNotContain(shop.GetComponentsInChildren<ShopItemCard>(true), c => c.Data == follow);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// a scene object that holds other screens, those left out of the scene (inactive)
+	static T Window<T>(params string[] others) where T : Component {
+		T window = Scene.Make<T>(typeof(T).Name);
+		foreach (string other in others) {
+			((Component)Scene.Get(window, other)).gameObject.SetActive(false);
+		}
+		window.gameObject.SetActive(true);
+		return window;
+	}
+
+	[Fact]
+	public void TheGiftBagGrantsItsItems() {
+		Billing(RuntimePlatform.Android, true);
+		Boot();
+		GiftBagPane pane = Window<GiftBagPane>("_standByWindow", "_homescreen");
+		bool succeeded = false;
+		pane.GiftBagPurchaseSucceeded = () => succeeded = true;
+		pane.Show(true, false);
+		Host.Frame(1.1f);
+		Tap(pane, "_buyButton");
+
+		Saved();
+		Assert.True(succeeded);
+		Assert.True(PlayerPreservation.IsCharacterPurchased(CharacterType.Panda));
+		Assert.Equal(2, PlayerPreservation.GetConsumableCount(ConsumableType.Rush));
+		Assert.Equal(2, PlayerPreservation.GetConsumableCount(ConsumableType.WalkOnWater));
+		Assert.Equal(2, PlayerPreservation.GetConsumableCount(ConsumableType.GoldenBellMantle));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// the in-run consumable buttons as a started run holds them: the player's model and sounds, the run's states
+	// (the player's and the run's own start need the whole in-run scene)
+	static InGameConsumableButtons InRunButtons() {
+		InGameConsumableButtons buttons = Scene.Make<InGameConsumableButtons>("ConsumableButtons");
+		Player player = (Player)Scene.Get(buttons, "_player");
+		InGame game = (InGame)Scene.Get(buttons, "_ingame");
+		player.gameObject.SetActive(false);
+		game.gameObject.SetActive(false);
+		typeof(Player).GetProperty("Model").SetValue(player, new PlayerModel(player));
+		Scene.Set(player, "_audios", Scene.Blank<PlayerAudios>("PlayerAudios"));
+		Scene.Set(game, "_stateMachine", new Garlalor.Utils.StateMachine("InGame", false));
+		buttons.gameObject.SetActive(true);
+		Host.Frame(1.1f);
+		return buttons;
+	}
+
+	[Fact]
+	public void GoldenBellMantleAndWalkOnWaterAreBoughtInARun() {
+		Billing(RuntimePlatform.Android, true);
+		Boot();
+		InGameConsumableButtons buttons = InRunButtons();
+		Tap(buttons, "_goldenBellMantleButton");
+		Assert.Equal(0f, Time.timeScale);
+		Tap(Alert, "_okButton");
+		Host.Frame(1.1f);
+		Tap(buttons, "_walkOnWaterButton");
+		Tap(Alert, "_okButton");
+
+		Saved();
+		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.GoldenBellMantle));
+		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.WalkOnWater));
+		Assert.True(((Player)Scene.Get(buttons, "_player")).Model.IsWithGoldenBellMantle);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("1", ((TextMesh)Scene.Get(buttons, "_walkOnWaterCount")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ARushIsSpentInARun() {
+		Boot();
+		PlayerPreservation.SetConsumableCount(ConsumableType.Rush, 2);
+		InGameConsumableButtons buttons = InRunButtons();
+		Tap(buttons, "_rushButton");
+
+		Saved();
+		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.Rush));
+		Assert.True(PlayerPreservation.IsRushEverTried);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// the lives HUD's five life icons
+	static void LifeIcons(PlayerLivesHud hud) {
+		System.Collections.Generic.List<GameObject> icons = (System.Collections.Generic.List<GameObject>)Scene.Get(hud, "_lifeIcons");
+		for (int i = 0; i < GameConfig.Player_MaxExplicitLives; i++) {
+			icons.Add(new GameObject("Life"));
+			icons[i].transform.parent = hud.transform;
+		}
+	}
+
+	// the stand-by window with the monks it walks in, one of each character
+	static StandByWindow StandBy() {
+		StandByWindow window = Scene.Make<StandByWindow>("StandByWindow");
+		((Component)Scene.Get(window, "_homescreen")).gameObject.SetActive(false);
+		foreach (string background in new[] { "_playerInfoBarBackground", "_consumablePaneBackground" }) {
+			((tk2dBaseSprite)Scene.Get(window, background)).SetSprite(ItemManager.Instance.IconSpriteCollection, background);
+		}
+		LifeIcons((PlayerLivesHud)Scene.Get(window, "_playerLivesHud"));
+		System.Collections.Generic.List<Character> monks = (System.Collections.Generic.List<Character>)Scene.Get(window, "_monks");
+		foreach (CharacterConfig character in CharacterManager.Instance.Characters) {
+			GameObject monk = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Characters/" + character.PrefabName));
+			monk.transform.parent = window.transform;
+			monks.Add(monk.GetComponent<Character>());
+		}
+		window.gameObject.SetActive(true);
+		Host.Frame(1.1f);
+		return window;
+	}
+
+	[Fact]
+	public void LivesAreBoughtWhenNoneAreLeftAndTheRunStarts() {
+		Billing(RuntimePlatform.Android, true);
+		Boot();
+		PlayerPreservation.NumOfLives = 0;
+		PlayerPreservation.SetConsumableCount(ConsumableType.LifeCharge, 0);
+		Tap(StandBy(), "_startButton");
+		Frames(30, 0.1f);
+
+		Saved();
+		Assert.Equal(0, PlayerPreservation.NumOfLives);
+		Assert.Equal(0, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
+		Assert.Equal("InGame", Host.LoadedScene);
+		Assert.Empty(Host.Exceptions);
+	}
 }
