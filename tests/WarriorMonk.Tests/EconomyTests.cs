@@ -40,6 +40,12 @@ public class EconomyTests : HostTest {
 		Host.Frame(0.02f);
 	}
 
+	// the game on the home screen, its popups hidden as the scene holds them
+	static new void Boot() {
+		HostTest.Boot();
+		Alert.gameObject.SetActive(false);
+	}
+
 	static AlertWindow Alert { get { return (AlertWindow)Scene.Get(AlertManager.Instance, "_alertWindow"); } }
 
 	static ShopScreen OpenShop() {
@@ -368,6 +374,93 @@ public class EconomyTests : HostTest {
 		Assert.Equal(0, PlayerPreservation.NumOfLives);
 		Assert.Equal(0, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
 		Assert.Equal("InGame", Host.LoadedScene);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// ---- rewards
+
+	[Fact]
+	public void EachRewardKindIsGrantedWhenItsPopupIsAccepted() {
+		Boot();
+		int accepted = 0;
+		foreach (RewardConfig reward in RewardConfigs.Instance.All) {
+			if (reward.Type != RewardItemType.RewardCharacterTrial && reward.Type != RewardItemType.RewardCostumeTrial) {
+				AlertManager.Instance.AlertReward(reward, 3, () => accepted++);
+				Assert.Equal(reward.Delegate.GetDescription(reward, 3), ((TextMesh)Scene.Get(Alert, "_rewardItemText")).text);
+				Tap(Alert, "_okButton");
+			}
+		}
+		AlertManager.Instance.AlertGemReward(2);
+		Tap(Alert, "_okButton");
+		RewardPacksConfig.Instance.GetPack("LifePack").RewardPlayer();
+
+		Saved();
+		Assert.Equal(10, accepted);
+		Assert.Equal(2003, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(5, PlayerPreservation.CurrentNumOfGem);
+		Assert.Equal(3, PlayerPreservation.CurrentNumOfTurquoises);
+		Assert.Equal(3, PlayerPreservation.CurrentNumOfBamboos);
+		Assert.Equal(18, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
+		Assert.True(PlayerPreservation.IsCharacterPurchased(CharacterType.Wubao));
+		Assert.True(PlayerPreservation.IsCostumePurchased(CostumeType.Wuzheng_Green));
+		Assert.True(PlayerPreservation.IsSpecialIapPurchased(SpecialIapPackageType.WinterCostume));
+		Assert.InRange(ExpirableContentManager.GetContinuousPowerupUseRemainingSeconds(PowerupType.CoinMagnet), 170, 180);
+		Assert.InRange(ExpirableContentManager.NoWoodenfishConsumptionRemainingSeconds, 170, 180);
+		Assert.NotEmpty(PlayerPreservation.GetNoWoodenfishConsumptionExpirationTime());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TreasureChestsGrantALevelsRewardsAndTheGiantChestOnAHeroBadge() {
+		Boot();
+		TreasureChestsView view = Scene.Make<TreasureChestsView>("TreasureChests");
+		System.Collections.Generic.List<tk2dSprite> chests = (System.Collections.Generic.List<tk2dSprite>)Scene.Get(view, "_treasureChests");
+		for (int i = 0; i < 3; i++) {
+			chests.Add(new GameObject("Chest").AddComponent<tk2dSprite>());
+		}
+		view.gameObject.SetActive(true);
+		view.SetWindowData(0, 2, false, true, Preload.Instance.FiniteLevelConfigs.GetLevel("C_001"));
+		view.OpenTreasureChest();
+		for (int chest = 0; chest < 3; chest++) {
+			Until(() => tk2dUIManager.Instance.InputEnabled);
+			Assert.True(Alert.gameObject.activeSelf);
+			Tap(Alert, "_okButton");
+		}
+		Frames(20);
+
+		Saved();
+		Assert.Equal(2300, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(3, PlayerPreservation.CurrentNumOfGem);
+		Assert.False(Alert.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheLuckyDrawSpinsAndGrantsItsPrize() {
+		Boot();
+		LuckyDrawView view = Scene.Make<LuckyDrawView>("LuckyDraw");
+		System.Collections.Generic.List<LuckyDrawItemCard> cards = (System.Collections.Generic.List<LuckyDrawItemCard>)Scene.Get(view, "_luckyDrawItemCards");
+		for (int i = 0; i < 8; i++) {
+			cards.Add(Scene.Blank<LuckyDrawItemCard>("Card"));
+		}
+		view.Show();
+		Frames(2);
+		tk2dUIItem start = (tk2dUIItem)Scene.Get(view, "_startButton");
+		start.Press();
+		Frames(10);
+		start.Release();
+		Until(() => ((Component)Scene.Get(view, "_closeButton")).gameObject.activeSelf);
+
+		Saved();
+		LuckyDrawItemConfig prize = (LuckyDrawItemConfig)Scene.Get(view, "_luckDrawItem");
+		if (prize.Reward.Type == RewardItemType.RewardCoin) {
+			Assert.Equal(2000 + prize.RewardNumber, PlayerPreservation.CurrentNumOfWoodenfish);
+		} else if (prize.Reward.Type == RewardItemType.RewardConsumable) {
+			Assert.Equal(10 + prize.RewardNumber, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
+		} else {
+			Assert.NotEqual(string.Empty, PlayerPreservation.GetContinuousPowerupExpirationTime(PowerupType.CoinMagnet) + PlayerPreservation.GetNoWoodenfishConsumptionExpirationTime());
+		}
+		Assert.Equal(prize.Description, ((TextMesh)Scene.Get(view, "_luckyDrawItemDescription")).text);
 		Assert.Empty(Host.Exceptions);
 	}
 }
