@@ -4,8 +4,10 @@ using UnityEngine;
 
 public class LuckyDrawItemSorter : IComparer<LuckyDrawItemConfig>
 {
+    private readonly int _seed = Random.Range(0, int.MaxValue);
+
     public int Compare(LuckyDrawItemConfig srcItem, LuckyDrawItemConfig destItem)
     {
-        return (Random.Range(0, 100) % 2 == 0) ? 1 : -1;
+        return (srcItem.GetHashCode() ^ _seed).CompareTo(destItem.GetHashCode() ^ _seed);
     }
 }

@@ -30,7 +30,7 @@ public class MissionConfig : ScriptableObject {
 	
 	public string GetDescription()
 	{
-		return DescriptionID;
+		return Delegate.GetDescription(this);
 	}
 	
 	/// <summary>

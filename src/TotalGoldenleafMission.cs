@@ -7,6 +7,6 @@ public class TotalGoldenleafMission : IMissionDelegate {
     }
     
     public bool CheckIfCompleted(MissionConfig config, Player player) {
-        return Preload.Instance.FiniteLevelConfigs.TotalStarsCount >= config.Target;
+        return Preload.Instance.FiniteLevelConfigs.PlayerStarsCount >= config.Target;
     }
 }

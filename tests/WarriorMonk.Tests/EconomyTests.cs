@@ -283,6 +283,19 @@ public class EconomyTests : HostTest {
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// a player's model and statistics, as its waking makes them (the rest of its waking needs the in-run scene)
+	static Player Model(Player player) {
+		typeof(Player).GetProperty("Model").SetValue(player, new PlayerModel(player));
+		typeof(Player).GetProperty("Statistics").SetValue(player, new PlayerStatistics(player));
+		return player;
+	}
+
+	static Player Model() {
+		GameObject go = new GameObject("Player");
+		go.SetActive(false);
+		return Model(go.AddComponent<Player>());
+	}
+
 	// the in-run consumable buttons as a started run holds them: the player's model and sounds, the run's states
 	// (the player's and the run's own start need the whole in-run scene)
 	static InGameConsumableButtons InRunButtons() {
@@ -291,7 +304,7 @@ public class EconomyTests : HostTest {
 		InGame game = (InGame)Scene.Get(buttons, "_ingame");
 		player.gameObject.SetActive(false);
 		game.gameObject.SetActive(false);
-		typeof(Player).GetProperty("Model").SetValue(player, new PlayerModel(player));
+		Model(player);
 		Scene.Set(player, "_audios", Scene.Blank<PlayerAudios>("PlayerAudios"));
 		Scene.Set(game, "_stateMachine", new Garlalor.Utils.StateMachine("InGame", false));
 		buttons.gameObject.SetActive(true);
@@ -324,6 +337,7 @@ public class EconomyTests : HostTest {
 	public void ARushIsSpentInARun() {
 		Boot();
 		PlayerPreservation.SetConsumableCount(ConsumableType.Rush, 2);
+		InGameData.ResetTutorialGame(); // the head start itself needs the endless course (InfiniteLevel)
 		InGameConsumableButtons buttons = InRunButtons();
 		Tap(buttons, "_rushButton");
 
@@ -462,5 +476,200 @@ public class EconomyTests : HostTest {
 		}
 		Assert.Equal(prize.Description, ((TextMesh)Scene.Get(view, "_luckyDrawItemDescription")).text);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ALongPrizeListIsShuffledWithoutAThrow() {
+		Boot();
+		LuckyDrawItemConfigs draw = (LuckyDrawItemConfigs)Scene.Data(typeof(LuckyDrawItemConfigs), string.Empty);
+		var coins = ((System.Collections.Generic.Dictionary<RewardItemType, System.Collections.Generic.List<LuckyDrawItemConfig>>)Scene.Get(draw, "_typeToItems"))[RewardItemType.RewardCoin];
+		int count = coins.Count;
+		for (int i = 0; i < 200; i++) {
+			coins.Add(new LuckyDrawItemConfig { ProbabilityWeight = 1, Reward = coins[0].Reward, RewardNumber = i });
+		}
+		try {
+			for (int i = 0; i < 500; i++) {
+				Assert.Equal(count + 200 + 2 + 2, draw.InitItems().Count);
+			}
+		} finally {
+			coins.RemoveRange(count, 200);
+		}
+	}
+
+	// ---- timed boosts
+
+	[Fact]
+	public void TimedBoostsRunForTheirTimeAfterAResumeAndEnd() {
+		Boot();
+		RewardConfigs.Instance.All.Find(r => r.Type == RewardItemType.RewardNoCoinConsumptionInLevel).Delegate.RewardPlayer(null, 10);
+		RewardConfig magnet = RewardConfigs.Instance.All.Find(r => r.Type == RewardItemType.RewardContinuousPowerup);
+		magnet.Delegate.RewardPlayer(magnet, 60);
+		PlayerPreservation.SetContinuousPowerupExpirationTime(PowerupType.CoinMultiplier, DateTime.Now.AddMinutes(5).ToString());
+		Host.Pause(true);
+		Host.Pause(false);
+
+		Saved();
+		Assert.InRange(ExpirableContentManager.NoWoodenfishConsumptionRemainingSeconds, 590, 600);
+		Assert.InRange(ExpirableContentManager.GetContinuousPowerupUseRemainingSeconds(PowerupType.CoinMagnet), 1790, 1800);
+		Assert.InRange(ExpirableContentManager.GetContinuousPowerupUseRemainingSeconds(PowerupType.CoinMultiplier), 290, 300);
+		FiniteLevel level = Preload.Instance.FiniteLevelConfigs.GetLevel("C_001");
+		Assert.True(level.ConsumeWoodenfishToPlay());
+		Assert.Equal(2000, PlayerPreservation.CurrentNumOfWoodenfish);
+		Settings.IsTutorialEnabled = false;
+		InGameData.ResetInfiniteGame();
+		PlayerModel model = Model().Model;
+		model.ResetPlayerDataInRound();
+		model.RespawnPlayer(Vector3.zero);
+		Assert.True(model.CoinMagnetSkill.IsActive);
+		Assert.True(model.CoinMultiplierSkill.IsActive);
+
+		PlayerPreservation.SetNoWoodenfishConsumptionExpirationTime(DateTime.Now.AddMinutes(-1).ToString());
+		PlayerPreservation.SetContinuousPowerupExpirationTime(PowerupType.CoinMagnet, DateTime.Now.AddSeconds(-1).ToString());
+		Host.Pause(false);
+		Saved();
+		Assert.Equal(0, ExpirableContentManager.NoWoodenfishConsumptionRemainingSeconds);
+		Assert.Equal(0, ExpirableContentManager.GetContinuousPowerupUseRemainingSeconds(PowerupType.CoinMagnet));
+		Assert.Equal(string.Empty, PlayerPreservation.GetContinuousPowerupExpirationTime(PowerupType.CoinMagnet));
+		Assert.Equal(100, level.GetNumOfWoodenfishToPlay());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// ---- lives
+
+	[Fact]
+	public void LivesRefillOverTime() {
+		PlayerPreservation.NumOfLives = 2;
+		PlayerPreservation.LifeChargeStartTime = DateTime.Now.AddSeconds(-(2 * 8 * 60 + 8 * 60 - 2)).ToString();
+		PlayerLivesManager.RefreshCharge();
+		Assert.Equal(4, PlayerPreservation.NumOfLives);
+		Assert.InRange(PlayerLivesManager.ChargeRemainingSeconds, 1, 3);
+		Frames(20, 0.25f);
+
+		Saved();
+		Assert.Equal(5, PlayerPreservation.NumOfLives);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LifeBottlesRefillLivesAndTheButtonLeadsToTheShop() {
+		Boot();
+		PlayerPreservation.NumOfLives = 2;
+		PlayerLivesHud hud = Scene.Make<PlayerLivesHud>("LivesHud");
+		LifeIcons(hud);
+		bool toShop = false;
+		hud.GoToShopToChargeLife = () => toShop = true;
+		hud.gameObject.SetActive(true);
+		Host.Frame(0.02f);
+		Tap(hud, "_buyLifeBottleButton");
+
+		Saved();
+		Assert.Equal(5, PlayerPreservation.NumOfLives);
+		Assert.Equal(7, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
+		Assert.Equal("7", ((TextMesh)Scene.Get(hud, "_numOfLifeBottles")).text);
+		Assert.True(toShop);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// ---- missions
+
+	static MissionWindow Missions() {
+		Boot();
+		TalkingDataUtil.InitAccount(AccountType.Anonymous);
+		return Scene.Make<MissionWindow>("MissionWindow");
+	}
+
+	static MissionEntryView[] Entries(MissionWindow window) {
+		return ((Element2D)Scene.Get(window, "_missionEntries")).GetComponentsInChildren<MissionEntryView>();
+	}
+
+	[Fact]
+	public void TheMissionWindowListsTheLevelsMissionsAndReward() {
+		MissionWindow window = Missions();
+		window.Show(MissionWindow.PopupMode.PopupAtHome);
+		Host.Frame(0.02f);
+
+		Assert.Equal(new[] { "一局跑到500米", "一局跳跃20次", "一局获得100木鱼" },
+			Entries(window).Select(e => ((TextMesh)Scene.Get(e, "_missionDetail")).text));
+		Assert.Equal("1", ((TextMesh)Scene.Get(window, "_currentLevelText")).text);
+		Assert.Equal("x500", ((TextMesh)Scene.Get(window, "_levelRewardCount")).text);
+		Assert.Equal("3", ((TextMesh)Scene.Get(window, "_numOfUnfinishedMissions")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void MissionsMetInARunAreCompletedAndLevelThePlayerUp() {
+		MissionWindow window = Missions();
+		Settings.IsTutorialEnabled = false;
+		InGameData.ResetInfiniteGame();
+		Player player = Model();
+		player.Model.DistanceThisRound = 500;
+		player.Model.CoinCountThisRound = 100;
+		player.Statistics.NumOfActions[PlayerActionType.Jump] = 20;
+		bool next = false;
+		Assert.True(window.TryShowIfAnyMissionComplete(player, () => next = true));
+		Frames(60);
+		Tap(Alert, "_okButton");
+
+		Saved();
+		Assert.True(next);
+		Assert.Equal(2, PlayerPreservation.PlayerLevel);
+		Assert.Equal(2500, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(PlayerPreservation.IsMissionCompleted("Mission_1_Jump"));
+		Assert.Equal("使用大如来神掌", ((TextMesh)Scene.Get(Entries(window)[1], "_missionDetail")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AMissionIsSkippedForWoodenfish() {
+		MissionWindow window = Missions();
+		window.Show(MissionWindow.PopupMode.PopupAtHome);
+		Host.Frame(0.02f);
+		Tap(Entries(window)[0], "_skipButton");
+		Tap(Alert, "_okButton");
+
+		Saved();
+		Assert.True(PlayerPreservation.IsMissionCompleted("Mission_1_Distance"));
+		Assert.Equal(1500, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal("2", ((TextMesh)Scene.Get(window, "_numOfUnfinishedMissions")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SkippingNeedsWoodenfishAndTheLastSkipLevelsUp() {
+		MissionWindow window = Missions();
+		bool toShop = false;
+		window.EnterShop = () => toShop = true;
+		window.Show(MissionWindow.PopupMode.PopupAtHome);
+		Host.Frame(0.02f);
+		PlayerPreservation.CurrentNumOfWoodenfish = 499;
+		Tap(Entries(window)[0], "_skipButton");
+		Tap(Alert, "_okButton");
+		Tap(Alert, "_okButton");
+		Assert.True(toShop);
+		Assert.False(PlayerPreservation.IsMissionCompleted("Mission_1_Distance"));
+
+		PlayerPreservation.CurrentNumOfWoodenfish = 1500;
+		foreach (MissionEntryView entry in Entries(window)) {
+			Tap(entry, "_skipButton");
+			Tap(Alert, "_okButton");
+		}
+		Frames(10);
+		Tap(Alert, "_okButton");
+		Assert.Equal(2, PlayerPreservation.PlayerLevel);
+		Assert.Equal(500, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal("2", ((TextMesh)Scene.Get(window, "_currentLevelText")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TotalGoldenLeafMissionsCountThePlayersLeaves() {
+		MissionWindow window = Missions();
+		MissionConfig total = window.Configs.MissionGroups[2].Missions.Find(m => m.Type == MissionType.TotalGoldenleafMission);
+		Assert.False(total.CheckIfCompleted(null));
+		foreach (FiniteLevel level in Preload.Instance.FiniteLevelConfigs.AllLevels) {
+			PlayerPreservation.SetLevelStarCount(level.Name, 3);
+		}
+		Assert.True(total.CheckIfCompleted(null));
+		Assert.Equal("累计获得9片金叶", total.GetDescription());
 	}
 }
