@@ -672,4 +672,56 @@ public class EconomyTests : HostTest {
 		Assert.True(total.CheckIfCompleted(null));
 		Assert.Equal("累计获得9片金叶", total.GetDescription());
 	}
+
+	// ---- real money
+
+	[Fact]
+	public void TheProductListHoldsEveryRealMoneyItem() {
+		Boot();
+		Assert.True(Iap.Delegate.IsProductListLoaded);
+		Assert.Superset(new System.Collections.Generic.HashSet<string> { "W_Small", "Rush", "PermanentLife", "Wubao", "Panda",
+			"Wuzheng_Green", "ItemPackBig", IapProduct.SaveMeProductID, "cn.quaratro.upgrade3", "cn.quaratro.upgrade4",
+			IapProduct.FullUpgradeProductID }, new System.Collections.Generic.HashSet<string>(Iap.Delegate.GetProductList().Keys));
+		Assert.Equal("￥2.00", Iap.Delegate.GetProductList()["Wuzheng_Green"].formattedPrice);
+	}
+
+	[Fact]
+	public void RealMoneyPassesTheCarriersBillingOnlyWhenPaidAndNeverTheMockupPastItsDate() {
+		Boot();
+		int failed = 0;
+		ConsumableItemConfig rush = ItemManager.Instance.GetConsumableConfig(ConsumableType.Rush);
+		Assert.IsType<IapDelegateMockup>(Iap.Delegate);
+		Iap.Delegate.OnPurchaseFailed = () => failed++;
+		rush.PurchaseWithRealMoney(null);
+		Assert.Equal(1, failed);
+
+		Billing(RuntimePlatform.Android);
+		Assert.IsType<IapDelegateChinaMobliePayment>(Iap.Delegate);
+		Iap.Delegate.StartProductListRequest();
+		Iap.Delegate.OnPurchaseFailed = () => failed++;
+		Host.Frame(1.1f);
+		rush.PurchaseWithRealMoney(null);
+		Assert.Equal(2, failed);
+		Assert.Equal(0, PlayerPreservation.GetConsumableCount(ConsumableType.Rush));
+
+		ChinaMobilePayManager.Paid = true;
+		Host.Frame(1.1f);
+		rush.PurchaseWithRealMoney(null);
+		rush.PurchaseWithRealMoney(null);
+		Assert.Equal(3, failed);
+		bool saveMe = false;
+		Host.Frame(1.1f);
+		ItemManager.Instance.InstantItems[0].PurchaseWithRealMoney(() => saveMe = true);
+		Assert.True(saveMe);
+		Host.Frame(1.1f);
+		Iap.Delegate.StartPurchase("cn.quaratro.nothing", 1, 0);
+		Assert.True(Iap.Delegate.IsTransactionPending);
+		Tap(Alert, "_okButton");
+		Assert.Equal(4, failed);
+		Assert.False(Iap.Delegate.IsTransactionPending);
+
+		Saved();
+		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.Rush));
+		Assert.Empty(Host.Exceptions);
+	}
 }
