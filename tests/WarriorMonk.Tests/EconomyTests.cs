@@ -724,4 +724,55 @@ public class EconomyTests : HostTest {
 		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.Rush));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void TheStandByWindowBrowsesTheCharacters() {
+		Boot();
+		StandByWindow window = StandBy();
+		Tap(window, "_rightButton");
+		Assert.Equal(CharacterType.Wuxing, window.CurrentCharacter.Type);
+		Assert.Equal(window.CurrentCharacter.Data.Description, ((TextMesh)Scene.Get(window, "_description")).text.Replace("\n", string.Empty));
+		Tap(window, "_leftButton");
+		Tap(window, "_leftButton");
+		Assert.Equal(CharacterType.Panda, window.CurrentCharacter.Type);
+		Assert.True(window.CurrentCharacter.gameObject.activeSelf);
+		Assert.Equal("石熊猫", ((TextMesh)Scene.Get(window, "_name")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheStandByConsumableListBuysWithWoodenfishThenRealMoney() {
+		Boot();
+		ConsumableEntryView entry = Scene.Make<ConsumableEntryView>("WalkOnWater");
+		entry.gameObject.AddComponent<tk2dUIItem>();
+		Scene.Set(entry, "_consumableType", ConsumableType.WalkOnWater);
+		entry.gameObject.SetActive(true);
+		entry.GetComponent<tk2dUIItem>().Click();
+		Host.Frame(1.1f);
+		entry.GetComponent<tk2dUIItem>().Click();
+
+		Saved();
+		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.WalkOnWater));
+		Assert.Equal(1000, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal("1", ((TextMesh)Scene.Get(entry, "_count")).text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheAdButtonShowsTheComicButtonWhenNoAdCanShow() {
+		Boot();
+		typeof(AdButton).GetField("_isAdAlreadyDisplayed", Statics).SetValue(null, false);
+		AdButton ad = Scene.Make<AdButton>("AdButton");
+		ad.gameObject.AddComponent<tk2dUIItem>();
+		GameObject comic = ((Component)Scene.Get(ad, "_comicButton")).gameObject;
+		comic.SetActive(false);
+		ad.gameObject.SetActive(true);
+		ad.GetComponent<tk2dUIItem>().Click();
+
+		Assert.True(comic.activeSelf);
+		Assert.False(ad.gameObject.activeSelf);
+		ad.gameObject.SetActive(true);
+		Assert.False(ad.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
 }
