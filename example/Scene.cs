@@ -26,6 +26,7 @@ public static class Scene {
 		foreach (Type type in Managers) {
 			managers.Add(Make(type, type.Name).gameObject);
 		}
+		// the UI cameras carry tk2d's UI camera, the layers they take touches on
 		CameraManager cameras = managers[3].GetComponent<CameraManager>();
 		foreach (string uiCamera in new[] { "_uiCamera", "_popupCamera" }) {
 			((Camera)Get(cameras, uiCamera)).gameObject.AddComponent<tk2dUICamera>();
@@ -34,10 +35,6 @@ public static class Scene {
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
 		debug.AddComponent<DebugConsoleControl>();
-		// the UI cameras carry tk2d's UI camera, the layers they take touches on
-		CameraManager cameras = managers.Find(m => m.GetComponent<CameraManager>() != null).GetComponent<CameraManager>();
-		((Camera)Get(cameras, "_uiCamera")).gameObject.AddComponent<tk2dUICamera>();
-		((Camera)Get(cameras, "_popupCamera")).gameObject.AddComponent<tk2dUICamera>();
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {
