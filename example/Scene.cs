@@ -30,10 +30,18 @@ public static class Scene {
 		foreach (string uiCamera in new[] { "_uiCamera", "_popupCamera" }) {
 			((Camera)Get(cameras, uiCamera)).gameObject.AddComponent<tk2dUICamera>();
 		}
+		// the UI camera hears the game when no player camera does
+		((Camera)Get(cameras, "_uiCamera")).gameObject.AddComponent<AudioListener>();
+		// the score marker camera follows the player camera in a run, off until one starts
+		GameObject scoreMarker = ((Camera)Get(cameras, "_scoreMarkerCamera")).gameObject;
+		scoreMarker.AddComponent<ScoreMarkerCamera>();
+		scoreMarker.SetActive(false);
 		Preload preload = Make<Preload>("Preload");
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
 		debug.AddComponent<DebugConsoleControl>();
+		// the debug console is kept with Preload, as its child
+		debug.transform.parent = preload.transform;
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {

@@ -1,4 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin, GUIUtility, RectOffset): nothing is drawn and nothing is clicked; buttons return false, toggles, fields and sliders return the value given.
+// The host's part, for tests only: Host.PressButton(text) makes the next button, toggle or grid item with that text answer as clicked (once, setting GUI.changed); labels drawn are kept in Host.Labels.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -77,6 +78,26 @@ namespace UnityEngine {
 
 		public static bool changed { get; set; }
 
+		internal static readonly List<string> Pressed = new List<string>();
+
+		// a press the host made on a control with this text, taken once
+		internal static bool Take(string text) {
+			if (!Pressed.Remove(text)) {
+				return false;
+			}
+			changed = true;
+			return true;
+		}
+
+		internal static int Take(int selected, string[] texts) {
+			for (int i = 0; i < texts.Length; i++) {
+				if (Take(texts[i])) {
+					return i;
+				}
+			}
+			return selected;
+		}
+
 		public static GUISkin skin {
 			get {
 				if (_skin == null) {
@@ -88,9 +109,9 @@ namespace UnityEngine {
 			set { _skin = value; }
 		}
 
-		public static void Label(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Toggle(Rect position, bool value, GUIContent content) { return value; }
+		public static void Label(Rect position, string text) { Host.Labels.Add(text); }
+		public static bool Button(Rect position, string text) { return Take(text); }
+		public static bool Toggle(Rect position, bool value, GUIContent content) { return Take(content.text) ? !value : value; }
 		public static string TextField(Rect position, string text, int maxLength) { return text; }
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return text; }
 		public static string TextArea(Rect position, string text, int maxLength) { return text; }
@@ -106,10 +127,10 @@ namespace UnityEngine {
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
+		public static void Label(string text, params GUILayoutOption[] options) { Host.Labels.Add(text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Take(text); }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Take(text) ? !value : value; }
+		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Take(selected, texts); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
 		public static void Space(float pixels) { }
 		public static void BeginArea(Rect screenRect) { }

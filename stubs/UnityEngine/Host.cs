@@ -1,4 +1,4 @@
-// The host's part of the engine stand-in (what the Unity player does): runs frames, pauses, quits, clears; used by example/ and the tests only.
+// The host's part of the engine stand-in (what the Unity player does): runs frames, pauses, quits, clears, presses IMGUI buttons; used by example/ and the tests only.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +20,12 @@ namespace UnityEngine {
 		public static event Action<string> SceneLoaded;
 
 		public static bool IsQuitting { get; private set; }
+
+		// IMGUI: the next button, toggle or grid item drawn with this text answers as clicked, once
+		public static void PressButton(string text) { GUI.Pressed.Add(text); }
+
+		// IMGUI: the text of every label drawn since Clear
+		public static readonly List<string> Labels = new List<string>();
 
 		// a GameObject outside the scene, as a prefab is: it gets no messages, and Instantiate makes scene copies of it
 		public static GameObject Prefab(string name) { return new GameObject(name, true); }
@@ -113,6 +119,8 @@ namespace UnityEngine {
 			Input.Reset();
 			PlayerPrefs.Reload();
 			Exceptions.Clear();
+			GUI.Pressed.Clear();
+			Labels.Clear();
 		}
 
 		internal static void ReportException(Exception e) {
