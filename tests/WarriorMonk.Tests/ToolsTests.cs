@@ -180,4 +180,155 @@ public class ToolsTests : ServerTest {
 		Assert.Equal(CameraMode.InGameNoParallax, MonoSingleton<CameraManager>.Instance.Mode);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void DebugInfiniteLevelPlaysOneSegment() {
+		Boot();
+		LevelSegments segments = ScriptableObject.CreateInstance<LevelSegments>();
+		segments.Group = SceneConfigs.GetScene("InfiniteSceneConfig").InfiniteSegments.GroundSegments;
+		DebugInfiniteLevel debug = Scene.Make<DebugInfiniteLevel>("DebugInfiniteLevel");
+		Scene.Set(debug, "_segments", segments);
+		debug.gameObject.SetActive(true);
+		Press(debug, "Hard", "hard_02");
+		Until(() => Host.LoadedScene == "InGame");
+
+		FiniteLevel level = (FiniteLevel)InGameData.CurrentGame.Level;
+		Assert.Equal("hard_02", level.Name);
+		Assert.Equal(LevelDifficulty.Hard, level.LevelData.Difficulty);
+		Assert.Equal(segments.Group.Find(s => s.Name == "hard_02").LevelComponents, level.LevelData.LevelComponents);
+		Assert.Equal(20f, LevelComponentManager.LevelOffset);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LevelEditHelpRestartsTheLevelWithItsPieces() {
+		Boot();
+		Player monk = Monk();
+		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("LevelComponents/Box"));
+		box.transform.position = new Vector3(5f, 1f, 0f);
+		GameObject go = new GameObject("LevelEditHelp");
+		go.SetActive(false);
+		Component help = go.AddComponent(typeof(Player).Assembly.GetType("LevelEditHelp"));
+		Scene.Set(help, "IsInmortal", true);
+		go.SetActive(true);
+		Frames(1);
+		Assert.True(monk.Model.IsImmortal);
+		Assert.Null(InGameData.CurrentGame.Level);
+		Assert.Equal(CameraMode.InGameNoParallax, MonoSingleton<CameraManager>.Instance.Mode);
+
+		box.transform.position = Vector3.zero;
+		Press(help, "Restart");
+		Assert.Equal(new Vector3(5f, 1f, 0f), box.transform.position);
+		box.transform.position = Vector3.zero;
+		Host.PressKey(KeyCode.R);
+		Frames(1);
+		Assert.Equal(new Vector3(5f, 1f, 0f), box.transform.position);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static T Piece<T>(string id, Transform parent, float x) where T : LevelComponentConfig {
+		GameObject go = new GameObject(id);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, 0f, 0f);
+		T piece = go.AddComponent<T>();
+		piece.ID = id;
+		return piece;
+	}
+
+	[Fact]
+	public void LevelPiecesRebuildTheirTypeBoundsAndColliders() {
+		GroupLevelComponentConfig group = Piece<GroupLevelComponentConfig>("group", null, 10f);
+		SpriteLevelComponentConfig box = Piece<SpriteLevelComponentConfig>("box", group.transform, 3f);
+		box.transform.localScale = new Vector3(4f, 1f, 1f);
+		box.gameObject.AddComponent<tk2dSprite>();
+		box.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		box.Subtype = LevelComponentSubtype.Box;
+		SpriteLevelComponentConfig spike = Piece<SpriteLevelComponentConfig>("spike", group.transform, -2f);
+		spike.gameObject.AddComponent<tk2dSprite>();
+		spike.gameObject.AddComponent<BoxCollider>();
+		spike.Subtype = LevelComponentSubtype.Spike;
+		RopeLevelComponentConfig rope = Piece<RopeLevelComponentConfig>("rope", group.transform, 0f);
+		WaterLevelComponentConfig water = Piece<WaterLevelComponentConfig>("water", group.transform, 0f);
+		group.Subcomponents = new List<LevelComponentConfig> { box, spike, rope, water };
+		group.Rebuild();
+
+		Assert.Equal(LevelComponentType.Group, group.Type);
+		Assert.Equal(LevelComponentType.Sprite, box.Type);
+		Assert.Equal(new Vector2(-2f, -0.5f), box.Min);
+		Assert.Equal(new Vector2(2f, 0.5f), box.Max);
+		Assert.False(box.GetComponent<BoxCollider>().isTrigger);
+		Assert.True(spike.GetComponent<BoxCollider>().isTrigger);
+		Assert.NotNull(spike.GetComponent<Spike>());
+		Assert.Equal(LevelComponentType.Rope, rope.Type);
+		Assert.Equal(LevelComponentType.Water, water.Type);
+		Assert.Equal(new Vector2(-2.5f, -0.5f), group.Min);
+		Assert.Equal(new Vector2(5f, 0.5f), group.Max);
+
+		LevelComponentConfigGroup configs = new GameObject("configs").AddComponent<LevelComponentConfigGroup>();
+		configs.Group = new List<LevelComponentConfig> { box, rope };
+		configs.RefreshDictionaries();
+		LevelComponentConfig found;
+		Assert.True(configs.TryGetLevelComponent("rope", out found));
+		Assert.Same(rope, found);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static BezierWaypoint Waypoint(float x, float y, bool withControls = true) {
+		BezierWaypoint waypoint = new GameObject("waypoint").AddComponent<BezierWaypoint>();
+		waypoint.transform.position = new Vector3(x, y, 0f);
+		if (withControls) {
+			waypoint.LeftControlPoint = new GameObject("left").AddComponent<BezierControlPoint>();
+			waypoint.LeftControlPoint.Side = BezierControlPointSide.Left;
+			waypoint.LeftControlPoint.CurrentPosition = new Vector3(x - 1f, y, 0f);
+			waypoint.RightControlPoint = new GameObject("right").AddComponent<BezierControlPoint>();
+			waypoint.RightControlPoint.Side = BezierControlPointSide.Right;
+			waypoint.RightControlPoint.CurrentPosition = new Vector3(x + 1f, y, 0f);
+		}
+		return waypoint;
+	}
+
+	[Fact]
+	public void BezierPathGivesPointsAtTimesAndDistances() {
+		GameObject go = new GameObject("path");
+		go.SetActive(false);
+		BezierCurve curve = go.AddComponent<BezierCurve>();
+		curve.WaypointList = new List<BezierWaypoint> { Waypoint(0f, 0f), Waypoint(3f, 0f), Waypoint(99f, 9f, false), Waypoint(6f, 0f) };
+		Scene.Set(curve, "_enableDistanceCalculations", true);
+		go.SetActive(true);
+		Frames(1);
+
+		Assert.Equal(3, curve.WaypointList.Count);
+		Assert.Equal(new Vector3(3f, 0f, 0f), curve.GetPositionAtTime(0.5f));
+		Assert.Equal(new Vector3(6f, 0f, 0f), curve.GetPositionAtTime(1f));
+		Assert.Equal(4.5f, curve.GetPositionAtDistance(4.5f, 0f).x, 1);
+		Assert.Equal(5f, curve.GetPositionAtDistance(2f, 0.5f).x, 1);
+		Assert.Equal(1f / 12f, curve.TimeDelta, 4);
+		curve.OnDrawGizmos();
+
+		BezierWaypoint middle = curve.WaypointList[1];
+		middle.SetPositionOfOther(middle.LeftControlPoint, Vector3.up);
+		Assert.Equal(new Vector3(3f, 1f, 0f), middle.RightControlPoint.CurrentPosition);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SegmentsMeasureTheirExtentAndTheSerializerHandsOutPieces() {
+		LevelXmlSerializer level = new LevelXmlSerializer("level", "ClaySceneConfig", new Vector2(1f, 2f));
+		LevelSegment segment = new LevelSegment { Name = "segment", LevelComponents = new List<Subcomponent> {
+			new Subcomponent("Box", new Vector3(12f, 0.5f, -5f), Quaternion.identity, new Vector3(1f, 1f, 3f), -2f, 2f),
+			new Subcomponent("Unknown", new Vector3(20f, 0f, 0f), Quaternion.identity, Vector3.one, -1f, 1f)
+		} };
+		segment.CalculateMinMax(null, level.Scene);
+		segment.LevelComponents.ForEach(level.AddSubcomponent);
+
+		Assert.Equal(new Vector3(0f, 0.5f, 0f), segment.LevelComponents[0].Position);
+		Assert.Equal(1f, segment.LevelComponents[0].Scale.z);
+		Assert.Equal(20f, segment.LevelComponents[1].Position.x);
+		Assert.Equal(-2f, segment.MinX);
+		Assert.Equal(21f, segment.MaxX);
+		Assert.Same(SceneConfigs.GetScene("ClaySceneConfig"), level.Scene);
+		Assert.Equal("Box", level.GetLevelComponent(0).ID);
+		Assert.False(level.IsGettingEndingPoint(1));
+		Assert.True(level.IsGettingEndingPoint(2));
+	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's tk2dBaseSprite, tk2dSprite and tk2dSlicedSprite: which sprite of which collection is shown, its colour and scale, and its bounds; nothing is drawn.
+// Stand-in for 2D Toolkit's tk2dBaseSprite, tk2dSprite and tk2dSlicedSprite: which sprite of which collection is shown, its colour and scale, and its bounds; each carries the MeshRenderer it is drawn with; nothing is drawn.
 using UnityEngine;
 
 public abstract class tk2dBaseSprite : MonoBehaviour
@@ -88,10 +88,12 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	}
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dSprite : tk2dBaseSprite
 {
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
 	[SerializeField] private Vector2 _dimensions = new Vector2(50f, 50f);
