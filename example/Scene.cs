@@ -133,6 +133,9 @@ public static class Scene {
 			ListEntry(go, owner, isPrefab);
 			return go;
 		}
+		if (type == typeof(Transform)) {
+			return Child(name, owner, isPrefab).transform;
+		}
 		if (typeof(Component).IsAssignableFrom(type)) {
 			if (type.IsAbstract || depth >= 8) {
 				return null;

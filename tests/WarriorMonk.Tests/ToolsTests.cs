@@ -88,7 +88,8 @@ public class ToolsTests : ServerTest {
 	[Fact]
 	public void DebugConsoleShowsEachPage() {
 		DebugConsole console = Console();
-		Assert.NotNull(console);
+		// the gesture input of a run, which the InGame page reads once a game has been played
+		new GameObject("EasyTouch").AddComponent<EasyTouch>();
 		foreach (string title in new[] { "InGame", "States", "PlayerPreservation" }) {
 			Host.Labels.Clear();
 			Press(console, title);
