@@ -43,13 +43,14 @@ public class ToolsTests : ServerTest {
 		return Scene.Blank<AdminConsole>("Admin");
 	}
 
+	// the page drawn by OnGUI: its type toggles build the message, its button asks, OK sends
 	[Fact]
-	public void AdminCreatesRedeemCodesThatRedeemAccepts() {
+	public void AdminCreatesPackCodesThatRedeemAccepts() {
 		AdminConsole admin = Admin();
+		Frames(1);
 		List<string> before = Server.UnusedRedeemCodes();
-		Scene.Set(admin, "_rewardCount", "500");
-		Scene.Set(admin, "_redeemCodeQuantity", "2");
-		Press(admin, "创建兑换码");
+		Scene.Set(admin, "_redeemCodeQuantity", "1");
+		Press(admin, "礼包", "创建兑换码");
 		Assert.Equal("是否确定?", AlertText);
 		AlertOk();
 		Until(() => AlertText != null);
@@ -57,24 +58,25 @@ public class ToolsTests : ServerTest {
 
 		List<string> codes = Server.UnusedRedeemCodes();
 		codes.RemoveAll(before.Contains);
-		Assert.Equal(2, codes.Count);
+		Assert.Single(codes);
 		Assert.Equal("true", Reply(done => RedeemStub.Redeem(PlayerPreservation.UserNetworkID, codes[0], done, done)));
+		string inbox = Reply(done => RequestStub.RetrieveRequests(PlayerPreservation.UserNetworkID, done, done));
+		Assert.Contains("大礼包，打开后可获得" + RewardPacksConfig.Instance.GetPack("CoinPack").GetDescripition(), inbox);
+		Assert.Contains("CoinPack", inbox);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void AdminNotifiesOnePlayerWithAPack() {
+	public void AdminNotifiesAllPlayersOfCoins() {
 		AdminConsole admin = Admin();
 		Frames(1);
-		Scene.Set(admin, "_recipientName", PlayerPreservation.UserName);
-		Press(admin, "通知", "礼包", "某个玩家", "发送");
+		Scene.Set(admin, "_rewardCount", "37");
+		Press(admin, "通知", "发送");
 		AlertOk();
 		Until(() => AlertText == "Succeeded");
 
-		string pack = RewardPacksConfig.Instance.RewardPacks[0].ID;
-		string requests = Reply(done => RequestStub.RetrieveRequests(PlayerPreservation.UserNetworkID, done, done));
-		Assert.Contains(RewardPacksConfig.Instance.GetPack(pack).GetDescripition(), requests);
-		Assert.Contains(pack, requests);
+		string inbox = Reply(done => RequestStub.RetrieveRequests(PlayerPreservation.UserNetworkID, done, done));
+		Assert.Contains("打开后可获得木鱼37个", inbox);
 		Assert.Empty(Host.Exceptions);
 	}
 
