@@ -98,6 +98,9 @@ public class ToolsTests : ServerTest {
 			Assert.NotEmpty(Host.Labels);
 		}
 		Assert.Contains("Number of coins: " + PlayerPreservation.CurrentNumOfWoodenfish, Host.Labels);
+
+		console.GetComponent<DebugConsoleControl>().SwitchDebug();
+		Assert.False(console.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 
