@@ -19,6 +19,9 @@ public static class Scene {
 
 	static Dictionary<Type, List<string>> _assets;
 	static readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
+	// the objects of the scene being built: a field of one of their classes refers to them, not to a new blank
+	static readonly Dictionary<Type, Component> _sceneObjects = new Dictionary<Type, Component>();
+	static bool _buildingScreen;
 
 	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
 	public static Preload BuildPreload() {
@@ -41,6 +44,27 @@ public static class Scene {
 		}
 		preload.gameObject.SetActive(true);
 		return preload;
+	}
+
+	// the scene of a screen (HomeScreen, InGame...): the screen, and each window its parts refer to (a class with a
+	// Show method) as one of the scene's own objects, hidden; the screen itself is left inactive
+	public static T BuildScreen<T>(string name) where T : Component {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T screen = go.AddComponent<T>();
+		_sceneObjects[typeof(T)] = screen;
+		_buildingScreen = true;
+		Wire(screen, 0);
+		_buildingScreen = false;
+		_sceneObjects.Clear();
+		return screen;
+	}
+
+	// the HomeScreen scene, awake
+	public static HomeScreen BuildHomeScreen() {
+		HomeScreen home = BuildScreen<HomeScreen>("HomeScreen");
+		home.gameObject.SetActive(true);
+		return home;
 	}
 
 	// a scene object carrying T, wired and awake
@@ -107,6 +131,10 @@ public static class Scene {
 
 	static object Value(Type type, string name, Component owner, int depth) {
 		bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+		Component sceneObject;
+		if (!isPrefab && _sceneObjects.TryGetValue(type, out sceneObject)) {
+			return sceneObject;
+		}
 		if (type == typeof(string)) {
 			return string.Empty;
 		}
@@ -129,7 +157,19 @@ public static class Scene {
 			if (type.IsAbstract || depth >= 8) {
 				return null;
 			}
-			Component child = Child(name, owner, isPrefab).AddComponent(type);
+			bool window = _buildingScreen && !isPrefab && type.GetMethod("Show") != null;
+			GameObject parent = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
+			if (window) {
+				parent.SetActive(false);
+			}
+			Component child = type == typeof(Transform) ? parent.transform : parent.AddComponent(type);
+			if (window) {
+				_sceneObjects[type] = child;
+			}
+			// a sprite shows the first sprite of its collection: a blank collection holds it, blank
+			if (child is tk2dSpriteCollectionData) {
+				((tk2dSpriteCollectionData)child).GetSpriteIdByName(name);
+			}
 			if (child.GetComponent<tk2dUIItem>() == null) {
 				child.gameObject.AddComponent<tk2dUIItem>();
 			}

@@ -125,6 +125,7 @@ public class InGameConsumableButtons : MonoBehaviour
 		_walkOnWaterButton.OnClick -= OnClickWalkOnWaterButton;
 		_rushButton.OnClick -= OnClickRushButton;
 		_doubleBuddhaPalmButton.OnClick -= OnClickDoubleBuddhaPalmButton;
+		_giftBagButton.UIItem.OnClick -= OnGiftBagButtonClicked;
 	}
 
 	private void Destroy ()

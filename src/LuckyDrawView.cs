@@ -67,7 +67,7 @@ public class LuckyDrawView : MonoBehaviour
 		_closeButton.OnClick += Hide;
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		_startButton.OnDown -= StartButtonOnDown;
 		_startButton.OnRelease -= StartButtonOnRelease;

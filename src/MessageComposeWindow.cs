@@ -47,7 +47,7 @@ public class MessageComposeWindow : MonoBehaviour
 		_closeButton.OnClick += Hide;
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		_sendButton.OnClick -= SendMessage;
 		_closeButton.OnClick -= Hide;

@@ -83,10 +83,12 @@ public class SettingsWindow : MonoBehaviour {
     }
 
     void OnDisable() {
+        _aboutButton.uiItem.OnClick -= ShowCreditWindow;
         _backButton.OnClick -= HideSettingsWindow;
         _musicToggleButton.OnToggle -= OnMusicToggled;
         _sfxToggleButton.OnToggle -= OnSfxToggled;
         _tutorialToggleButton.OnToggle -= OnTutorialToggled;
+        _buttonsControlButtonGroup.OnChange -= ButtonsControlButtonGroup_OnChange;
         _debugToggleButton.OnToggle -= OnDebugToggled;
         _moreAppsButton.OnClick -= ShowMoreApps;
 

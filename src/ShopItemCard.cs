@@ -598,7 +598,7 @@ public class ShopItemCard : MonoBehaviour
     _fullUpgradeButton.OnClick += FullUpgradeItem;
   }
 
-  void Destroy()
+  void OnDestroy()
   {
     _flipButton.OnClick -= FlipCard;
     _backButton.OnClick -= FlipCard;

@@ -154,7 +154,7 @@ namespace UnityEngine {
 			while (any) {
 				any = false;
 				foreach (MonoBehaviour b in LiveBehaviours(false)) {
-					if (!b._started && b.enabled && b._awoken) {
+					if (!b._started && b.enabled && b._awoken && b.gameObject.activeInHierarchy) {
 						b._started = true;
 						any = true;
 						Messages.Send(b, "Start", null);

@@ -1,0 +1,356 @@
+using System;
+using System.Collections.Generic;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+using Xunit;
+
+// The home screen and the windows it opens (J09-J15, J83, J109-J113, check-in, gift bag, lucky draw, login, missions,
+// profile, shop, stand-by), on the HomeScreen scene as Scene builds it after boot.
+public class HomeScreenTests : HostTest {
+	internal static T F<T>(object o, string field) { return (T)Scene.Get(o, field); }
+
+	internal static bool Shown(object o, string field) {
+		object v = Scene.Get(o, field);
+		return (v as GameObject ?? ((Component)v).gameObject).activeInHierarchy;
+	}
+
+	internal static string Text(object o, string field) { return F<TextMesh>(o, field).text; }
+
+	internal static HomeScreen Home(Action<HomeScreen> beforeAwake = null) {
+		Boot();
+		HomeScreen home = Scene.BuildScreen<HomeScreen>("HomeScreen");
+		StandByWindow standBy = F<StandByWindow>(home, "_standByWindow");
+		List<Character> monks = new List<Character>();
+		foreach (CharacterConfig c in MonoSingleton<CharacterManager>.Instance.Characters) {
+			GameObject monk = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Characters/" + c.PrefabName));
+			monk.transform.parent = standBy.transform;
+			monks.Add(monk.GetComponent<Character>());
+		}
+		Scene.Set(standBy, "_monks", monks);
+		Scene.Set(F<PlayerLivesHud>(standBy, "_playerLivesHud"), "_lifeIcons", Blanks(5));
+		EntryRow(F<PlayerProfileWindow>(home, "_playerProfileWindow"));
+		if (beforeAwake != null) {
+			beforeAwake(home);
+		}
+		home.gameObject.SetActive(true);
+		Frames(1);
+		return home;
+	}
+
+	// the leaderboard's row prefab is drawn on a sliced sprite
+	internal static void EntryRow(PlayerProfileWindow profile) {
+		F<EntryView>(F<LeaderboardPage>(profile, "_leaderboardPage"), "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
+	}
+
+	internal static List<GameObject> Blanks(int count) {
+		List<GameObject> list = new List<GameObject>();
+		for (int i = 0; i < count; i++) {
+			list.Add(new GameObject("blank" + i));
+		}
+		return list;
+	}
+
+	// a button whose handler the scene connects: its message target and method
+	internal static void Press(tk2dUIItem item, Component target, string method) {
+		item.sendMessageTarget = target.gameObject;
+		item.SendMessageOnClickMethodName = method;
+		item.Click();
+	}
+
+	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
+
+	internal static void Click(object o, string field) { F<tk2dUIItem>(o, field).Click(); }
+
+	[Fact]
+	public void EnteringTheHomeScreenShowsTheMonkAndItsButtons() {
+		HomeScreen home = Home();
+		Assert.Equal(CameraMode.UI, MonoSingleton<CameraManager>.Instance.Mode);
+		Assert.NotNull(F<Transform>(home, "_player").GetComponentInChildren<Character>());
+		Assert.True(Shown(home, "_shopButton"));
+		Assert.Same(F<Transform>(home, "_homeScene"), F<ShopButton>(home, "_shopButton").transform.parent);
+		Assert.True(Shown(home, "_hand"));
+		Assert.True(Shown(home, "_eventButton"));
+		Assert.False(Shown(home, "_telecomButton"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void HomeScreenCloudsAndAdButtonAnimate() {
+		HomeScreen home = Home();
+		Camera ui = MonoSingleton<CameraManager>.Instance.UICamera;
+		ui.orthographicSize = 5f;
+		Frames(5);
+		Assert.InRange(ui.orthographicSize, 7f, 9.9f);
+		F<tk2dUIItem>(home, "_playerProfileButton").Press();
+		Assert.Equal(Color.white, F<tk2dSprite>(home, "_flagGlow").color);
+
+		HomeScreenCloud cloud = Scene.Blank<HomeScreenCloud>("Cloud");
+		cloud.transform.localPosition = new Vector3(32.99f, 0f, 0f);
+		AdButton ad = Scene.Make<AdButton>("AdButton");
+		ad.gameObject.AddComponent<tk2dUIItem>();
+		ad.gameObject.SetActive(true);
+		Frames(1, 1f);
+		Assert.Equal(-33f, cloud.transform.localPosition.x);
+		Assert.Equal(1f - Mathf.PingPong(Time.time * 0.5f, 1f), F<tk2dSprite>(ad, "_beam").color.a, 3);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StartButtonLoadsTheTutorialRunOrOpensTheStandByWindow() {
+		HomeScreen home = Home();
+		Settings.IsTutorialEnabled = false;
+		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
+		StandByWindow standBy = F<StandByWindow>(home, "_standByWindow");
+		Assert.True(standBy.gameObject.activeSelf);
+		Assert.False(home.gameObject.activeSelf);
+		Click(standBy, "_closeButton");
+		Assert.True(home.gameObject.activeSelf);
+		Assert.False(standBy.gameObject.activeSelf);
+
+		Settings.IsTutorialEnabled = true;
+		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
+		Assert.Equal("TutorialGameMode", InGameData.CurrentGame.GetType().Name);
+		Until(() => Host.LoadedScene == "InGame");
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void EventButtonShowsTheEventNotice() {
+		HomeScreen home = Home();
+		Click(home, "_eventButton");
+		EventWindow events = F<EventWindow>(home, "_eventWindow");
+		Assert.True(events.gameObject.activeSelf);
+		Assert.NotEmpty(Text(events, "_eventText"));
+		Click(events, "_closeButton");
+		Assert.False(events.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SettingsOpensFromHomeFilledFromTheSavedSettingsAndGoesBack() {
+		HomeScreen home = Home();
+		Click(home, "_settingsButton");
+		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
+		Frames(1);
+		Assert.False(home.gameObject.activeSelf);
+		Assert.True(settings.gameObject.activeSelf);
+		Assert.Equal("版本号: 1.7.3710", Text(settings, "_versionNumber"));
+		Assert.True(F<tk2dUIToggleButton>(settings, "_musicToggleButton").IsOn);
+		Assert.True(F<tk2dUIToggleButton>(settings, "_tutorialToggleButton").IsOn);
+		Assert.True(Shown(settings, "_debugButtonGroup"));
+		Assert.False(Shown(settings, "_sendDataToServer"));
+		Assert.False(Shown(settings, "_fetchDataFromServer"));
+		Click(settings, "_backButton");
+		Assert.False(settings.gameObject.activeSelf);
+		Assert.True(home.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SettingsTogglesSaveAndApplyMusicSoundTutorialAndControls() {
+		SettingsWindow settings = null;
+		HomeScreen home = Home(h => {
+			settings = F<SettingsWindow>(h, "_settingsWindow");
+			Scene.Set(F<tk2dUIToggleButtonGroup>(settings, "_buttonsControlButtonGroup"), "_toggleBtns", new[] {
+				F<tk2dUIToggleButton>(settings, "_doubleButtonControlToggleButton"), F<tk2dUIToggleButton>(settings, "_screenTouchControlToggleButton") });
+		});
+		Click(home, "_settingsButton");
+		AudioManager audio = MonoSingleton<AudioManager>.Instance;
+		F<tk2dUIToggleButton>(settings, "_musicToggleButton").uiItem.Click();
+		F<tk2dUIToggleButton>(settings, "_sfxToggleButton").uiItem.Click();
+		F<tk2dUIToggleButton>(settings, "_tutorialToggleButton").uiItem.Click();
+		F<tk2dUIToggleButton>(settings, "_doubleButtonControlToggleButton").uiItem.Click();
+		Assert.False(Settings.IsMusicEnabled);
+		Assert.True(F<AudioSource>(audio, "_bgmAudioSource").mute);
+		Assert.False(Settings.IsSoundEffectEnabled);
+		Assert.True(F<AudioSource>(audio, "_uiAudioSource").mute);
+		Assert.False(Settings.IsTutorialEnabled);
+		Assert.True(Settings.IsButtonControlEnabled);
+		F<tk2dUIToggleButton>(settings, "_screenTouchControlToggleButton").uiItem.Click();
+		Assert.False(Settings.IsButtonControlEnabled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void DebugToggleShowsAndHidesTheDebugConsole() {
+		HomeScreen home = Home();
+		Click(home, "_settingsButton");
+		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
+		GameObject debug = F<GameObject>(MonoSingleton<Preload>.Instance, "_debug");
+		F<tk2dUIToggleButton>(settings, "_debugToggleButton").uiItem.Click();
+		Assert.True(debug.activeSelf);
+		F<tk2dUIToggleButton>(settings, "_debugToggleButton").uiItem.Click();
+		Assert.False(debug.activeSelf);
+	}
+
+	[Fact]
+	public void CreditsRollFromSettingsAndGoBack() {
+		HomeScreen home = Home();
+		Click(home, "_settingsButton");
+		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
+		F<tk2dUITweenItem>(settings, "_aboutButton").uiItem.Click();
+		CreditWindow credits = F<CreditWindow>(settings, "_creditWindow");
+		Assert.True(credits.gameObject.activeInHierarchy);
+		Assert.False(settings.gameObject.activeSelf);
+		Assert.False(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
+		Assert.NotEmpty(Text(credits, "_declaration"));
+		Transform pane = F<GameObject>(credits, "_creditInfoPane").transform;
+		Frames(10);
+		Assert.Equal(-9f + 10 * 0.02f, pane.position.y, 3);
+		pane.SetPositionY(37.5f);
+		Frames(1);
+		Assert.Equal(-9f + 0.02f, pane.position.y, 3);
+		Click(credits, "_backButton");
+		Assert.True(settings.gameObject.activeSelf);
+		Assert.True(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AfterARunTheUnlockedLevelsBannerLeadsToTheLevelMap() {
+		HomeScreen home = Home(h => PlayerPreservation.NumOfGamesPlayed = 1);
+		AchievementBanner banner = F<AchievementBanner>(MonoSingleton<AlertManager>.Instance, "_achievementBanner");
+		Assert.True(banner.gameObject.activeSelf);
+		Assert.Equal(LocalizedStrings.POPUP_UNLOCK_FINITE_LEVELS, Text(banner, "_messageText"));
+		Assert.True(Shown(home, "_hand"));
+		Click(banner, "_okButton");
+		Assert.False(home.gameObject.activeSelf);
+		Assert.True(F<LevelsScreen>(home, "_levelsScreen").gameObject.activeSelf);
+		Assert.False(PlayerPreservation.IsLevelLocked("C_001"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void CheckinWindowMarksTheStreakAndOffersTheDaysReward() {
+		HomeScreen home = Home();
+		home.ForceToShowCheckinWindow();
+		CheckinWindow checkin = F<CheckinWindow>(home, "_checkinWindow");
+		Assert.Equal("2", Text(checkin, "_daysInARowText"));
+		List<RewardItemTile> tiles = F<List<RewardItemTile>>(checkin, "_tiles");
+		Assert.Equal(25, tiles.Count);
+		Assert.True(Shown(tiles[1], "_checkIcon"));
+		Assert.False(Shown(tiles[2], "_checkIcon"));
+
+		checkin.Show(2, true);
+		Assert.False(F<tk2dUIItem>(checkin, "_closeButton").enabled);
+		Frames(6);
+		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
+		Assert.True(alert.gameObject.activeSelf);
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		Click(alert, "_okButton");
+		Assert.Equal(woodenfish + 200, PlayerPreservation.CurrentNumOfWoodenfish);
+		Click(checkin, "_closeButton");
+		Assert.False(checkin.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void GiftBagButtonOpensThePaneWhoseBuyButtonReachesTheItemPack() {
+		HomeScreen home = Home();
+		F<GiftBagButton>(home, "_giftBagButton").UIItem.Click();
+		GiftBagPane pane = F<GiftBagPane>(home, "_giftBagPane");
+		Assert.True(pane.gameObject.activeInHierarchy);
+		Assert.True(Shown(pane, "_grayMask"));
+		ItemPack big = MonoSingleton<ItemManager>.Instance.GetItemPack(ItemPackType.ItemPackBig);
+		Assert.Equal(big.RealMoneyPrice + "元", Text(pane, "_giftBagPrice"));
+		Click(pane, "_buyButton");
+		Assert.Same(big, Iap.Delegate.OnPurchaseSucceeded.Target);
+		Iap.Delegate.OnPurchaseSucceeded();
+		Assert.False(pane.gameObject.activeSelf);
+		F<GiftBagButton>(home, "_giftBagButton").UIItem.Click();
+		Click(pane, "_closeButton");
+		Assert.False(pane.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LuckyDrawSpinsWhileHeldAndGrantsThePrizeOnRelease() {
+		LuckyDrawView draw = null;
+		HomeScreen home = Home(h => {
+			draw = F<LuckyDrawView>(h, "_luckyDraw");
+			List<LuckyDrawItemCard> cards = new List<LuckyDrawItemCard>();
+			for (int i = 0; i < 8; i++) {
+				cards.Add(Scene.Make<LuckyDrawItemCard>("Card"));
+				cards[i].transform.parent = draw.transform;
+				cards[i].gameObject.SetActive(true);
+			}
+			Scene.Set(draw, "_luckyDrawItemCards", cards);
+			Scene.Set(draw, "_speed", 0.05f);
+			PlayerPreservation.SetLastLuckyDrawTime(string.Empty);
+		});
+		home.ForceToShowLuckyDraw();
+		Frames(1);
+		tk2dUIItem start = F<tk2dUIItem>(draw, "_startButton");
+		start.Press();
+		Frames(5);
+		Assert.Empty(PlayerPreservation.GetLastLuckyDrawTime());
+		start.Release();
+		Frames(60);
+		Assert.NotEmpty(PlayerPreservation.GetLastLuckyDrawTime());
+		Assert.Equal(F<LuckyDrawItemConfig>(draw, "_luckDrawItem").Description, Text(draw, "_luckyDrawItemDescription").Replace("\n", ""));
+		Click(draw, "_closeButton");
+		Assert.False(draw.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LoginWindowOffersWeiboAndGuestLoginAndGoesBack() {
+		HomeScreen home = Home();
+		home.ShowLoginWindow();
+		LoginWindow login = F<LoginWindow>(home, "_loginWindow");
+		Assert.False(home.gameObject.activeSelf);
+		Assert.Equal(LocalizedStrings.CONNECT_WITH_WEIBO, Text(login, "_socialPalformText"));
+		Assert.False(Shown(login, "_connectQZoneButton"));
+		Click(login, "_tryGameButton");
+		Assert.True(F<LoadingIndicator>(MonoSingleton<AlertManager>.Instance, "_loadingIndicator").gameObject.activeSelf);
+		Click(login, "_closeButton");
+		Assert.False(login.gameObject.activeSelf);
+		Assert.True(home.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void MissionsButtonShowsTheCurrentMissions() {
+		HomeScreen home = Home();
+		Click(home, "_missionsButton");
+		MissionWindow missions = F<MissionWindow>(home, "_missionWindow");
+		Assert.True(missions.gameObject.activeInHierarchy);
+		Assert.InRange(F<Element2D>(missions, "_missionEntries").ChildElements.Count, 1, 3);
+		Assert.Equal(PlayerPreservation.PlayerLevel.ToString(), Text(missions, "_currentLevelText"));
+		Click(missions, "_closeButton");
+		Assert.False(missions.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ProfileButtonShowsTheLeaderboardTabAndStatsAndGoesBack() {
+		HomeScreen home = Home();
+		PlayerPreservation.BestDistance = 321;
+		Click(home, "_playerProfileButton");
+		PlayerProfileWindow profile = F<PlayerProfileWindow>(home, "_playerProfileWindow");
+		Assert.False(home.gameObject.activeSelf);
+		Assert.True(Shown(profile, "_leaderboardPage"));
+		Assert.False(Shown(profile, "_statsPage"));
+		F<tk2dUIToggleButtonGroup>(profile, "_toggleButtonGroup").SelectedIndex = 0;
+		StatsPage stats = F<StatsPage>(profile, "_statsPage");
+		Assert.True(stats.gameObject.activeInHierarchy);
+		Assert.Equal(LocalizedStrings.BEST_DISTANCE + ":   321m", Text(stats, "_bestDistance"));
+		F<tk2dUIToggleButtonGroup>(profile, "_toggleButtonGroup").SelectedIndex = 2;
+		Assert.True(Shown(profile, "_friendsPage"));
+		Click(profile, "_backButton");
+		Assert.False(profile.gameObject.activeSelf);
+		Assert.True(home.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ShopButtonOpensTheShopAndItsBackButtonReturnsHome() {
+		HomeScreen home = Home();
+		F<ShopButton>(home, "_shopButton").UIItem.Click();
+		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
+		Assert.True(shop.gameObject.activeInHierarchy);
+		Assert.False(home.gameObject.activeSelf);
+		Press(F<tk2dUIItem>(shop, "_backButton"), shop, "Hide");
+		Assert.False(shop.gameObject.activeSelf);
+		Assert.True(home.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+using Xunit;
+using static HomeScreenTests;
+
+// The level map (J33-J37, J44, J46): its marks, a locked level's message, the level detail window and its start.
+public class LevelMapTests : HostTest {
+	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
+
+	// the HomeScreen scene with the map's marks for C_001..C_003, as the scene lays them on the path
+	static LevelsScreen Map(out HomeScreen home) {
+		LevelsScreen levels = null;
+		home = Home(h => {
+			levels = F<LevelsScreen>(h, "_levelsScreen");
+			FiniteLevelPath path = F<FiniteLevelPath>(levels, "_finiteLevelPath");
+			foreach (FiniteLevelNode node in path.FiniteLevels.AllLevelNodes) {
+				FiniteLevelMark mark = Scene.Make<FiniteLevelMark>(node.Level.LevelName);
+				mark.Level = node.Level;
+				Scene.Set(F<StarsHud>(mark.View, "_stars"), "_starIcons", Blanks(3));
+				mark.transform.parent = path.transform;
+				mark.gameObject.SetActive(true);
+				path.AllMarks.Add(mark);
+			}
+		});
+		return levels;
+	}
+
+	static FiniteLevelMarkView View(LevelsScreen levels, int i) { return F<FiniteLevelPath>(levels, "_finiteLevelPath").AllMarks[i].View; }
+
+	static FiniteLevelDetailWindow Detail(LevelsScreen levels) { return F<FiniteLevelDetailWindow>(levels, "_levelDetailWindow"); }
+
+	[Fact]
+	public void LevelMapShowsLocksStarsBadgesAndTheDistanceToUnlock() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		PlayerPreservation.UnlockLevel("C_001");
+		PlayerPreservation.PassLevel("C_001");
+		PlayerPreservation.SetLevelStarCount("C_001", 2);
+		PlayerPreservation.PassLevelChallengeMode("C_001");
+		Press(new GameObject("LevelsButton").AddComponent<tk2dUIItem>(), home, "EnterLevelSelectionScreen");
+		Frames(1);
+		Assert.False(home.gameObject.activeSelf);
+		Assert.True(levels.gameObject.activeSelf);
+		Assert.False(Shown(View(levels, 0), "_lock"));
+		Assert.True(Shown(View(levels, 0), "_thumbupIcon"));
+		Assert.True(Shown(View(levels, 0), "_heroRing"));
+		List<GameObject> stars = F<List<GameObject>>(F<StarsHud>(View(levels, 0), "_stars"), "_starIcons");
+		Assert.True(stars[1].activeSelf);
+		Assert.False(stars[2].activeSelf);
+		Assert.True(Shown(View(levels, 2), "_lock"));
+		Assert.True(Shown(View(levels, 1), "_distanceToUnlock"));
+		Assert.Equal("500m", Text(View(levels, 1), "_distanceToUnlockText"));
+		Click(levels, "_backButton");
+		Assert.True(home.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void OpeningTheMapUnlocksTheLevelTheBestDistanceReaches() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		PlayerPreservation.UnlockLevel("C_001");
+		PlayerPreservation.PassLevel("C_001");
+		PlayerPreservation.BestDistance = 500;
+		levels.Show();
+		Assert.False(PlayerPreservation.IsLevelLocked("C_002"));
+		Assert.True(PlayerPreservation.IsLevelLocked("C_003"));
+	}
+
+	[Fact]
+	public void TappingALockedLevelSaysWhatUnlocksIt() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		levels.Show();
+		Frames(1);
+		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
+		View(levels, 1).GetComponent<tk2dUIItem>().Click();
+		Assert.True(alert.gameObject.activeSelf);
+		Assert.Equal(string.Format(LocalizedStrings.POPUP_NO_ENOUGH_DISTANCE, 500), Text(alert, "_messageText").Replace("\n", ""));
+		Click(alert, "_okButton");
+		PlayerPreservation.BestDistance = 1200;
+		levels.Hide();
+		levels.Show();
+		View(levels, 2).GetComponent<tk2dUIItem>().Click();
+		Assert.Equal(LocalizedStrings.POPUP_NEED_TO_FINISH_PRE_LEVELS, Text(alert, "_messageText").Replace("\n", ""));
+		Assert.False(Detail(levels).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TappingALevelShowsItsDetailsAndModes() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		levels.Show();
+		Frames(1);
+		View(levels, 0).GetComponent<tk2dUIItem>().Click();
+		FiniteLevelDetailWindow detail = Detail(levels);
+		Assert.True(detail.gameObject.activeInHierarchy);
+		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_001_TITLE"), Text(detail, "_title"));
+		Assert.Equal("0", Text(detail, "_numOfAttempts"));
+		Assert.Equal("100", Text(detail, "_coinsToPlayText"));
+		Assert.True(Shown(detail, "_checkPointMode"));
+		F<tk2dUIToggleButtonGroup>(detail, "_radioButtonGroup").SelectedIndex = 1;
+		Assert.True(Shown(detail, "_challengeMode"));
+		Assert.False(Shown(detail, "_checkPointMode"));
+		Click(detail, "_closeButton");
+		Assert.False(detail.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StartButtonTakesTheFeeAndLoadsTheLevelOrOffersTheShop() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		levels.Show();
+		Frames(1);
+		View(levels, 0).GetComponent<tk2dUIItem>().Click();
+		FiniteLevelDetailWindow detail = Detail(levels);
+		PlayerPreservation.CurrentNumOfWoodenfish = 50;
+		Click(detail, "_startButton");
+		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
+		Assert.True(alert.gameObject.activeSelf);
+		Click(alert, "_okButton");
+		Assert.True(MonoSingleton<Preload>.Instance.ShopScreen.gameObject.activeSelf);
+		Assert.False(levels.gameObject.activeSelf);
+		MonoSingleton<Preload>.Instance.ShopScreen.Hide();
+
+		PlayerPreservation.CurrentNumOfWoodenfish = 150;
+		Click(detail, "_startButton");
+		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(InGameData.IfUseCheckpoint);
+		Until(() => Host.LoadedScene == "InGame");
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ALevelAskedForOnLoadOpensItsDetails() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		PlayerPreservation.UnlockLevel("C_002");
+		LevelsScreen.LevelNeedToShowOnLoad = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_002");
+		levels.Show();
+		Frames(1);
+		Assert.True(Detail(levels).gameObject.activeSelf);
+		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_002_TITLE"), Text(Detail(levels), "_title"));
+		Assert.Null(LevelsScreen.LevelNeedToShowOnLoad);
+	}
+
+	[Fact]
+	public void FreePlayTimerCountsDown() {
+		HomeScreen home;
+		LevelsScreen levels = Map(out home);
+		levels.Show();
+		Frames(1);
+		Assert.False(Shown(levels, "_noCoinConsumptionRemainingTimeText"));
+		PlayerPreservation.SetNoWoodenfishConsumptionExpirationTime(DateTime.Now.AddMinutes(10).ToString());
+		ExpirableContentManager.UpdateAllTime();
+		Frames(1);
+		Assert.True(Shown(levels, "_noCoinConsumptionRemainingTimeText"));
+		Assert.Matches("^(9:5\\d|10:00)$", Text(levels, "_noCoinConsumptionRemainingTimeText"));
+	}
+}
