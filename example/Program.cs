@@ -1,5 +1,5 @@
 // The start: does the Unity player's part. It opens the splash scene, lets the game load the Preload scene
-// (built by Scene, as the scene would hold it) and ask for the home screen, sends a pause and a resume,
+// (built by Scene, as the scene would hold it) and the home screen, sends a pause and a resume,
 // and prints the state the game reached.
 using System;
 using Garlalor.WarriorMonk;
@@ -10,6 +10,8 @@ public static class Program {
 		Host.SceneLoaded += name => {
 			if (name == "Preload") {
 				Scene.BuildPreload();
+			} else if (name == "HomeScreen") {
+				Scene.BuildHomeScreen();
 			}
 		};
 		SplashScreen splash = Scene.Make<SplashScreen>("SplashScreen");
@@ -26,6 +28,7 @@ public static class Program {
 
 		Console.WriteLine();
 		Console.WriteLine("scene:          " + Host.LoadedScene);
+		Console.WriteLine("home screen:    " + (UnityEngine.Object.FindObjectOfType(typeof(HomeScreen)) != null ? "shown" : "missing"));
 		Console.WriteLine("first launch:   " + PlayerPreservation.GetFirstLuanchTime());
 		Console.WriteLine("woodenfish:     " + PlayerPreservation.CurrentNumOfWoodenfish);
 		Console.WriteLine("life bottles:   " + PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));

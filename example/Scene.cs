@@ -33,6 +33,10 @@ public static class Scene {
 		foreach (string uiCamera in new[] { "_uiCamera", "_popupCamera" }) {
 			((Camera)Get(cameras, uiCamera)).gameObject.AddComponent<tk2dUICamera>();
 		}
+		// the alert manager's popups wait hidden until they are called
+		foreach (string popup in new[] { "_alertWindow", "_achievementBanner", "_dialogueWindow", "_loadingIndicator" }) {
+			((Component)Get(managers[0].GetComponent<AlertManager>(), popup)).gameObject.SetActive(false);
+		}
 		Preload preload = Make<Preload>("Preload");
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
@@ -46,8 +50,8 @@ public static class Scene {
 		return preload;
 	}
 
-	// the scene of a screen (HomeScreen, InGame...): the screen, and each window its parts refer to (a class with a
-	// Show method) as one of the scene's own objects, hidden; the screen itself is left inactive
+	// the scene of a screen (HomeScreen, InGame...): the screen, and each window its parts refer to as one of the
+	// scene's own objects, hidden; the screen itself is left inactive
 	public static T BuildScreen<T>(string name) where T : Component {
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
@@ -65,6 +69,12 @@ public static class Scene {
 		HomeScreen home = BuildScreen<HomeScreen>("HomeScreen");
 		home.gameObject.SetActive(true);
 		return home;
+	}
+
+	// a window: shown by its Show method, closed by its own close or back button
+	static bool IsWindow(Type type) {
+		return type.GetMethod("Show") != null && Array.Exists(type.GetFields(Fields), f => f.FieldType == typeof(tk2dUIItem)
+			&& (f.Name.IndexOf("close", StringComparison.OrdinalIgnoreCase) >= 0 || f.Name.IndexOf("back", StringComparison.OrdinalIgnoreCase) >= 0));
 	}
 
 	// a scene object carrying T, wired and awake
@@ -157,12 +167,16 @@ public static class Scene {
 			if (type.IsAbstract || depth >= 8) {
 				return null;
 			}
-			bool window = _buildingScreen && !isPrefab && type.GetMethod("Show") != null;
+			bool window = _buildingScreen && !isPrefab && IsWindow(type);
 			GameObject parent = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
 			if (window) {
 				parent.SetActive(false);
 			}
 			Component child = type == typeof(Transform) ? parent.transform : parent.AddComponent(type);
+			Renderer renderer = child.GetComponent<Renderer>();
+			if (renderer != null && renderer.material == null) {
+				renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
+			}
 			if (window) {
 				_sceneObjects[type] = child;
 			}
@@ -174,7 +188,7 @@ public static class Scene {
 				child.gameObject.AddComponent<tk2dUIItem>();
 			}
 			child.gameObject.AddComponent<BoxCollider>();
-			Wire(child, depth + 1);
+			Wire(child, window ? 0 : depth + 1);
 			ListEntry(child.gameObject, owner, isPrefab);
 			return child;
 		}

@@ -58,6 +58,7 @@ namespace UnityEngine {
 				}
 			}
 			Input._keysDown.Clear();
+			Input._mouseDown = Input._mouseUp = false;
 			FlushDestroys();
 			if (_pendingScene != null) {
 				string scene = _pendingScene;
@@ -73,6 +74,14 @@ namespace UnityEngine {
 
 		// a key held down during the next frame (the Back and Menu keys of a device)
 		public static void PressKey(KeyCode key) { Input._keysDown.Add(key); }
+
+		// the mouse (a touch, on a device) moved to a screen position; its button pressed (true) or released (false)
+		// during the next frame
+		public static void Mouse(Vector3 position, bool? press = null) {
+			Input._mousePosition = position;
+			Input._mouseDown = press == true;
+			Input._mouseUp = press == false;
+		}
 
 		public static void Pause(bool pause) {
 			if (pause) {

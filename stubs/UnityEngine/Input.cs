@@ -1,4 +1,4 @@
-// Stand-in for Unity's Screen and Input: a fixed 960x640 landscape screen, and no input device (no touch, no mouse button; a key only when the host presses one).
+// Stand-in for Unity's Screen and Input: a fixed 960x640 landscape screen, and no input device (no touch; the mouse and a key only as the host moves and presses them).
 using System;
 using System.Collections.Generic;
 
@@ -40,22 +40,29 @@ namespace UnityEngine {
 	public static class Input {
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount { get { return 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return _mousePosition; } }
 
 		// there are no touches: any index is out of bounds, as in Unity
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }
 		public static bool GetKey(KeyCode key) { return _keysDown.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 
 		// keys the host presses for the next frame (Host.PressKey)
 		internal static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 
+		// the mouse where the host put it; its left button pressed or released during the next frame (Host.Mouse)
+		internal static Vector3 _mousePosition;
+		internal static bool _mouseDown;
+		internal static bool _mouseUp;
+
 		internal static void Reset() {
 			multiTouchEnabled = true;
 			_keysDown.Clear();
+			_mousePosition = Vector3.zero;
+			_mouseDown = _mouseUp = false;
 		}
 	}
 }

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using Garlalor.Utils;
 using Garlalor.WarriorMonk;
 using UnityEngine;
 using Xunit;
 using static HomeScreenTests;
 
-// The alerts and popups of AlertManager (J82), the loading screen and masks (J11, J12), and the inbox window, on the
-// Preload scene after boot.
+// The alerts and popups of AlertManager (J82), the loading screen and masks (J11, J12), the inbox window, and the UI
+// parts screens are built of (J138, J139, J145, J146), on the Preload scene after boot.
 public class WindowTests : HostTest {
 	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
 
@@ -168,6 +169,140 @@ public class WindowTests : HostTest {
 		Click(inbox, "_closeButton");
 		Assert.False(inbox.gameObject.activeSelf);
 		Assert.True(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// a press at the screen centre, a move by dx pixels over the next frame, a release on the frame after
+	static void Drag(float dx) {
+		Host.Mouse(new Vector3(480f, 320f, 0f), true);
+		Frames(1);
+		Host.Mouse(new Vector3(480f + dx, 320f, 0f));
+		Frames(1);
+		Host.Mouse(new Vector3(480f + dx, 320f, 0f), false);
+		Frames(1);
+	}
+
+	static float Units(float dx) {
+		Camera ui = MonoSingleton<CameraManager>.Instance.UICamera;
+		return ui.ScreenToWorldPoint(new Vector3(480f + dx, 0f, 0f)).x - ui.ScreenToWorldPoint(new Vector3(480f, 0f, 0f)).x;
+	}
+
+	[Fact]
+	public void DraggingAScrollAreaMovesItsElementFlingsItBackAndReportsTheMargin() {
+		Boot();
+		DraggableArea.InputEnabled = true;
+		DraggableElement drag = Scene.Make<DraggableElement>("Drag");
+		drag.OrthographicCamera = MonoSingleton<CameraManager>.Instance.UICamera;
+		Scene.Set(drag, "_isHorizontalMode", true);
+		drag.BoundsMin = new Vector2(-5f, -5f);
+		drag.BoundsMax = new Vector2(5f, 5f);
+		drag.CurrentElement.Max = new Vector2(14f, 1f);
+		float over = -1f;
+		drag.OnDragOverLeftMargin = d => over = d;
+		drag.gameObject.SetActive(true);
+		Transform element = drag.CurrentElement.transform;
+		Assert.Equal(-5f, element.position.x);
+		Host.Mouse(new Vector3(480f, 320f, 0f), true);
+		Frames(1);
+		Host.Mouse(new Vector3(580f, 320f, 0f));
+		Frames(1);
+		Assert.Equal(-5f + Units(100f), element.position.x, 3);
+		Assert.False(tk2dUIManager.Instance.InputEnabled);
+		Host.Mouse(new Vector3(580f, 320f, 0f), false);
+		Frames(1);
+		Assert.True(tk2dUIManager.Instance.InputEnabled);
+		Assert.Equal(Units(100f), over, 3);
+		Frames(6);
+		Assert.Equal(-5f, element.position.x, 3);
+		Assert.False(drag.IsOverRightMargin());
+		Drag(-500f);
+		Frames(6);
+		Assert.True(drag.IsOverRightMargin());
+		Assert.Equal(-9f, element.position.x, 3);
+	}
+
+	[Fact]
+	public void SwipingAPagerMovesOnePageAndReportsIt() {
+		Boot();
+		DraggableArea.InputEnabled = true;
+		SwipeControl swipe = Scene.Make<SwipeControl>("Pager");
+		swipe.OrthographicCamera = MonoSingleton<CameraManager>.Instance.UICamera;
+		Scene.Set(swipe, "_isHorizontalMode", true);
+		Scene.Set(swipe, "_anchorDistance", 10f);
+		swipe.BoundsMin = new Vector2(-50f, -50f);
+		swipe.BoundsMax = new Vector2(50f, 50f);
+		for (int i = 0; i < 3; i++) {
+			new GameObject("Page").transform.parent = swipe.transform;
+		}
+		int page = -1;
+		swipe.OnAnchorChange += p => page = p;
+		swipe.gameObject.SetActive(true);
+		Assert.Equal(20f, swipe.transform.GetChild(2).position.x);
+		Drag(-100f);
+		Assert.Equal(1, page);
+		Frames(5);
+		Assert.Equal(-10f, swipe.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void Tk2dBoundsAndUiTimeAnimateUiWhileTheGameIsPaused() {
+		Boot();
+		GameObject art = new GameObject("Art");
+		tk2dSpriteCollectionData collection = art.AddComponent<tk2dSpriteCollectionData>();
+		collection.spriteDefinitions = new[] {
+			new tk2dSpriteDefinition { name = "a", boundsData = new[] { Vector3.zero, new Vector3(2f, 2f, 0f) } },
+			new tk2dSpriteDefinition { name = "b", boundsData = new[] { Vector3.one, new Vector3(2f, 4f, 0f) } } };
+		tk2dStaticSpriteBatcher batcher = art.AddComponent<tk2dStaticSpriteBatcher>();
+		batcher.batchedSprites = new[] {
+			new tk2dBatchedSprite { spriteCollection = collection },
+			new tk2dBatchedSprite { spriteCollection = collection, position = new Vector3(4f, 1f, 0f), localScale = Vector3.one * 2f } };
+		Assert.Equal(new Bounds(new Vector3(2.5f, 1f, 0f), new Vector3(7f, 4f, 0f)), batcher.GetBounds());
+
+		GameObject go = new GameObject("Animated");
+		go.SetActive(false);
+		tk2dSprite sprite = go.AddComponent<tk2dSprite>();
+		sprite.SetSprite(collection, 1);
+		Assert.Equal(new Vector2(0f, -1f), sprite.GetMin());
+		Assert.Equal(new Vector2(2f, 3f), sprite.GetMax());
+		tk2dSpriteAnimation library = art.AddComponent<tk2dSpriteAnimation>();
+		library.clips = new[] { new tk2dSpriteAnimationClip { name = "blink", fps = 10f, frames = new[] {
+			new tk2dSpriteAnimationFrame { spriteCollection = collection }, new tk2dSpriteAnimationFrame { spriteCollection = collection, spriteId = 1 } } } };
+		tk2dUISpriteAnimator animator = go.AddComponent<tk2dUISpriteAnimator>();
+		Scene.Set(animator, "_library", library);
+		go.SetActive(true);
+		tk2dUIManager.Instance.enabled = true;
+		animator.Play("blink");
+		Time.timeScale = 0f;
+		Frames(2, 0.06f);
+		Assert.Equal(1, sprite.spriteId);
+		Assert.Equal(0.06f, tk2dUITime.deltaTime, 4);
+	}
+
+	[Fact]
+	public void SmallSceneComponentsSpinHideKeepAlignAndLocalize() {
+		Boot();
+		SelfSpinning spin = Scene.Blank<SelfSpinning>("Spin");
+		NoRuntimeRenderer hidden = Scene.Make<NoRuntimeRenderer>("Hidden");
+		hidden.gameObject.AddComponent<MeshRenderer>();
+		hidden.gameObject.SetActive(true);
+		Scene.Blank<DontDestroyOnLoad>("Kept");
+		Window window = Scene.Blank<Window>("Window");
+		window.AlignCornersToScreen();
+		float halfWidth = CameraUtil.GetCameraHalfWidth(MonoSingleton<CameraManager>.Instance.UICamera);
+		Assert.Equal(-halfWidth, window.LeftTopCorner.transform.localPosition.x);
+		Assert.Equal(halfWidth, window.RightBottomCorner.transform.localPosition.x);
+		LocalizedTextMesh text = Scene.Make<LocalizedTextMesh>("Text");
+		Scene.Set(text, "_stringId", "OK");
+		text.renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
+		text.gameObject.SetActive(true);
+		Frames(1, 0.25f);
+		Assert.Equal(25f, spin.transform.eulerAngles.y, 3);
+		Assert.False(hidden.renderer.enabled);
+		Assert.Equal(LocalizedStrings.OK, text.GetComponent<TextMesh>().text);
+		Application.LoadLevel("Elsewhere");
+		Frames(1);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(DontDestroyOnLoad)));
+		Assert.True(spin == null);
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+using Xunit;
+using static HomeScreenTests;
+
+// The stand-by window (at home), and the InGame scene's windows and HUDs on their own: the save-me window, both end
+// screens (J42, J44), the HUDs. The InGame object itself is left asleep: the run is not started here.
+public class InGameScreenTests : HostTest {
+	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
+
+	// a window of the InGame scene taken out of the sleeping InGame object, still hidden
+	static T Window<T>(Func<InGame, T> window, out InGame ingame) where T : Component {
+		Boot();
+		ingame = Scene.BuildScreen<InGame>("InGame");
+		T w = window(ingame);
+		w.gameObject.SetActive(false);
+		w.transform.parent = null;
+		return w;
+	}
+
+	static StandByWindow StandBy(out HomeScreen home) {
+		home = Home(h => Settings.IsTutorialEnabled = false);
+		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
+		return F<StandByWindow>(home, "_standByWindow");
+	}
+
+	[Fact]
+	public void StandByShowsTheCharacterAndBrowsesToOthersToBuy() {
+		HomeScreen home;
+		StandByWindow standBy = StandBy(out home);
+		List<Character> monks = F<List<Character>>(standBy, "_monks");
+		Assert.Equal(CharacterType.Wuzheng, standBy.CurrentCharacter.Type);
+		Assert.Equal(standBy.CurrentCharacter.Data.Name, Text(standBy, "_name"));
+		Assert.Equal("2000", Text(standBy, "_woodenFishCount"));
+		Assert.False(Shown(standBy, "_lock"));
+		Assert.False(Shown(standBy, "_buyButton"));
+		Assert.True(Shown(standBy, "_startButton"));
+		Click(standBy, "_rightButton");
+		Assert.True(monks[1].gameObject.activeSelf);
+		Assert.False(monks[0].gameObject.activeSelf);
+		Assert.Equal(monks[1].Data.Name, Text(standBy, "_name"));
+		Assert.True(Shown(standBy, "_lock"));
+		Assert.True(Shown(standBy, "_buyButton"));
+		Assert.Equal(monks[1].Data.Price + "元", Text(standBy, "_realMoneyToBuy"));
+		Click(standBy, "_leftButton");
+		Click(standBy, "_leftButton");
+		Assert.Same(monks[monks.Count - 1], standBy.CurrentCharacter);
+		Frames(20);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StandByStartSpendsALifeAndLoadsTheRun() {
+		HomeScreen home;
+		StandByWindow standBy = StandBy(out home);
+		PlayerLivesHud lives = F<PlayerLivesHud>(standBy, "_playerLivesHud");
+		Frames(1);
+		Assert.Equal("已满", Text(lives, "_chargeTimer"));
+		Assert.Equal("10", Text(lives, "_numOfLifeBottles"));
+		Click(standBy, "_startButton");
+		Assert.Equal(4, PlayerPreservation.NumOfLives);
+		Assert.False(F<List<GameObject>>(lives, "_lifeIcons")[4].activeSelf);
+		Until(() => Host.LoadedScene == "InGame");
+		Assert.Equal("InfiniteGameMode", InGameData.CurrentGame.GetType().Name);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StandByGiftBagAndLifeBottleButtonsOpenThePaneAndTheShop() {
+		HomeScreen home;
+		StandByWindow standBy = StandBy(out home);
+		GiftBagPane pane = F<GiftBagPane>(home, "_giftBagPane");
+		F<GiftBagButton>(standBy, "_gifBagButton").UIItem.Click();
+		Assert.True(pane.gameObject.activeInHierarchy);
+		Assert.Same(standBy.transform, pane.transform.parent);
+		Assert.False(Shown(pane, "_grayMask"));
+		Assert.False(Shown(standBy, "_consumablePane"));
+		Click(pane, "_closeButton");
+		Assert.True(Shown(standBy, "_consumablePane"));
+
+		Click(F<PlayerLivesHud>(standBy, "_playerLivesHud"), "_buyLifeBottleButton");
+		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
+		Assert.False(standBy.gameObject.activeSelf);
+		Assert.True(F<Element2D>(shop.Content, "_consumablePage").gameObject.activeInHierarchy);
+		shop.Hide();
+		Assert.True(standBy.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void SaveMeWindowShowsItsPriceAndRanking() {
+		InGame ingame;
+		SaveMeWindow saveMe = Window(g => g.Player.InGameUI.SaveMeView, out ingame);
+		saveMe.gameObject.SetActive(true);
+		Assert.Equal("WoodenFish", F<tk2dSprite>(saveMe, "_currencyIcon").CurrentSprite.name);
+		Assert.True(saveMe.UpgradeButton.gameObject.activeSelf);
+		saveMe.Price = 3;
+		Assert.Equal("300", Text(saveMe, "_priceText"));
+		saveMe.SetRankingInfo(0.5, 120);
+		Assert.Equal(string.Format("您已超过全球{0:P}的师兄，\n离第一名还有{1}米", 0.5, 120), Text(saveMe, "_rankingText"));
+		PlayerPreservation.NumOfSaveMe = 1;
+		saveMe.Price = 3;
+		Assert.Equal("3元", Text(saveMe, "_priceText"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void EndlessEndScreenShowsTheRunAndSlidesToMissionsProfileShopAndGiftBag() {
+		InGame ingame;
+		InfiniteLevelEndScreen end = Window(g => g.InfiniteLevelEndScreen, out ingame);
+		PlayerProfileWindow profile = F<PlayerProfileWindow>(end, "_playerProfileWindow");
+		EntryRow(profile);
+		end.gameObject.SetActive(true);
+		end.CurrentDistance = 1234;
+		end.CurrentCoinCount = 56;
+		end.CurrentArrowCount = 7;
+		Assert.Equal("1234m", Text(end, "_currentDistanceText"));
+		Assert.Equal("56", Text(end, "_currentCoinCountText"));
+		Assert.Equal("7", Text(end, "_currentArrowCountText"));
+		MissionWindow missions = F<MissionWindow>(end, "_missionWindow");
+		Assert.True(missions.gameObject.activeInHierarchy);
+		Assert.False(Shown(missions, "_closeButton"));
+		Transform windows = F<Transform>(end, "_windowsParent");
+		Click(end, "_missionButton");
+		Frames(7);
+		Assert.Equal(-20f, windows.localPosition.y, 3);
+		Assert.True(Shown(end, "_backButton"));
+		Click(end, "_backButton");
+		Frames(7);
+		Assert.Equal(0f, windows.localPosition.y, 3);
+		Assert.True(Shown(end, "_homeButton"));
+
+		Click(end, "_leaderboardButton");
+		Assert.True(profile.gameObject.activeSelf);
+		Assert.False(end.gameObject.activeSelf);
+		Click(profile, "_backButton");
+		Assert.True(end.gameObject.activeSelf);
+		F<GiftBagButton>(end, "_giftBagButton").UIItem.Click();
+		Assert.True(ingame.GiftBagPane.gameObject.activeInHierarchy);
+		Assert.True(Shown(ingame.GiftBagPane, "_grayMask"));
+		Click(ingame.GiftBagPane, "_closeButton");
+		F<ShopButton>(end, "_shopButton").UIItem.Click();
+		Assert.False(end.gameObject.activeSelf);
+		MonoSingleton<Preload>.Instance.ShopScreen.Hide();
+		Assert.True(end.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static FiniteLevelEndScreen StoryEnd(out InGame ingame) {
+		FiniteLevelEndScreen end = Window(g => g.FiniteLevelEndScreen, out ingame);
+		Scene.Set(end, "_gradeColors", new[] { Color.white, Color.green, Color.blue, Color.yellow });
+		StarsHud stars = F<StarsHud>(end, "_starsHud");
+		Scene.Set(stars, "_starIcons", Blanks(3));
+		Scene.Set(stars, "_starShines", new List<ParticleEmitter> { null, null, null });
+		Scene.Set(stars, "_audioClips", new List<AudioClip> { null, null, null });
+		TreasureChestsView chests = F<TreasureChestsView>(end, "_treasureBoxReward");
+		Scene.Set(chests, "_treasureChests", new List<tk2dSprite> { Scene.Blank<tk2dSprite>("Chest"), Scene.Blank<tk2dSprite>("Chest"), Scene.Blank<tk2dSprite>("Chest") });
+		end.gameObject.SetActive(true);
+		FiniteLevel level = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_001");
+		InGameData.ResetFiniteGame(level, true);
+		end.SetCurrentFiniteLevel(level);
+		return end;
+	}
+
+	[Fact]
+	public void StoryEndScreenGradesTheLevelAnimatesItsStarsAndOpensAChest() {
+		InGame ingame;
+		FiniteLevelEndScreen end = StoryEnd(out ingame);
+		PlayerPreservation.PlayerLevel = 1000;
+		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_001_TITLE"), Text(end, "_title"));
+		Assert.Equal("100", Text(end, "_priceToReplay"));
+		Assert.True(Shown(end, "_checkPointMode"));
+		end.IsSuccess = true;
+		end.LevelStarCount = 3;
+		end.SetLevelResult(true, 0, 3, false, false);
+		Assert.Equal(LocalizedStrings.FINITE_MES_PERFECT, Text(end, "_gradeText"));
+		Assert.Equal(Color.yellow, F<tk2dSprite>(end, "_grade").color);
+		end.SetModeBasedOnLevelResult();
+		GameObject star = F<List<GameObject>>(F<StarsHud>(end, "_starsHud"), "_starIcons")[2];
+		Assert.Equal(Vector3.zero, star.transform.localScale);
+		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
+		Assert.False(alert.gameObject.activeSelf);
+		Until(() => alert.gameObject.activeSelf);
+		Assert.Equal(Vector3.one, star.transform.localScale);
+		Assert.Equal("TreasureChest_Empty", F<List<tk2dSprite>>(F<TreasureChestsView>(end, "_treasureBoxReward"), "_treasureChests")[0].CurrentSprite.name);
+		Click(alert, "_okButton");
+		Assert.Equal(2100, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StoryEndScreenReplayWithoutTheFeeOffersTheCoinsPage() {
+		InGame ingame;
+		FiniteLevelEndScreen end = StoryEnd(out ingame);
+		PlayerPreservation.CurrentNumOfWoodenfish = 10;
+		Click(end, "_restartButton");
+		Click(F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow"), "_okButton");
+		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
+		Assert.False(end.gameObject.activeSelf);
+		Assert.True(F<Element2D>(shop.Content, "_coinsPage").gameObject.activeInHierarchy);
+		shop.Hide();
+		Assert.True(end.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void HudsShowTheirValues() {
+		Boot();
+		LevelHud level = Scene.Make<LevelHud>("LevelHud");
+		Scene.Set(level, "_levelIcons", Blanks(4));
+		Scene.Set(level, "_levelGrayIcons", Blanks(4));
+		level.SetLevel(2, 3);
+		Assert.Equal(new[] { true, true, false, false }, F<List<GameObject>>(level, "_levelIcons").ConvertAll(g => g.activeSelf).ToArray());
+		Assert.Equal(new[] { true, true, true, false }, F<List<GameObject>>(level, "_levelGrayIcons").ConvertAll(g => g.activeSelf).ToArray());
+		DistanceHud distance = Scene.Blank<DistanceHud>("DistanceHud");
+		distance.SetDistance(42);
+		Assert.Equal(LocalizedStrings.CURRENT_DISTANCE + "42", distance.GetComponent<TextMesh>().text);
+		TimerHud timer = Scene.Blank<TimerHud>("TimerHud");
+		Assert.Equal("0 : 0", Text(timer, "_textMesh"));
+		PlayerPreservation.BestDistance = 777;
+		PlayerInfoBoard board = Scene.Blank<PlayerInfoBoard>("Board");
+		Frames(1);
+		Assert.Equal("777m", Text(board, "_bestDistance"));
+		Assert.Equal("2000", Text(board, "_coinsCount"));
+		Assert.Equal("0/9", Text(board, "_goldenleafCount"));
+		Assert.Empty(Host.Exceptions);
+	}
+}
