@@ -16,6 +16,12 @@ public class HomeScreenTests : HostTest {
 
 	internal static string Text(object o, string field) { return F<TextMesh>(o, field).text; }
 
+	internal static bool Up(Component c) { return c.gameObject.activeSelf; }
+
+	internal static AlertWindow Alert { get { return F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow"); } }
+
+	internal static ShopScreen Shop { get { return MonoSingleton<Preload>.Instance.ShopScreen; } }
+
 	internal static HomeScreen Home(Action<HomeScreen> beforeAwake = null) {
 		Boot();
 		HomeScreen home = Scene.BuildScreen<HomeScreen>("HomeScreen");
@@ -57,12 +63,10 @@ public class HomeScreenTests : HostTest {
 		item.Click();
 	}
 
-	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
-
 	internal static void Click(object o, string field) { F<tk2dUIItem>(o, field).Click(); }
 
 	[Fact]
-	public void EnteringTheHomeScreenShowsTheMonkAndItsButtons() {
+	public void EnteringHomeShowsTheMonkAndButtons() {
 		HomeScreen home = Home();
 		Assert.Equal(CameraMode.UI, MonoSingleton<CameraManager>.Instance.Mode);
 		Assert.NotNull(F<Transform>(home, "_player").GetComponentInChildren<Character>());
@@ -75,7 +79,28 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void HomeScreenCloudsAndAdButtonAnimate() {
+	public void ComingBackShowsTheSalesmanThenTheGiftBag() {
+		Home();
+		PlayerPreservation.NumOfGamesPlayed = 1;
+		HomeScreen again = null;
+		Action<string> build = name => again = Scene.BuildHomeScreen();
+		Host.SceneLoaded += build;
+		try {
+			LoadingManager.LoadScene("HomeScreen", true);
+			Until(() => again != null);
+		} finally {
+			Host.SceneLoaded -= build;
+		}
+		Frames(2);
+		Assert.True(Shown(again, "_salesmanDialogue"));
+		Frames(50);
+		Assert.False(Shown(again, "_salesmanDialogue"));
+		Assert.True(Shown(again, "_giftBagPane"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void HomeCameraGlowCloudsAndAdButtonAnimate() {
 		HomeScreen home = Home();
 		Camera ui = MonoSingleton<CameraManager>.Instance.UICamera;
 		ui.orthographicSize = 5f;
@@ -96,16 +121,16 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void StartButtonLoadsTheTutorialRunOrOpensTheStandByWindow() {
+	public void StartLoadsTheTutorialOrOpensStandBy() {
 		HomeScreen home = Home();
 		Settings.IsTutorialEnabled = false;
 		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
 		StandByWindow standBy = F<StandByWindow>(home, "_standByWindow");
-		Assert.True(standBy.gameObject.activeSelf);
-		Assert.False(home.gameObject.activeSelf);
+		Assert.True(Up(standBy));
+		Assert.False(Up(home));
 		Click(standBy, "_closeButton");
-		Assert.True(home.gameObject.activeSelf);
-		Assert.False(standBy.gameObject.activeSelf);
+		Assert.True(Up(home));
+		Assert.False(Up(standBy));
 
 		Settings.IsTutorialEnabled = true;
 		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
@@ -115,24 +140,24 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void EventButtonShowsTheEventNotice() {
+	public void EventButtonShowsTheNotice() {
 		HomeScreen home = Home();
 		Click(home, "_eventButton");
 		EventWindow events = F<EventWindow>(home, "_eventWindow");
-		Assert.True(events.gameObject.activeSelf);
+		Assert.True(Up(events));
 		Assert.NotEmpty(Text(events, "_eventText"));
 		Click(events, "_closeButton");
-		Assert.False(events.gameObject.activeSelf);
+		Assert.False(Up(events));
 	}
 
 	[Fact]
-	public void SettingsOpensFromHomeFilledFromTheSavedSettingsAndGoesBack() {
+	public void SettingsShowTheSavedSettingsAndGoBack() {
 		HomeScreen home = Home();
 		Click(home, "_settingsButton");
 		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
 		Frames(1);
-		Assert.False(home.gameObject.activeSelf);
-		Assert.True(settings.gameObject.activeSelf);
+		Assert.False(Up(home));
+		Assert.True(Up(settings));
 		Assert.Equal("版本号: 1.7.3710", Text(settings, "_versionNumber"));
 		Assert.True(F<tk2dUIToggleButton>(settings, "_musicToggleButton").IsOn);
 		Assert.True(F<tk2dUIToggleButton>(settings, "_tutorialToggleButton").IsOn);
@@ -140,13 +165,13 @@ public class HomeScreenTests : HostTest {
 		Assert.False(Shown(settings, "_sendDataToServer"));
 		Assert.False(Shown(settings, "_fetchDataFromServer"));
 		Click(settings, "_backButton");
-		Assert.False(settings.gameObject.activeSelf);
-		Assert.True(home.gameObject.activeSelf);
+		Assert.False(Up(settings));
+		Assert.True(Up(home));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void SettingsTogglesSaveAndApplyMusicSoundTutorialAndControls() {
+	public void SettingsTogglesSaveAndApply() {
 		SettingsWindow settings = null;
 		HomeScreen home = Home(h => {
 			settings = F<SettingsWindow>(h, "_settingsWindow");
@@ -171,7 +196,7 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void DebugToggleShowsAndHidesTheDebugConsole() {
+	public void DebugToggleShowsTheConsole() {
 		HomeScreen home = Home();
 		Click(home, "_settingsButton");
 		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
@@ -183,14 +208,14 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void CreditsRollFromSettingsAndGoBack() {
+	public void CreditsRollAndGoBack() {
 		HomeScreen home = Home();
 		Click(home, "_settingsButton");
 		SettingsWindow settings = F<SettingsWindow>(home, "_settingsWindow");
 		F<tk2dUITweenItem>(settings, "_aboutButton").uiItem.Click();
 		CreditWindow credits = F<CreditWindow>(settings, "_creditWindow");
 		Assert.True(credits.gameObject.activeInHierarchy);
-		Assert.False(settings.gameObject.activeSelf);
+		Assert.False(Up(settings));
 		Assert.False(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
 		Assert.NotEmpty(Text(credits, "_declaration"));
 		Transform pane = F<GameObject>(credits, "_creditInfoPane").transform;
@@ -200,27 +225,27 @@ public class HomeScreenTests : HostTest {
 		Frames(1);
 		Assert.Equal(-9f + 0.02f, pane.position.y, 3);
 		Click(credits, "_backButton");
-		Assert.True(settings.gameObject.activeSelf);
+		Assert.True(Up(settings));
 		Assert.True(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void AfterARunTheUnlockedLevelsBannerLeadsToTheLevelMap() {
+	public void UnlockedLevelsBannerLeadsToTheMap() {
 		HomeScreen home = Home(h => PlayerPreservation.NumOfGamesPlayed = 1);
 		AchievementBanner banner = F<AchievementBanner>(MonoSingleton<AlertManager>.Instance, "_achievementBanner");
-		Assert.True(banner.gameObject.activeSelf);
+		Assert.True(Up(banner));
 		Assert.Equal(LocalizedStrings.POPUP_UNLOCK_FINITE_LEVELS, Text(banner, "_messageText"));
 		Assert.True(Shown(home, "_hand"));
 		Click(banner, "_okButton");
-		Assert.False(home.gameObject.activeSelf);
+		Assert.False(Up(home));
 		Assert.True(F<LevelsScreen>(home, "_levelsScreen").gameObject.activeSelf);
 		Assert.False(PlayerPreservation.IsLevelLocked("C_001"));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void CheckinWindowMarksTheStreakAndOffersTheDaysReward() {
+	public void CheckinMarksTheStreakAndRewardsTheDay() {
 		HomeScreen home = Home();
 		home.ForceToShowCheckinWindow();
 		CheckinWindow checkin = F<CheckinWindow>(home, "_checkinWindow");
@@ -233,18 +258,17 @@ public class HomeScreenTests : HostTest {
 		checkin.Show(2, true);
 		Assert.False(F<tk2dUIItem>(checkin, "_closeButton").enabled);
 		Frames(6);
-		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
-		Assert.True(alert.gameObject.activeSelf);
+		Assert.True(Up(Alert));
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
-		Click(alert, "_okButton");
+		Click(Alert, "_okButton");
 		Assert.Equal(woodenfish + 200, PlayerPreservation.CurrentNumOfWoodenfish);
 		Click(checkin, "_closeButton");
-		Assert.False(checkin.gameObject.activeSelf);
+		Assert.False(Up(checkin));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void GiftBagButtonOpensThePaneWhoseBuyButtonReachesTheItemPack() {
+	public void GiftBagPaneBuyReachesTheItemPack() {
 		HomeScreen home = Home();
 		F<GiftBagButton>(home, "_giftBagButton").UIItem.Click();
 		GiftBagPane pane = F<GiftBagPane>(home, "_giftBagPane");
@@ -255,15 +279,15 @@ public class HomeScreenTests : HostTest {
 		Click(pane, "_buyButton");
 		Assert.Same(big, Iap.Delegate.OnPurchaseSucceeded.Target);
 		Iap.Delegate.OnPurchaseSucceeded();
-		Assert.False(pane.gameObject.activeSelf);
+		Assert.False(Up(pane));
 		F<GiftBagButton>(home, "_giftBagButton").UIItem.Click();
 		Click(pane, "_closeButton");
-		Assert.False(pane.gameObject.activeSelf);
+		Assert.False(Up(pane));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void LuckyDrawSpinsWhileHeldAndGrantsThePrizeOnRelease() {
+	public void LuckyDrawSpinsAndGrantsThePrize() {
 		LuckyDrawView draw = null;
 		HomeScreen home = Home(h => {
 			draw = F<LuckyDrawView>(h, "_luckyDraw");
@@ -288,27 +312,27 @@ public class HomeScreenTests : HostTest {
 		Assert.NotEmpty(PlayerPreservation.GetLastLuckyDrawTime());
 		Assert.Equal(F<LuckyDrawItemConfig>(draw, "_luckDrawItem").Description, Text(draw, "_luckyDrawItemDescription").Replace("\n", ""));
 		Click(draw, "_closeButton");
-		Assert.False(draw.gameObject.activeSelf);
+		Assert.False(Up(draw));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void LoginWindowOffersWeiboAndGuestLoginAndGoesBack() {
+	public void LoginWindowLogsInAsGuestAndGoesBack() {
 		HomeScreen home = Home();
 		home.ShowLoginWindow();
 		LoginWindow login = F<LoginWindow>(home, "_loginWindow");
-		Assert.False(home.gameObject.activeSelf);
+		Assert.False(Up(home));
 		Assert.Equal(LocalizedStrings.CONNECT_WITH_WEIBO, Text(login, "_socialPalformText"));
 		Assert.False(Shown(login, "_connectQZoneButton"));
 		Click(login, "_tryGameButton");
 		Assert.True(F<LoadingIndicator>(MonoSingleton<AlertManager>.Instance, "_loadingIndicator").gameObject.activeSelf);
 		Click(login, "_closeButton");
-		Assert.False(login.gameObject.activeSelf);
-		Assert.True(home.gameObject.activeSelf);
+		Assert.False(Up(login));
+		Assert.True(Up(home));
 	}
 
 	[Fact]
-	public void MissionsButtonShowsTheCurrentMissions() {
+	public void MissionsButtonShowsTheMissions() {
 		HomeScreen home = Home();
 		Click(home, "_missionsButton");
 		MissionWindow missions = F<MissionWindow>(home, "_missionWindow");
@@ -316,17 +340,17 @@ public class HomeScreenTests : HostTest {
 		Assert.InRange(F<Element2D>(missions, "_missionEntries").ChildElements.Count, 1, 3);
 		Assert.Equal(PlayerPreservation.PlayerLevel.ToString(), Text(missions, "_currentLevelText"));
 		Click(missions, "_closeButton");
-		Assert.False(missions.gameObject.activeSelf);
+		Assert.False(Up(missions));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void ProfileButtonShowsTheLeaderboardTabAndStatsAndGoesBack() {
+	public void ProfileShowsItsTabsAndGoesBack() {
 		HomeScreen home = Home();
 		PlayerPreservation.BestDistance = 321;
 		Click(home, "_playerProfileButton");
 		PlayerProfileWindow profile = F<PlayerProfileWindow>(home, "_playerProfileWindow");
-		Assert.False(home.gameObject.activeSelf);
+		Assert.False(Up(home));
 		Assert.True(Shown(profile, "_leaderboardPage"));
 		Assert.False(Shown(profile, "_statsPage"));
 		F<tk2dUIToggleButtonGroup>(profile, "_toggleButtonGroup").SelectedIndex = 0;
@@ -336,21 +360,20 @@ public class HomeScreenTests : HostTest {
 		F<tk2dUIToggleButtonGroup>(profile, "_toggleButtonGroup").SelectedIndex = 2;
 		Assert.True(Shown(profile, "_friendsPage"));
 		Click(profile, "_backButton");
-		Assert.False(profile.gameObject.activeSelf);
-		Assert.True(home.gameObject.activeSelf);
+		Assert.False(Up(profile));
+		Assert.True(Up(home));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void ShopButtonOpensTheShopAndItsBackButtonReturnsHome() {
+	public void ShopOpensAndReturnsHome() {
 		HomeScreen home = Home();
 		F<ShopButton>(home, "_shopButton").UIItem.Click();
-		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
-		Assert.True(shop.gameObject.activeInHierarchy);
-		Assert.False(home.gameObject.activeSelf);
-		Press(F<tk2dUIItem>(shop, "_backButton"), shop, "Hide");
-		Assert.False(shop.gameObject.activeSelf);
-		Assert.True(home.gameObject.activeSelf);
+		Assert.True(Shop.gameObject.activeInHierarchy);
+		Assert.False(Up(home));
+		Press(F<tk2dUIItem>(Shop, "_backButton"), Shop, "Hide");
+		Assert.False(Up(Shop));
+		Assert.True(Up(home));
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -8,13 +8,10 @@ using static HomeScreenTests;
 // The stand-by window (at home), and the InGame scene's windows and HUDs on their own: the save-me window, both end
 // screens (J42, J44), the HUDs. The InGame object itself is left asleep: the run is not started here.
 public class InGameScreenTests : HostTest {
-	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
-
 	// a window of the InGame scene taken out of the sleeping InGame object, still hidden
-	static T Window<T>(Func<InGame, T> window, out InGame ingame) where T : Component {
+	static T Window<T>(Func<InGame, T> window) where T : Component {
 		Boot();
-		ingame = Scene.BuildScreen<InGame>("InGame");
-		T w = window(ingame);
+		T w = window(Scene.BuildScreen<InGame>("InGame"));
 		w.gameObject.SetActive(false);
 		w.transform.parent = null;
 		return w;
@@ -27,7 +24,7 @@ public class InGameScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void StandByShowsTheCharacterAndBrowsesToOthersToBuy() {
+	public void StandByShowsAndBrowsesCharacters() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
 		List<Character> monks = F<List<Character>>(standBy, "_monks");
@@ -37,6 +34,12 @@ public class InGameScreenTests : HostTest {
 		Assert.False(Shown(standBy, "_lock"));
 		Assert.False(Shown(standBy, "_buyButton"));
 		Assert.True(Shown(standBy, "_startButton"));
+		F<UpgradeButton>(standBy, "_upgradeButton").GetComponent<tk2dUIItem>().Click();
+		Frames(4);
+		Assert.True(Up(F<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane")));
+		Assert.False(Shown(standBy, "_consumablePane"));
+		Click(F<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane"), "_backButton");
+		Assert.True(Shown(standBy, "_consumablePane"));
 		Click(standBy, "_rightButton");
 		Assert.True(monks[1].gameObject.activeSelf);
 		Assert.False(monks[0].gameObject.activeSelf);
@@ -52,7 +55,7 @@ public class InGameScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void StandByStartSpendsALifeAndLoadsTheRun() {
+	public void StandByStartSpendsALife() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
 		PlayerLivesHud lives = F<PlayerLivesHud>(standBy, "_playerLivesHud");
@@ -68,7 +71,7 @@ public class InGameScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void StandByGiftBagAndLifeBottleButtonsOpenThePaneAndTheShop() {
+	public void StandByGiftBagAndLifeBottleButtons() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
 		GiftBagPane pane = F<GiftBagPane>(home, "_giftBagPane");
@@ -81,18 +84,16 @@ public class InGameScreenTests : HostTest {
 		Assert.True(Shown(standBy, "_consumablePane"));
 
 		Click(F<PlayerLivesHud>(standBy, "_playerLivesHud"), "_buyLifeBottleButton");
-		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
-		Assert.False(standBy.gameObject.activeSelf);
-		Assert.True(F<Element2D>(shop.Content, "_consumablePage").gameObject.activeInHierarchy);
-		shop.Hide();
-		Assert.True(standBy.gameObject.activeSelf);
+		Assert.False(Up(standBy));
+		Assert.True(F<Element2D>(Shop.Content, "_consumablePage").gameObject.activeInHierarchy);
+		Shop.Hide();
+		Assert.True(Up(standBy));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void SaveMeWindowShowsItsPriceAndRanking() {
-		InGame ingame;
-		SaveMeWindow saveMe = Window(g => g.Player.InGameUI.SaveMeView, out ingame);
+	public void SaveMeShowsPriceAndRanking() {
+		SaveMeWindow saveMe = Window(g => g.Player.InGameUI.SaveMeView);
 		saveMe.gameObject.SetActive(true);
 		Assert.Equal("WoodenFish", F<tk2dSprite>(saveMe, "_currencyIcon").CurrentSprite.name);
 		Assert.True(saveMe.UpgradeButton.gameObject.activeSelf);
@@ -107,18 +108,16 @@ public class InGameScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void EndlessEndScreenShowsTheRunAndSlidesToMissionsProfileShopAndGiftBag() {
-		InGame ingame;
-		InfiniteLevelEndScreen end = Window(g => g.InfiniteLevelEndScreen, out ingame);
+	public void EndlessEndScreenShowsTheRunAndItsButtons() {
+		InfiniteLevelEndScreen end = Window(g => g.InfiniteLevelEndScreen);
+		GiftBagPane pane = F<InGame>(end, "_ingame").GiftBagPane;
 		PlayerProfileWindow profile = F<PlayerProfileWindow>(end, "_playerProfileWindow");
 		EntryRow(profile);
 		end.gameObject.SetActive(true);
 		end.CurrentDistance = 1234;
 		end.CurrentCoinCount = 56;
 		end.CurrentArrowCount = 7;
-		Assert.Equal("1234m", Text(end, "_currentDistanceText"));
-		Assert.Equal("56", Text(end, "_currentCoinCountText"));
-		Assert.Equal("7", Text(end, "_currentArrowCountText"));
+		Assert.Equal("1234m 56 7", Text(end, "_currentDistanceText") + " " + Text(end, "_currentCoinCountText") + " " + Text(end, "_currentArrowCountText"));
 		MissionWindow missions = F<MissionWindow>(end, "_missionWindow");
 		Assert.True(missions.gameObject.activeInHierarchy);
 		Assert.False(Shown(missions, "_closeButton"));
@@ -133,30 +132,30 @@ public class InGameScreenTests : HostTest {
 		Assert.True(Shown(end, "_homeButton"));
 
 		Click(end, "_leaderboardButton");
-		Assert.True(profile.gameObject.activeSelf);
-		Assert.False(end.gameObject.activeSelf);
+		Assert.True(Up(profile));
+		Assert.False(Up(end));
 		Click(profile, "_backButton");
-		Assert.True(end.gameObject.activeSelf);
+		Assert.True(Up(end));
 		F<GiftBagButton>(end, "_giftBagButton").UIItem.Click();
-		Assert.True(ingame.GiftBagPane.gameObject.activeInHierarchy);
-		Assert.True(Shown(ingame.GiftBagPane, "_grayMask"));
-		Click(ingame.GiftBagPane, "_closeButton");
+		Assert.True(Up(pane));
+		Assert.True(Shown(pane, "_grayMask"));
+		Click(pane, "_closeButton");
 		F<ShopButton>(end, "_shopButton").UIItem.Click();
-		Assert.False(end.gameObject.activeSelf);
-		MonoSingleton<Preload>.Instance.ShopScreen.Hide();
-		Assert.True(end.gameObject.activeSelf);
+		Assert.False(Up(end));
+		Shop.Hide();
+		Assert.True(Up(end));
 		Assert.Empty(Host.Exceptions);
 	}
 
-	static FiniteLevelEndScreen StoryEnd(out InGame ingame) {
-		FiniteLevelEndScreen end = Window(g => g.FiniteLevelEndScreen, out ingame);
+	static FiniteLevelEndScreen StoryEnd() {
+		FiniteLevelEndScreen end = Window(g => g.FiniteLevelEndScreen);
 		Scene.Set(end, "_gradeColors", new[] { Color.white, Color.green, Color.blue, Color.yellow });
 		StarsHud stars = F<StarsHud>(end, "_starsHud");
 		Scene.Set(stars, "_starIcons", Blanks(3));
 		Scene.Set(stars, "_starShines", new List<ParticleEmitter> { null, null, null });
 		Scene.Set(stars, "_audioClips", new List<AudioClip> { null, null, null });
 		TreasureChestsView chests = F<TreasureChestsView>(end, "_treasureBoxReward");
-		Scene.Set(chests, "_treasureChests", new List<tk2dSprite> { Scene.Blank<tk2dSprite>("Chest"), Scene.Blank<tk2dSprite>("Chest"), Scene.Blank<tk2dSprite>("Chest") });
+		Scene.Set(chests, "_treasureChests", Blanks(3).ConvertAll(g => Scene.Blank<tk2dSprite>("Chest")));
 		end.gameObject.SetActive(true);
 		FiniteLevel level = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_001");
 		InGameData.ResetFiniteGame(level, true);
@@ -165,9 +164,8 @@ public class InGameScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void StoryEndScreenGradesTheLevelAnimatesItsStarsAndOpensAChest() {
-		InGame ingame;
-		FiniteLevelEndScreen end = StoryEnd(out ingame);
+	public void StoryEndScreenGradesAndAnimates() {
+		FiniteLevelEndScreen end = StoryEnd();
 		PlayerPreservation.PlayerLevel = 1000;
 		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_001_TITLE"), Text(end, "_title"));
 		Assert.Equal("100", Text(end, "_priceToReplay"));
@@ -180,28 +178,25 @@ public class InGameScreenTests : HostTest {
 		end.SetModeBasedOnLevelResult();
 		GameObject star = F<List<GameObject>>(F<StarsHud>(end, "_starsHud"), "_starIcons")[2];
 		Assert.Equal(Vector3.zero, star.transform.localScale);
-		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
-		Assert.False(alert.gameObject.activeSelf);
-		Until(() => alert.gameObject.activeSelf);
+		Assert.False(Up(Alert));
+		Until(() => Alert.gameObject.activeSelf);
 		Assert.Equal(Vector3.one, star.transform.localScale);
 		Assert.Equal("TreasureChest_Empty", F<List<tk2dSprite>>(F<TreasureChestsView>(end, "_treasureBoxReward"), "_treasureChests")[0].CurrentSprite.name);
-		Click(alert, "_okButton");
+		Click(Alert, "_okButton");
 		Assert.Equal(2100, PlayerPreservation.CurrentNumOfWoodenfish);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void StoryEndScreenReplayWithoutTheFeeOffersTheCoinsPage() {
-		InGame ingame;
-		FiniteLevelEndScreen end = StoryEnd(out ingame);
+	public void StoryEndReplayWithoutFeeOffersCoins() {
+		FiniteLevelEndScreen end = StoryEnd();
 		PlayerPreservation.CurrentNumOfWoodenfish = 10;
 		Click(end, "_restartButton");
-		Click(F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow"), "_okButton");
-		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
-		Assert.False(end.gameObject.activeSelf);
-		Assert.True(F<Element2D>(shop.Content, "_coinsPage").gameObject.activeInHierarchy);
-		shop.Hide();
-		Assert.True(end.gameObject.activeSelf);
+		Click(Alert, "_okButton");
+		Assert.False(Up(end));
+		Assert.True(F<Element2D>(Shop.Content, "_coinsPage").gameObject.activeInHierarchy);
+		Shop.Hide();
+		Assert.True(Up(end));
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -7,12 +7,10 @@ using static HomeScreenTests;
 
 // The level map (J33-J37, J44, J46): its marks, a locked level's message, the level detail window and its start.
 public class LevelMapTests : HostTest {
-	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
-
 	// the HomeScreen scene with the map's marks for C_001..C_003, as the scene lays them on the path
-	static LevelsScreen Map(out HomeScreen home) {
+	static LevelsScreen Map() {
 		LevelsScreen levels = null;
-		home = Home(h => {
+		Home(h => {
 			levels = F<LevelsScreen>(h, "_levelsScreen");
 			FiniteLevelPath path = F<FiniteLevelPath>(levels, "_finiteLevelPath");
 			foreach (FiniteLevelNode node in path.FiniteLevels.AllLevelNodes) {
@@ -32,17 +30,17 @@ public class LevelMapTests : HostTest {
 	static FiniteLevelDetailWindow Detail(LevelsScreen levels) { return F<FiniteLevelDetailWindow>(levels, "_levelDetailWindow"); }
 
 	[Fact]
-	public void LevelMapShowsLocksStarsBadgesAndTheDistanceToUnlock() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void MapShowsLocksStarsBadgesAndDistances() {
+		LevelsScreen levels = Map();
+		HomeScreen home = F<HomeScreen>(levels, "_homeScreen");
 		PlayerPreservation.UnlockLevel("C_001");
 		PlayerPreservation.PassLevel("C_001");
 		PlayerPreservation.SetLevelStarCount("C_001", 2);
 		PlayerPreservation.PassLevelChallengeMode("C_001");
 		Press(new GameObject("LevelsButton").AddComponent<tk2dUIItem>(), home, "EnterLevelSelectionScreen");
 		Frames(1);
-		Assert.False(home.gameObject.activeSelf);
-		Assert.True(levels.gameObject.activeSelf);
+		Assert.False(Up(home));
+		Assert.True(Up(levels));
 		Assert.False(Shown(View(levels, 0), "_lock"));
 		Assert.True(Shown(View(levels, 0), "_thumbupIcon"));
 		Assert.True(Shown(View(levels, 0), "_heroRing"));
@@ -53,14 +51,13 @@ public class LevelMapTests : HostTest {
 		Assert.True(Shown(View(levels, 1), "_distanceToUnlock"));
 		Assert.Equal("500m", Text(View(levels, 1), "_distanceToUnlockText"));
 		Click(levels, "_backButton");
-		Assert.True(home.gameObject.activeSelf);
+		Assert.True(Up(home));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void OpeningTheMapUnlocksTheLevelTheBestDistanceReaches() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void OpeningTheMapUnlocksByBestDistance() {
+		LevelsScreen levels = Map();
 		PlayerPreservation.UnlockLevel("C_001");
 		PlayerPreservation.PassLevel("C_001");
 		PlayerPreservation.BestDistance = 500;
@@ -70,28 +67,25 @@ public class LevelMapTests : HostTest {
 	}
 
 	[Fact]
-	public void TappingALockedLevelSaysWhatUnlocksIt() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void LockedLevelSaysWhatUnlocksIt() {
+		LevelsScreen levels = Map();
 		levels.Show();
 		Frames(1);
-		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
 		View(levels, 1).GetComponent<tk2dUIItem>().Click();
-		Assert.True(alert.gameObject.activeSelf);
-		Assert.Equal(string.Format(LocalizedStrings.POPUP_NO_ENOUGH_DISTANCE, 500), Text(alert, "_messageText").Replace("\n", ""));
-		Click(alert, "_okButton");
+		Assert.True(Up(Alert));
+		Assert.Equal(string.Format(LocalizedStrings.POPUP_NO_ENOUGH_DISTANCE, 500), Text(Alert, "_messageText").Replace("\n", ""));
+		Click(Alert, "_okButton");
 		PlayerPreservation.BestDistance = 1200;
 		levels.Hide();
 		levels.Show();
 		View(levels, 2).GetComponent<tk2dUIItem>().Click();
-		Assert.Equal(LocalizedStrings.POPUP_NEED_TO_FINISH_PRE_LEVELS, Text(alert, "_messageText").Replace("\n", ""));
+		Assert.Equal(LocalizedStrings.POPUP_NEED_TO_FINISH_PRE_LEVELS, Text(Alert, "_messageText").Replace("\n", ""));
 		Assert.False(Detail(levels).gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void TappingALevelShowsItsDetailsAndModes() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void LevelShowsItsDetailsAndModes() {
+		LevelsScreen levels = Map();
 		levels.Show();
 		Frames(1);
 		View(levels, 0).GetComponent<tk2dUIItem>().Click();
@@ -105,26 +99,24 @@ public class LevelMapTests : HostTest {
 		Assert.True(Shown(detail, "_challengeMode"));
 		Assert.False(Shown(detail, "_checkPointMode"));
 		Click(detail, "_closeButton");
-		Assert.False(detail.gameObject.activeSelf);
+		Assert.False(Up(detail));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void StartButtonTakesTheFeeAndLoadsTheLevelOrOffersTheShop() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void StartTakesTheFeeOrOffersTheShop() {
+		LevelsScreen levels = Map();
 		levels.Show();
 		Frames(1);
 		View(levels, 0).GetComponent<tk2dUIItem>().Click();
 		FiniteLevelDetailWindow detail = Detail(levels);
 		PlayerPreservation.CurrentNumOfWoodenfish = 50;
 		Click(detail, "_startButton");
-		AlertWindow alert = F<AlertWindow>(MonoSingleton<AlertManager>.Instance, "_alertWindow");
-		Assert.True(alert.gameObject.activeSelf);
-		Click(alert, "_okButton");
-		Assert.True(MonoSingleton<Preload>.Instance.ShopScreen.gameObject.activeSelf);
-		Assert.False(levels.gameObject.activeSelf);
-		MonoSingleton<Preload>.Instance.ShopScreen.Hide();
+		Assert.True(Up(Alert));
+		Click(Alert, "_okButton");
+		Assert.True(Shop.gameObject.activeSelf);
+		Assert.False(Up(levels));
+		Shop.Hide();
 
 		PlayerPreservation.CurrentNumOfWoodenfish = 150;
 		Click(detail, "_startButton");
@@ -135,9 +127,8 @@ public class LevelMapTests : HostTest {
 	}
 
 	[Fact]
-	public void ALevelAskedForOnLoadOpensItsDetails() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+	public void LevelAskedOnLoadOpensItsDetails() {
+		LevelsScreen levels = Map();
 		PlayerPreservation.UnlockLevel("C_002");
 		LevelsScreen.LevelNeedToShowOnLoad = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_002");
 		levels.Show();
@@ -149,8 +140,7 @@ public class LevelMapTests : HostTest {
 
 	[Fact]
 	public void FreePlayTimerCountsDown() {
-		HomeScreen home;
-		LevelsScreen levels = Map(out home);
+		LevelsScreen levels = Map();
 		levels.Show();
 		Frames(1);
 		Assert.False(Shown(levels, "_noCoinConsumptionRemainingTimeText"));

@@ -9,15 +9,12 @@ using static HomeScreenTests;
 // The shop screen (J65): its pages list a card per item of ItemManager and CharacterManager, tabs switch pages, a card's
 // buttons reach its item, back hands over to the caller.
 public class ShopScreenTests : HostTest {
-	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
-
-	static ShopScreen Shop(Action onHide, CharacterType owned = CharacterType.Wuzheng) {
+	static ShopScreen Open(Action onHide, CharacterType owned = CharacterType.Wuzheng) {
 		Boot();
 		PlayerPreservation.SetCharacterPurchased(owned);
-		ShopScreen shop = MonoSingleton<Preload>.Instance.ShopScreen;
-		shop.Show(onHide);
+		Shop.Show(onHide);
 		Frames(2);
-		return shop;
+		return Shop;
 	}
 
 	static Element2D Page(ShopScreen shop, string page) { return F<Element2D>(shop.Content, page); }
@@ -27,9 +24,9 @@ public class ShopScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void ShopPagesListACardPerItemAndTabsSwitchPages() {
+	public void PagesListACardPerItemAndTabsSwitchThem() {
 		bool hidden = false;
-		ShopScreen shop = Shop(() => hidden = true);
+		ShopScreen shop = Open(() => hidden = true);
 		ItemManager items = MonoSingleton<ItemManager>.Instance;
 		Assert.Equal("2000", Text(shop, "_woodenfishCountText"));
 		Assert.True(Page(shop, "_powerupPage").gameObject.activeSelf);
@@ -50,13 +47,13 @@ public class ShopScreenTests : HostTest {
 
 		Press(F<tk2dUIItem>(shop, "_backButton"), shop, "Hide");
 		Assert.True(hidden);
-		Assert.False(shop.gameObject.activeSelf);
+		Assert.False(Up(shop));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void ACardsButtonsFlipItAndReachItsItem() {
-		ShopScreen shop = Shop(null, CharacterType.Wubao);
+	public void CardButtonsFlipItAndReachItsItem() {
+		ShopScreen shop = Open(null, CharacterType.Wubao);
 		ShopItemCard powerup = Card(shop, "_powerupPage", d => true);
 		PowerupItemConfig config = (PowerupItemConfig)powerup.Data;
 		int level = PlayerPreservation.GetPowerupLevel(config.Type);

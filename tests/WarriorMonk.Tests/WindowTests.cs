@@ -9,82 +9,82 @@ using static HomeScreenTests;
 // The alerts and popups of AlertManager (J82), the loading screen and masks (J11, J12), the inbox window, and the UI
 // parts screens are built of (J138, J139, J145, J146), on the Preload scene after boot.
 public class WindowTests : HostTest {
-	public override void Dispose() { ZDebug.Dump(GetType().Name); base.Dispose(); }
+	static AlertManager Alerts { get { return MonoSingleton<AlertManager>.Instance; } }
 
-	static T Popup<T>(string field) where T : Component { return F<T>(MonoSingleton<AlertManager>.Instance, field); }
+	static T Popup<T>(string field) where T : Component { return F<T>(Alerts, field); }
 
-	static int RaycastMask { get { return MonoSingleton<CameraManager>.Instance.UICamera.GetComponent<tk2dUICamera>().raycastLayerMask; } }
+	static Camera UI { get { return MonoSingleton<CameraManager>.Instance.UICamera; } }
+
+	static int RaycastMask { get { return UI.GetComponent<tk2dUICamera>().raycastLayerMask; } }
 
 	[Fact]
-	public void AlertsShowTheirMessageAndCallTheButtonsCallback() {
+	public void AlertsShowAndCallBack() {
 		Boot();
-		AlertWindow alert = Popup<AlertWindow>("_alertWindow");
 		int ok = 0, cancel = 0;
-		MonoSingleton<AlertManager>.Instance.AlertOk("hello", "OK", () => ok++);
-		Assert.True(alert.gameObject.activeSelf);
-		Assert.Equal("hello", Text(alert, "_messageText"));
-		Assert.False(Shown(alert, "_cancelButton"));
+		Alerts.AlertOk("hello", "OK", () => ok++);
+		Assert.True(Up(Alert));
+		Assert.Equal("hello", Text(Alert, "_messageText"));
+		Assert.False(Shown(Alert, "_cancelButton"));
 		Assert.Equal(1 << LayerMask.NameToLayer("Popup"), RaycastMask);
-		Click(alert, "_okButton");
+		Click(Alert, "_okButton");
 		Assert.Equal(1, ok);
-		Assert.False(alert.gameObject.activeSelf);
+		Assert.False(Up(Alert));
 		Assert.Equal(1 << LayerMask.NameToLayer("tkUI"), RaycastMask);
 
-		MonoSingleton<AlertManager>.Instance.AlertOkCancel("sure?", "OK", "No", () => ok++, () => cancel++);
-		Assert.Equal("No", Text(alert, "_cancelButtonText"));
-		Click(alert, "_cancelButton");
+		Alerts.AlertOkCancel("sure?", "OK", "No", () => ok++, () => cancel++);
+		Assert.Equal("No", Text(Alert, "_cancelButtonText"));
+		Click(Alert, "_cancelButton");
 		Assert.Equal(1, ok);
 		Assert.Equal(1, cancel);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void SingleInputHandsTheTypedTextToOk() {
+	public void SingleInputHandsOnTheText() {
 		Boot();
-		AlertWindow alert = Popup<AlertWindow>("_alertWindow");
 		string typed = null;
-		MonoSingleton<AlertManager>.Instance.AlertSingleInput("name?", 8, "OK", "No", text => typed = text);
-		SingleInput input = F<SingleInput>(alert, "_singleInput");
-		Assert.True(input.gameObject.activeSelf);
-		Assert.False(Shown(alert, "_messageText"));
+		Alerts.AlertSingleInput("name?", 8, "OK", "No", text => typed = text);
+		SingleInput input = F<SingleInput>(Alert, "_singleInput");
+		Assert.True(Up(input));
+		Assert.False(Shown(Alert, "_messageText"));
 		Assert.Equal("name?", input.Title.text);
 		Assert.Equal(8, input.MaxNumberOfCharacters);
 		Scene.Set(input, "_messageString", "monk");
-		Click(alert, "_okButton");
+		Click(Alert, "_okButton");
 		Assert.Equal("monk", typed);
 	}
 
 	[Fact]
-	public void AchievementBannerSlidesAwayInTimeOrCallsBackOnOk() {
+	public void BannerSlidesAwayOrCallsBack() {
 		Boot();
 		AchievementBanner banner = Popup<AchievementBanner>("_achievementBanner");
 		Scene.Set(banner, "_expandLocalPosition", new Vector3(0f, 5f, 0f));
 		int ok = 0;
-		MonoSingleton<AlertManager>.Instance.PopupAchievement("well done", 1f, () => ok++);
-		Assert.True(banner.gameObject.activeSelf);
+		Alerts.PopupAchievement("well done", 1f, () => ok++);
+		Assert.True(Up(banner));
 		Assert.Equal("well done", Text(banner, "_messageText"));
 		Frames(5);
 		Assert.Equal(5f, banner.transform.localPosition.y, 3);
 		Frames(12);
-		Assert.False(banner.gameObject.activeSelf);
+		Assert.False(Up(banner));
 		Assert.Equal(0, ok);
 
-		MonoSingleton<AlertManager>.Instance.PopupAchievement("again", 0f, () => ok++);
+		Alerts.PopupAchievement("again", 0f, () => ok++);
 		Frames(30);
-		Assert.True(banner.gameObject.activeSelf);
+		Assert.True(Up(banner));
 		Click(banner, "_okButton");
 		Assert.Equal(1, ok);
-		Assert.False(banner.gameObject.activeSelf);
+		Assert.False(Up(banner));
 	}
 
 	[Fact]
-	public void DialogueShowsASessionLineByLineThenCallsBack() {
+	public void DialogueShowsASessionLineByLine() {
 		Boot();
 		DialogueWindow dialogue = Popup<DialogueWindow>("_dialogueWindow");
-		List<DialogueConfig> lines = MonoSingleton<AlertManager>.Instance.GetDialogues("tutorial");
+		List<DialogueConfig> lines = Alerts.GetDialogues("tutorial");
 		bool finished = false;
-		MonoSingleton<AlertManager>.Instance.PopupDialogue("tutorial", () => finished = true);
-		Assert.True(dialogue.gameObject.activeSelf);
+		Alerts.PopupDialogue("tutorial", () => finished = true);
+		Assert.True(Up(dialogue));
 		Assert.Equal(lines[0].Text, Text(dialogue, "_dialogueText"));
 		for (int i = 1; i < lines.Count; i++) {
 			Click(dialogue, "_okButton");
@@ -93,30 +93,30 @@ public class WindowTests : HostTest {
 		Assert.False(finished);
 		Click(dialogue, "_okButton");
 		Assert.True(finished);
-		Assert.False(dialogue.gameObject.activeSelf);
+		Assert.False(Up(dialogue));
 
 		finished = false;
-		MonoSingleton<AlertManager>.Instance.PopupDialogue("no such session", () => finished = true);
+		Alerts.PopupDialogue("no such session", () => finished = true);
 		Assert.True(finished);
-		Assert.False(dialogue.gameObject.activeSelf);
+		Assert.False(Up(dialogue));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void LoadingIndicatorAnimatesItsDotsUntilHidden() {
+	public void LoadingIndicatorAnimatesItsDots() {
 		Boot();
 		LoadingIndicator loading = Popup<LoadingIndicator>("_loadingIndicator");
-		MonoSingleton<AlertManager>.Instance.ShowLoadingIndicator("wait");
-		Assert.True(MonoSingleton<AlertManager>.Instance.HasPopup);
+		Alerts.ShowLoadingIndicator("wait");
+		Assert.True(Alerts.HasPopup);
 		Assert.Equal("wait.", Text(loading, "_text"));
 		Frames(5);
 		Assert.Equal("wait..", Text(loading, "_text"));
-		MonoSingleton<AlertManager>.Instance.HideLoadingIndicator();
-		Assert.False(loading.gameObject.activeSelf);
+		Alerts.HideLoadingIndicator();
+		Assert.False(Up(loading));
 	}
 
 	[Fact]
-	public void LoadSceneMasksTheScreenShowsAHintAndLoads() {
+	public void LoadSceneMasksShowsAHintAndLoads() {
 		Boot();
 		LoadingManager loading = MonoSingleton<LoadingManager>.Instance;
 		LoadingManager.LoadScene("InGame");
@@ -124,7 +124,7 @@ public class WindowTests : HostTest {
 		Assert.False(Shown(loading, "_window"));
 		Frames(9);
 		Assert.True(Shown(loading, "_window"));
-		Assert.Contains(MonoSingleton<AlertManager>.Instance.GetDialogues("loading"), d => d.Text == Text(loading, "_hintText"));
+		Assert.Contains(Alerts.GetDialogues("loading"), d => d.Text == Text(loading, "_hintText"));
 		Until(() => Host.LoadedScene == "InGame");
 		LoadingManager.Hide();
 		Assert.False(Shown(loading, "_mask"));
@@ -132,7 +132,7 @@ public class WindowTests : HostTest {
 	}
 
 	[Fact]
-	public void MasksFlashAndCallBackWhenDone() {
+	public void MasksFlashAndCallBack() {
 		Boot();
 		LoadingManager loading = MonoSingleton<LoadingManager>.Instance;
 		bool black = false, white = false;
@@ -151,7 +151,7 @@ public class WindowTests : HostTest {
 	}
 
 	[Fact]
-	public void InboxButtonOpensTheInboxWhichAsksToLogIn() {
+	public void InboxButtonOpensTheInbox() {
 		Boot();
 		InboxButton button = Scene.Make<InboxButton>("InboxButton");
 		InboxWindow inbox = F<InboxWindow>(button, "_inboxWindow");
@@ -162,12 +162,12 @@ public class WindowTests : HostTest {
 		Frames(1);
 		Assert.False(Shown(button, "_messageCountGroup"));
 		Click(button, "_button");
-		Assert.True(inbox.gameObject.activeSelf);
+		Assert.True(Up(inbox));
 		Assert.False(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
 		Element2D list = F<Element2D>(inbox, "_list");
 		Assert.Equal(LocalizedStrings.MESSAGE_NOT_LOGIN, Text(list.ChildElements[0].GetComponent<InboxEntryView>(), "_message"));
 		Click(inbox, "_closeButton");
-		Assert.False(inbox.gameObject.activeSelf);
+		Assert.False(Up(inbox));
 		Assert.True(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -183,16 +183,15 @@ public class WindowTests : HostTest {
 	}
 
 	static float Units(float dx) {
-		Camera ui = MonoSingleton<CameraManager>.Instance.UICamera;
-		return ui.ScreenToWorldPoint(new Vector3(480f + dx, 0f, 0f)).x - ui.ScreenToWorldPoint(new Vector3(480f, 0f, 0f)).x;
+		return UI.ScreenToWorldPoint(new Vector3(480f + dx, 0f, 0f)).x - UI.ScreenToWorldPoint(new Vector3(480f, 0f, 0f)).x;
 	}
 
 	[Fact]
-	public void DraggingAScrollAreaMovesItsElementFlingsItBackAndReportsTheMargin() {
+	public void DraggingScrollsFlingsAndReportsMargins() {
 		Boot();
 		DraggableArea.InputEnabled = true;
 		DraggableElement drag = Scene.Make<DraggableElement>("Drag");
-		drag.OrthographicCamera = MonoSingleton<CameraManager>.Instance.UICamera;
+		drag.OrthographicCamera = UI;
 		Scene.Set(drag, "_isHorizontalMode", true);
 		drag.BoundsMin = new Vector2(-5f, -5f);
 		drag.BoundsMax = new Vector2(5f, 5f);
@@ -222,11 +221,11 @@ public class WindowTests : HostTest {
 	}
 
 	[Fact]
-	public void SwipingAPagerMovesOnePageAndReportsIt() {
+	public void SwipingMovesOnePage() {
 		Boot();
 		DraggableArea.InputEnabled = true;
 		SwipeControl swipe = Scene.Make<SwipeControl>("Pager");
-		swipe.OrthographicCamera = MonoSingleton<CameraManager>.Instance.UICamera;
+		swipe.OrthographicCamera = UI;
 		Scene.Set(swipe, "_isHorizontalMode", true);
 		Scene.Set(swipe, "_anchorDistance", 10f);
 		swipe.BoundsMin = new Vector2(-50f, -50f);
@@ -245,7 +244,7 @@ public class WindowTests : HostTest {
 	}
 
 	[Fact]
-	public void Tk2dBoundsAndUiTimeAnimateUiWhileTheGameIsPaused() {
+	public void Tk2dBoundsAndUiTimeWhilePaused() {
 		Boot();
 		GameObject art = new GameObject("Art");
 		tk2dSpriteCollectionData collection = art.AddComponent<tk2dSpriteCollectionData>();
@@ -279,7 +278,7 @@ public class WindowTests : HostTest {
 	}
 
 	[Fact]
-	public void SmallSceneComponentsSpinHideKeepAlignAndLocalize() {
+	public void SmallSceneComponentsWork() {
 		Boot();
 		SelfSpinning spin = Scene.Blank<SelfSpinning>("Spin");
 		NoRuntimeRenderer hidden = Scene.Make<NoRuntimeRenderer>("Hidden");
@@ -288,7 +287,7 @@ public class WindowTests : HostTest {
 		Scene.Blank<DontDestroyOnLoad>("Kept");
 		Window window = Scene.Blank<Window>("Window");
 		window.AlignCornersToScreen();
-		float halfWidth = CameraUtil.GetCameraHalfWidth(MonoSingleton<CameraManager>.Instance.UICamera);
+		float halfWidth = CameraUtil.GetCameraHalfWidth(UI);
 		Assert.Equal(-halfWidth, window.LeftTopCorner.transform.localPosition.x);
 		Assert.Equal(halfWidth, window.RightBottomCorner.transform.localPosition.x);
 		LocalizedTextMesh text = Scene.Make<LocalizedTextMesh>("Text");
