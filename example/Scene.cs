@@ -168,11 +168,11 @@ public static class Scene {
 				return null;
 			}
 			bool window = _buildingScreen && !isPrefab && IsWindow(type);
-			GameObject parent = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
+			GameObject go = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
 			if (window) {
-				parent.SetActive(false);
+				go.SetActive(false);
 			}
-			Component child = type == typeof(Transform) ? parent.transform : parent.AddComponent(type);
+			Component child = type == typeof(Transform) ? go.transform : go.AddComponent(type);
 			Renderer renderer = child.GetComponent<Renderer>();
 			if (renderer != null && renderer.material == null) {
 				renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);

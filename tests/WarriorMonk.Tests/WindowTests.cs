@@ -186,15 +186,21 @@ public class WindowTests : HostTest {
 		return UI.ScreenToWorldPoint(new Vector3(480f + dx, 0f, 0f)).x - UI.ScreenToWorldPoint(new Vector3(480f, 0f, 0f)).x;
 	}
 
-	[Fact]
-	public void DraggingScrollsFlingsAndReportsMargins() {
+	// a horizontal drag area on the UI camera, bounds half wide around it, still inactive
+	static T Area<T>(float half) where T : DraggableArea {
 		Boot();
 		DraggableArea.InputEnabled = true;
-		DraggableElement drag = Scene.Make<DraggableElement>("Drag");
-		drag.OrthographicCamera = UI;
-		Scene.Set(drag, "_isHorizontalMode", true);
-		drag.BoundsMin = new Vector2(-5f, -5f);
-		drag.BoundsMax = new Vector2(5f, 5f);
+		T area = Scene.Make<T>(typeof(T).Name);
+		area.OrthographicCamera = UI;
+		Scene.Set(area, "_isHorizontalMode", true);
+		area.BoundsMin = new Vector2(-half, -half);
+		area.BoundsMax = new Vector2(half, half);
+		return area;
+	}
+
+	[Fact]
+	public void DraggingScrollsFlingsAndReportsMargins() {
+		DraggableElement drag = Area<DraggableElement>(5f);
 		drag.CurrentElement.Max = new Vector2(14f, 1f);
 		float over = -1f;
 		drag.OnDragOverLeftMargin = d => over = d;
@@ -222,14 +228,8 @@ public class WindowTests : HostTest {
 
 	[Fact]
 	public void SwipingMovesOnePage() {
-		Boot();
-		DraggableArea.InputEnabled = true;
-		SwipeControl swipe = Scene.Make<SwipeControl>("Pager");
-		swipe.OrthographicCamera = UI;
-		Scene.Set(swipe, "_isHorizontalMode", true);
+		SwipeControl swipe = Area<SwipeControl>(50f);
 		Scene.Set(swipe, "_anchorDistance", 10f);
-		swipe.BoundsMin = new Vector2(-50f, -50f);
-		swipe.BoundsMax = new Vector2(50f, 50f);
 		for (int i = 0; i < 3; i++) {
 			new GameObject("Page").transform.parent = swipe.transform;
 		}
