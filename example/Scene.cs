@@ -19,6 +19,9 @@ public static class Scene {
 
 	static Dictionary<Type, List<string>> _assets;
 	static readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
+	// the objects of the scene being built: a field of one of their classes refers to them, not to a new blank
+	static readonly Dictionary<Type, Component> _sceneObjects = new Dictionary<Type, Component>();
+	static bool _buildingScreen;
 
 	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
 	public static Preload BuildPreload() {
@@ -37,6 +40,10 @@ public static class Scene {
 		GameObject scoreMarker = ((Camera)Get(cameras, "_scoreMarkerCamera")).gameObject;
 		scoreMarker.AddComponent<ScoreMarkerCamera>();
 		scoreMarker.SetActive(false);
+		// the alert manager's popups wait hidden until they are called
+		foreach (string popup in new[] { "_alertWindow", "_achievementBanner", "_dialogueWindow", "_loadingIndicator" }) {
+			((Component)Get(managers[0].GetComponent<AlertManager>(), popup)).gameObject.SetActive(false);
+		}
 		Preload preload = Make<Preload>("Preload");
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
@@ -50,6 +57,33 @@ public static class Scene {
 		}
 		preload.gameObject.SetActive(true);
 		return preload;
+	}
+
+	// the scene of a screen (HomeScreen, InGame...): the screen, and each window its parts refer to as one of the
+	// scene's own objects, hidden; the screen itself is left inactive
+	public static T BuildScreen<T>(string name) where T : Component {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T screen = go.AddComponent<T>();
+		_sceneObjects[typeof(T)] = screen;
+		_buildingScreen = true;
+		Wire(screen, 0);
+		_buildingScreen = false;
+		_sceneObjects.Clear();
+		return screen;
+	}
+
+	// the HomeScreen scene, awake
+	public static HomeScreen BuildHomeScreen() {
+		HomeScreen home = BuildScreen<HomeScreen>("HomeScreen");
+		home.gameObject.SetActive(true);
+		return home;
+	}
+
+	// a window: shown by its Show method, closed by its own close or back button
+	static bool IsWindow(Type type) {
+		return type.GetMethod("Show") != null && Array.Exists(type.GetFields(Fields), f => f.FieldType == typeof(tk2dUIItem)
+			&& (f.Name.IndexOf("close", StringComparison.OrdinalIgnoreCase) >= 0 || f.Name.IndexOf("back", StringComparison.OrdinalIgnoreCase) >= 0));
 	}
 
 	// a scene object carrying T, wired and awake
@@ -116,6 +150,10 @@ public static class Scene {
 
 	static object Value(Type type, string name, Component owner, int depth) {
 		bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+		Component sceneObject;
+		if (!isPrefab && _sceneObjects.TryGetValue(type, out sceneObject)) {
+			return sceneObject;
+		}
 		if (type == typeof(string)) {
 			return string.Empty;
 		}
@@ -141,12 +179,28 @@ public static class Scene {
 			if (type.IsAbstract || depth >= 8) {
 				return null;
 			}
-			Component child = Child(name, owner, isPrefab).AddComponent(type);
+			bool window = _buildingScreen && !isPrefab && IsWindow(type);
+			GameObject go = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
+			if (window) {
+				go.SetActive(false);
+			}
+			Component child = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			Renderer renderer = child.GetComponent<Renderer>();
+			if (renderer != null && renderer.material == null) {
+				renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
+			}
+			if (window) {
+				_sceneObjects[type] = child;
+			}
+			// a sprite shows the first sprite of its collection: a blank collection holds it, blank
+			if (child is tk2dSpriteCollectionData) {
+				((tk2dSpriteCollectionData)child).GetSpriteIdByName(name);
+			}
 			if (child.GetComponent<tk2dUIItem>() == null) {
 				child.gameObject.AddComponent<tk2dUIItem>();
 			}
 			child.gameObject.AddComponent<BoxCollider>();
-			Wire(child, depth + 1);
+			Wire(child, window ? 0 : depth + 1);
 			ListEntry(child.gameObject, owner, isPrefab);
 			return child;
 		}
@@ -162,11 +216,15 @@ public static class Scene {
 		return null;
 	}
 
-	// a prefab of the entries of a list that its owner lays out in an Element2D is an Element2D too
+	// a prefab of the entries of a list that its owner lays out in an Element2D is an Element2D too,
+	// on the sliced sprite of its row
 	static void ListEntry(GameObject prefab, Component owner, bool isPrefab) {
 		if (isPrefab && prefab.GetComponent<Element2D>() == null
 			&& Array.Exists(owner.GetType().GetFields(Fields), f => f.FieldType == typeof(Element2D))) {
 			prefab.AddComponent<Element2D>();
+			if (prefab.GetComponent<tk2dSlicedSprite>() == null) {
+				prefab.AddComponent<tk2dSlicedSprite>();
+			}
 		}
 	}
 

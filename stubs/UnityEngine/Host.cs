@@ -64,6 +64,7 @@ namespace UnityEngine {
 				}
 			}
 			Input._keysDown.Clear();
+			Input._mouseDown = Input._mouseUp = false;
 			FlushDestroys();
 			if (_pendingScene != null) {
 				string scene = _pendingScene;
@@ -79,6 +80,14 @@ namespace UnityEngine {
 
 		// a key held down during the next frame (the Back and Menu keys of a device)
 		public static void PressKey(KeyCode key) { Input._keysDown.Add(key); }
+
+		// the mouse (a touch, on a device) moved to a screen position; its button pressed (true) or released (false)
+		// during the next frame
+		public static void Mouse(Vector3 position, bool? press = null) {
+			Input._mousePosition = position;
+			Input._mouseDown = press == true;
+			Input._mouseUp = press == false;
+		}
 
 		public static void Pause(bool pause) {
 			if (pause) {
@@ -162,7 +171,7 @@ namespace UnityEngine {
 			while (any) {
 				any = false;
 				foreach (MonoBehaviour b in LiveBehaviours(false)) {
-					if (!b._started && b.enabled && b._awoken) {
+					if (!b._started && b.enabled && b._awoken && b.gameObject.activeInHierarchy) {
 						b._started = true;
 						any = true;
 						Messages.Send(b, "Start", null);

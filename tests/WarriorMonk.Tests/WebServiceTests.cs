@@ -137,8 +137,6 @@ public class WebServiceTests : ServerTest {
 			Scene.Wire(part, 1);
 		}
 		stats.gameObject.SetActive(true);
-		Field<Component>(friends, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
-		Field<Component>(leaderboard, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
 		return profile;
 	}
 
@@ -443,7 +441,6 @@ public class WebServiceTests : ServerTest {
 		InboxButton button = Scene.Make<InboxButton>("InboxButton");
 		InboxWindow window = Field<InboxWindow>(button, "_inboxWindow");
 		window.gameObject.SetActive(false);
-		Field<Component>(window, "_entryViewPrefab").gameObject.AddComponent<tk2dSlicedSprite>();
 		Func<string, InboxEntryView> row = message => Field<Element2D>(window, "_list").ChildElements.Select(e => e.GetComponent<InboxEntryView>())
 			.FirstOrDefault(v => Field<TextMesh>(v, "_name").gameObject.activeSelf && Field<TextMesh>(v, "_message").text == message);
 
