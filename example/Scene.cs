@@ -19,6 +19,8 @@ public static class Scene {
 
 	static Dictionary<Type, List<string>> _assets;
 	static readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
+	// the objects of the scene being built: a field of one of their classes refers to them, not to a new blank
+	static Dictionary<Type, Component> _sceneObjects;
 
 	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
 	public static Preload BuildPreload() {
@@ -30,6 +32,16 @@ public static class Scene {
 		GameObject debug = Make<DebugConsole>("Debug").gameObject;
 		debug.SetActive(false);
 		debug.AddComponent<DebugConsoleControl>();
+		// the UI camera carries tk2d's UI camera and the audio listener, the parallax camera the parallax controller,
+		// the score-marker camera its tracer (off until a run)
+		CameraManager cameras = managers[Array.IndexOf(Managers, typeof(CameraManager))].GetComponent<CameraManager>();
+		GameObject uiCamera = ((Camera)Get(cameras, "_uiCamera")).gameObject;
+		uiCamera.AddComponent<tk2dUICamera>();
+		uiCamera.AddComponent<AudioListener>();
+		((Camera)Get(cameras, "_parallaxCamera")).gameObject.AddComponent<ThinksquirrelSoftware.Thinkscroller.Parallax>();
+		GameObject scoreMarkerCamera = ((Camera)Get(cameras, "_scoreMarkerCamera")).gameObject;
+		scoreMarkerCamera.AddComponent<ScoreMarkerCamera>();
+		scoreMarkerCamera.SetActive(false);
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {
@@ -37,6 +49,78 @@ public static class Scene {
 		}
 		preload.gameObject.SetActive(true);
 		return preload;
+	}
+
+	// the InGame scene: InGame, its UI, the player (tagged, with its controller and a spawn point), its chaser and the
+	// player camera (from its prefab, the camera manager's player camera) wired as one scene; the screens hidden; awake
+	public static InGame BuildInGame() {
+		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
+		camera.SetActive(false);
+		InGame inGame = (InGame)Unwired(typeof(InGame));
+		Player player = (Player)Unwired(typeof(Player));
+		player.gameObject.AddComponent<CharacterController>();
+		player.gameObject.tag = Garlalor.WarriorMonk.UnityLayers.PlayerTag;
+		player.SpawnPoint = new GameObject("SpawnPoint").transform;
+		Component[] roots = { inGame, camera.GetComponent<PlayerCamera>(), player, Unwired(typeof(InGameUI)), Unwired(typeof(PlayerChaser)) };
+		WireScene(roots);
+		foreach (Component screen in new Component[] { inGame.PauseMenu, inGame.InfiniteLevelEndScreen, inGame.FiniteLevelEndScreen, inGame.UI.SaveMeView, inGame.UI.TouchToRestartButton }) {
+			screen.gameObject.SetActive(false);
+		}
+		Standby(inGame.StandbyWindow);
+		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
+		foreach (Component root in roots) {
+			root.gameObject.SetActive(true);
+		}
+		return inGame;
+	}
+
+	// the HomeScreen scene: the home screen wired as one scene, with its stand-by window; awake
+	public static HomeScreen BuildHome() {
+		HomeScreen home = (HomeScreen)Unwired(typeof(HomeScreen));
+		WireScene(home);
+		Standby((StandByWindow)Get(home, "_standByWindow"));
+		home.gameObject.SetActive(true);
+		return home;
+	}
+
+	// the stand-by window's lists as a scene fills them: each character's model, the five life icons
+	static void Standby(StandByWindow window) {
+		List<Character> monks = (List<Character>)Get(window, "_monks");
+		foreach (Garlalor.WarriorMonk.CharacterConfig character in MonoSingleton<CharacterManager>.Instance.Characters) {
+			GameObject model = (GameObject)Object.Instantiate(Resources.Load("Characters/" + character.PrefabName, typeof(GameObject)));
+			model.transform.parent = window.transform;
+			monks.Add(model.GetComponent<Character>());
+		}
+		Component lives = (Component)Get(window, "_playerLivesHud");
+		List<GameObject> icons = (List<GameObject>)Get(lives, "_lifeIcons");
+		for (int i = 0; i < GameConfig.Player_MaxExplicitLives; i++) {
+			icons.Add(Child("LifeIcon", lives, false));
+		}
+	}
+
+	// wires the objects of one scene (still inactive): a reference of the class of one of them, or of a window (a game
+	// class with Show: one of each in a scene, under the first object, hidden until shown), gets that object; every
+	// other reference as Wire
+	public static void WireScene(params Component[] roots) {
+		_sceneObjects = new Dictionary<Type, Component>();
+		foreach (Component root in roots) {
+			_sceneObjects[root.GetType()] = root;
+		}
+		foreach (Component root in roots) {
+			Wire(root, 0);
+		}
+		foreach (Component window in _sceneObjects.Values) {
+			if (Array.IndexOf(roots, window) < 0) {
+				window.transform.parent = roots[0].transform;
+			}
+		}
+		_sceneObjects = null;
+	}
+
+	static Component Unwired(Type type) {
+		GameObject go = new GameObject(type.Name);
+		go.SetActive(false);
+		return go.AddComponent(type);
 	}
 
 	// a scene object carrying T, wired and awake
@@ -78,7 +162,7 @@ public static class Scene {
 		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
 	}
 
-	// fills each empty serialized reference as the scene would: a blank child object carrying the component
+	// fills each empty serialized reference as the scene would: a blank child object carrying the component (a button its sprite)
 	// (a prefab for fields named so), a data asset of that class from Resources, art as a blank object,
 	// empty lists, empty strings; each blank object a UI item with the collider it is touched on; a prefab named after a
 	// game class carries it
@@ -103,6 +187,10 @@ public static class Scene {
 
 	static object Value(Type type, string name, Component owner, int depth) {
 		bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+		Component sceneObject;
+		if (!isPrefab && _sceneObjects != null && _sceneObjects.TryGetValue(type, out sceneObject)) {
+			return sceneObject;
+		}
 		if (type == typeof(string)) {
 			return string.Empty;
 		}
@@ -126,11 +214,27 @@ public static class Scene {
 				return null;
 			}
 			Component child = Child(name, owner, isPrefab).AddComponent(type);
+			if (_sceneObjects != null && !isPrefab && !_prefabs.Contains(owner.transform.root.gameObject)
+				&& type.Assembly == typeof(Preload).Assembly && type.GetMethod("Show") != null) {
+				child.gameObject.SetActive(false);
+				_sceneObjects[type] = child;
+			}
+			Renderer renderer = child.GetComponent<Renderer>();
+			if (renderer != null && renderer.material == null) {
+				renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
+			}
 			if (child.GetComponent<tk2dUIItem>() == null) {
 				child.gameObject.AddComponent<tk2dUIItem>();
+			} else if (type == typeof(tk2dUIItem)) {
+				tk2dSprite sprite = child.gameObject.AddComponent<tk2dSprite>();
+				Wire(sprite, depth + 1);
+				Shows(sprite, name);
 			}
 			child.gameObject.AddComponent<BoxCollider>();
 			Wire(child, depth + 1);
+			if (child is tk2dBaseSprite) {
+				Shows((tk2dBaseSprite)child, name);
+			}
 			ListEntry(child.gameObject, owner, isPrefab);
 			return child;
 		}
@@ -144,6 +248,13 @@ public static class Scene {
 			return Activator.CreateInstance(type);
 		}
 		return null;
+	}
+
+	// a sprite in a scene shows one of its collection's sprites
+	static void Shows(tk2dBaseSprite sprite, string name) {
+		if (sprite.Collection != null && sprite.CurrentSprite == null) {
+			sprite.SetSprite(name.TrimStart('_'));
+		}
 	}
 
 	// a prefab of the entries of a list that its owner lays out in an Element2D is an Element2D too

@@ -91,6 +91,7 @@ namespace UnityEngine {
 		public Texture2D(int width, int height) { }
 	}
 
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component {
 		[SerializeField] private string _text = "Hello World";
 		[SerializeField] private Color _color = Color.white;

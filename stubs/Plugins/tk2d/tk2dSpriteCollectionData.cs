@@ -7,19 +7,21 @@ using UnityEngine;
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
-	private List<tk2dSpriteDefinition> _blankSprites;
+	// a blank collection stays blank in its copies
+	[SerializeField] private bool _blank;
 
 	public int GetSpriteIdByName(string name)
 	{
-		if (spriteDefinitions.Length == 0 || _blankSprites != null)
+		if (spriteDefinitions.Length == 0 || _blank)
 		{
-			_blankSprites = _blankSprites ?? new List<tk2dSpriteDefinition>();
-			int blank = _blankSprites.FindIndex(d => d.name == name);
+			_blank = true;
+			List<tk2dSpriteDefinition> blankSprites = new List<tk2dSpriteDefinition>(spriteDefinitions);
+			int blank = blankSprites.FindIndex(d => d.name == name);
 			if (blank < 0)
 			{
-				_blankSprites.Add(new tk2dSpriteDefinition { name = name });
-				spriteDefinitions = _blankSprites.ToArray();
-				blank = _blankSprites.Count - 1;
+				blankSprites.Add(new tk2dSpriteDefinition { name = name });
+				spriteDefinitions = blankSprites.ToArray();
+				blank = blankSprites.Count - 1;
 			}
 			return blank;
 		}

@@ -1,0 +1,96 @@
+using System;
+using System.Reflection;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+
+// Tests in the InGame scene: built when the game loads it (Scene.BuildInGame), after the game booted home.
+public abstract class InGameTest : HostTest {
+	protected InGame Game;
+	readonly Action<string> _onLoaded;
+
+	protected InGameTest() {
+		_onLoaded = scene => {
+			if (scene == "InGame") {
+				Game = Scene.BuildInGame();
+			}
+		};
+		Host.SceneLoaded += _onLoaded;
+	}
+
+	protected Player Player { get { return Game.Player; } }
+
+	// booted, `choose` picks the game mode, the game loads the InGame scene; runs until the round starts (no
+	// chaser intro unless asked: it plays on the process's first endless respawn)
+	protected void Enter(Action choose, bool intro = false) {
+		typeof(Player).GetField("_isFirstRespawn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, intro);
+		Boot();
+		choose();
+		LoadingManager.LoadScene("InGame");
+		Until(Started);
+	}
+
+	// the InGame scene loaded and its round started
+	protected bool Started() {
+		return Game != null && Scene.Get(Game, "_stateMachine") != null && Game.CurrentState != null;
+	}
+
+	protected void Endless(bool intro = false) {
+		Settings.IsTutorialEnabled = false;
+		Enter(InGameData.ResetInfiniteGame, intro);
+	}
+
+	protected static FiniteLevelConfigs Levels { get { return (FiniteLevelConfigs)Resources.Load("FiniteLevels/FiniteLevelConfigs"); } }
+
+	// the story level by name, with checkpoints or in challenge mode
+	protected void Story(string name, bool checkpoint) {
+		Enter(() => InGameData.ResetFiniteGame(Levels.GetLevel(name), checkpoint));
+	}
+
+	// a touch on the left of the screen (a jump with gestures)
+	protected static void Tap() {
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		EasyTouch.RaiseTouchUp(new Gesture { position = new Vector2(100, 100) });
+	}
+
+	// stand-by until input is on (the next frame), then a tap starts the run; the dialogue of a first game is read first
+	protected void StartRunning() {
+		Until(() => Player.IsStandingBy);
+		Host.Frame(0.02f);
+		CloseDialogue();
+		Tap();
+		Host.Frame(0.02f);
+	}
+
+	protected static object Call(object target, string method) {
+		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, null);
+	}
+
+	// the rush button of the HUD
+	protected void Rush() {
+		((tk2dUIItem)Scene.Get(Scene.Get(Game.UI, "_consumableButtonGroup"), "_rushButton")).Click();
+	}
+
+	protected static void CloseDialogue() {
+		Component dialogue = (Component)Scene.Get(AlertManager.Instance, "_dialogueWindow");
+		while (dialogue.gameObject.activeSelf) {
+			((tk2dUIItem)Scene.Get(dialogue, "_okButton")).Click();
+		}
+	}
+
+	// the physics message the engine would send for a trigger the player's controller touches
+	protected void Touch(Component piece) {
+		piece.SendMessage("OnTriggerEnter", Player.CharacterController);
+	}
+
+	// a level piece from its prefab, placed
+	protected static GameObject Piece(string name, float x = 0f, float y = 0f) {
+		GameObject piece = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("LevelComponents/" + name, typeof(GameObject)));
+		piece.transform.position = new Vector3(x, y, 0f);
+		return piece;
+	}
+
+	public override void Dispose() {
+		Host.SceneLoaded -= _onLoaded;
+		base.Dispose();
+	}
+}
