@@ -51,8 +51,9 @@ public static class Scene {
 		return preload;
 	}
 
-	// the InGame scene: InGame, its UI, the player (tagged, with its controller and a spawn point), its chaser and the
-	// player camera (from its prefab, the camera manager's player camera) wired as one scene; the screens hidden; awake
+	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
+	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
+	// screens hidden; awake
 	public static InGame BuildInGame() {
 		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
 		camera.SetActive(false);
@@ -67,6 +68,7 @@ public static class Scene {
 			screen.gameObject.SetActive(false);
 		}
 		Standby(inGame.StandbyWindow);
+		player.Gourd.AddComponent<Animation>();
 		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
 		foreach (Component root in roots) {
 			root.gameObject.SetActive(true);

@@ -65,6 +65,10 @@ public abstract class InGameTest : HostTest {
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, null);
 	}
 
+	protected static string Text(object owner, string field) {
+		return ((TextMesh)Scene.Get(owner, field)).text;
+	}
+
 	// the rush button of the HUD
 	protected void Rush() {
 		((tk2dUIItem)Scene.Get(Scene.Get(Game.UI, "_consumableButtonGroup"), "_rushButton")).Click();
@@ -78,7 +82,7 @@ public abstract class InGameTest : HostTest {
 	}
 
 	// the physics message the engine would send for a trigger the player's controller touches
-	protected void Touch(Component piece) {
+	protected void Touch(GameObject piece) {
 		piece.SendMessage("OnTriggerEnter", Player.CharacterController);
 	}
 
