@@ -93,7 +93,23 @@ public abstract class InGameTest : HostTest {
 		return piece;
 	}
 
+	// real-money purchases answer paid: the Android billing, its stand-in set to paid (both reset after the test)
+	protected static void PayWithRealMoney() {
+		Host.Platform = RuntimePlatform.Android;
+		ChinaMobilePayManager.Paid = true;
+		IapDelegate billing = Iap.Delegate;
+		typeof(Iap).GetField("_delegate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Iap.Delegate.StartProductListRequest();
+		Iap.Delegate.OnPurchaseSucceeded = billing.OnPurchaseSucceeded;
+	}
+
 	public override void Dispose() {
+		if (Host.Platform == RuntimePlatform.Android) {
+			Call(Iap.Delegate, "UnsubscribeEvents");
+			typeof(Iap).GetField("_delegate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Host.Platform = RuntimePlatform.LinuxPlayer;
+			ChinaMobilePayManager.Paid = false;
+		}
 		Host.SceneLoaded -= _onLoaded;
 		base.Dispose();
 	}

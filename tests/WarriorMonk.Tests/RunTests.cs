@@ -199,4 +199,105 @@ public class RunTests : InGameTest {
 		Assert.Equal(1, PlayerPreservation.NumOfGamesPlayed);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void TheGamePadInputIsOnWithTheTouchesButNeverActs() {
+		Endless();
+		StartRunning();
+		PlayerInputBase pad = (PlayerInputBase)Scene.Get(Player.Input, "_padPlayerInput");
+		Assert.True(pad.IsInputEnabled);
+		Assert.NotNull(pad.OnJumpInputTrigger);
+		Assert.False(Player.Input.IsJumping);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheHudCountsCoinsArrowsAndMetresAndCelebratesFiveHundred() {
+		Endless();
+		StartRunning();
+		Touch(Piece("CoinSmall"));
+		Touch(Piece("CollectableArrow"));
+		Assert.Equal("1", Text(Game.UI, "_coinCount"));
+		Assert.Equal("1", Text(Game.UI, "_arrowsCount"));
+		int fireworks = Object.FindObjectsOfType(typeof(ParticleEmitter)).Length;
+		Rush();
+		Until(() => Player.Model.DistanceThisRound >= 500);
+		Assert.Equal(Player.Model.DistanceThisRound + "m", Text(Game.UI, "_distance"));
+		Assert.True(((Component)Scene.Get(Game.UI, "_scroll")).gameObject.activeSelf);
+		Assert.True(Object.FindObjectsOfType(typeof(ParticleEmitter)).Length > fireworks);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheCameraChaserAndParallaxFollowTheRunner() {
+		Endless();
+		StartRunning();
+		Rush();
+		Frames(30, 0.05f);
+		float x = Player.transform.position.x;
+		Assert.True(x > 50);
+		Assert.InRange(Player.PlayerCamera.transform.position.x, x - 20, x);
+		Assert.InRange(Player.Chaser.transform.position.x, 0, x - 3);
+		Camera scoreMarkers = (Camera)Scene.Get(CameraManager.Instance, "_scoreMarkerCamera");
+		Assert.Equal(Player.PlayerCamera.transform.position.x, scoreMarkers.transform.position.x);
+		ParallaxScroller parallax = (ParallaxScroller)Object.FindObjectOfType(typeof(ParallaxScroller));
+		Assert.Same(Player.transform, parallax.Target);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ThePlayersSoundsPlayOnItsSources() {
+		Endless();
+		StartRunning();
+		Frames(4, 0.02f);
+		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
+		Frames(2, 0.02f);
+		AudioSource action = (AudioSource)Scene.Get(Player.Audios, "_actionAudio");
+		Assert.Same(Scene.Get(Player.Audios, "_glide"), action.clip);
+		Assert.True(action.isPlaying);
+		Touch(Piece("Lotus"));
+		AudioSource item = (AudioSource)Scene.Get(Player.Audios, "_itemAudio");
+		Assert.Same(Scene.Get(Player.Audios, "_lotus"), item.clip);
+		Assert.True(item.loop);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TimedSkillsTickOnTheRuntimesUpdateAndWaitInPause() {
+		Endless();
+		StartRunning();
+		Touch(Piece("CoinMagnet"));
+		TimedSkill magnet = Player.Model.CoinMagnetSkill;
+		Assert.True(magnet.IsActive);
+		Assert.Equal(5f, magnet.Duration);
+		Game.Pause();
+		Frames(10);
+		Assert.Equal(5f, magnet.RemainingTime);
+		Game.Unpause();
+		Frames(31);
+		Frames(10);
+		Assert.Equal(4f, magnet.RemainingTime, 1);
+		Frames(41);
+		Assert.False(magnet.IsActive);
+		Assert.False(Player.Model.IsAbsorbing);
+	}
+
+	[Fact]
+	public void LaterRevivalsCostRealMoneyAndAreRefusedUnpaid() {
+		Endless();
+		PlayerPreservation.NumOfSaveMe = 1;
+		StartRunning();
+		Until(() => Game.CurrentState is InGameSaveMeState);
+		Assert.Equal("1元", Text(Game.UI.SaveMeView, "_priceText"));
+		Game.UI.SaveMeView.SaveMeButton.Click();
+		Frames(5);
+		Assert.True(Game.CurrentState is InGameSaveMeState);
+		PayWithRealMoney();
+		Frames(11);
+		Game.UI.SaveMeView.SaveMeButton.Click();
+		Frames(5);
+		Assert.True(Player.IsRunning);
+		Assert.Equal(2, PlayerPreservation.NumOfSaveMe);
+		Assert.Empty(Host.Exceptions);
+	}
 }
