@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -53,7 +54,7 @@ public static class Scene {
 
 	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
 	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
-	// screens hidden; awake
+	// screens hidden; the lists the game indexes filled (stand-by window, level end's grades, chests and stars); awake
 	public static InGame BuildInGame() {
 		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
 		camera.SetActive(false);
@@ -69,6 +70,11 @@ public static class Scene {
 		}
 		Standby(inGame.StandbyWindow);
 		player.Gourd.AddComponent<Animation>();
+		FiniteLevelEndScreen levelEnd = inGame.FiniteLevelEndScreen;
+		Fill(levelEnd, "_gradeColors", 4);
+		Fill((Component)Get(levelEnd, "_treasureBoxReward"), "_treasureChests", 3);
+		Fill((Component)Get(levelEnd, "_starsHud"), "_starIcons", 3);
+		Fill((Component)Get(inGame.UI, "_starsHud"), "_starIcons", 3);
 		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
 		foreach (Component root in roots) {
 			root.gameObject.SetActive(true);
@@ -85,6 +91,23 @@ public static class Scene {
 		return home;
 	}
 
+	// a scene's list of objects or values (a HUD's icons, a screen's colours): count blank entries
+	public static void Fill(Component owner, string field, int count) {
+		object list = Get(owner, field);
+		Type item = list is Array ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
+		Array entries = Array.CreateInstance(item, count);
+		for (int i = 0; i < count; i++) {
+			entries.SetValue(item.IsValueType ? Activator.CreateInstance(item) : Value(item, field, owner, 1), i);
+		}
+		if (list is Array) {
+			Set(owner, field, entries);
+		} else {
+			foreach (object entry in entries) {
+				((IList)list).Add(entry);
+			}
+		}
+	}
+
 	// the stand-by window's lists as a scene fills them: each character's model, the five life icons
 	static void Standby(StandByWindow window) {
 		List<Character> monks = (List<Character>)Get(window, "_monks");
@@ -93,16 +116,12 @@ public static class Scene {
 			model.transform.parent = window.transform;
 			monks.Add(model.GetComponent<Character>());
 		}
-		Component lives = (Component)Get(window, "_playerLivesHud");
-		List<GameObject> icons = (List<GameObject>)Get(lives, "_lifeIcons");
-		for (int i = 0; i < GameConfig.Player_MaxExplicitLives; i++) {
-			icons.Add(Child("LifeIcon", lives, false));
-		}
+		Fill((Component)Get(window, "_playerLivesHud"), "_lifeIcons", GameConfig.Player_MaxExplicitLives);
 	}
 
 	// wires the objects of one scene (still inactive): a reference of the class of one of them, or of a window (a game
-	// class with Show: one of each in a scene, under the first object, hidden until shown), gets that object; every
-	// other reference as Wire
+	// class named ...Window, Screen, Pane or View that has Show: one of each in a scene, under the first object, hidden
+	// until shown), gets that object; every other reference as Wire
 	public static void WireScene(params Component[] roots) {
 		_sceneObjects = new Dictionary<Type, Component>();
 		foreach (Component root in roots) {
@@ -217,7 +236,7 @@ public static class Scene {
 			}
 			Component child = Child(name, owner, isPrefab).AddComponent(type);
 			if (_sceneObjects != null && !isPrefab && !_prefabs.Contains(owner.transform.root.gameObject)
-				&& type.Assembly == typeof(Preload).Assembly && type.GetMethod("Show") != null) {
+				&& type.Assembly == typeof(Preload).Assembly && type.GetMethod("Show") != null && Regex.IsMatch(type.Name, "(Window|Screen|Pane|View)$")) {
 				child.gameObject.SetActive(false);
 				_sceneObjects[type] = child;
 			}

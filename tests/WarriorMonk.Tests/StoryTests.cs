@@ -1,0 +1,58 @@
+using System.Linq;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+using Xunit;
+
+public class StoryTests : InGameTest {
+	[Fact]
+	public void AStoryLevelPlacesItsPiecesAndCountsThePlay() {
+		Story("C_001", true);
+		Assert.Equal(1, PlayerPreservation.GetNumOfLevelPlayed("C_001"));
+		Assert.True(((Component)Scene.Get(Game.UI, "_checkpointIcon")).gameObject.activeSelf);
+		Assert.False(Player.Chaser.gameObject.activeSelf);
+		Assert.Equal(10, Object.FindObjectsOfType(typeof(Coin)).Length);
+		Assert.Single(Object.FindObjectsOfType(typeof(FiniteLevelCollection)));
+		Assert.Empty(Object.FindObjectsOfType(typeof(CheckPoint)));
+		StartRunning();
+		Assert.True(Player.IsRunning);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void DeathShowsTheLevelsTipAndATouchPaysAndRestarts() {
+		Story("C_001", false);
+		StartRunning();
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		TouchScreenToRestart touch = Game.UI.TouchToRestartButton;
+		Assert.True(touch.gameObject.activeSelf);
+		Assert.Equal(AlertManager.Instance.GetDialogues("C_001_tips")[0].Text, Text(touch, "_tipsText").Replace("\n", ""));
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		touch.GetComponent<tk2dUIItem>().Click();
+		Assert.Equal(woodenfish - 100, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.False(touch.gameObject.activeSelf);
+		Assert.True(Player.IsStandingBy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void FinishingInChallengeModeSavesStarsHeroBadgeAndScore() {
+		Story("C_001", false);
+		StartRunning();
+		PlayerPreservation.UserNetworkID = "runner";
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Frames(5);
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("GoldenLeaf", 76.5f, 4));
+		Touch(Piece("LevelEnd", 160));
+		Assert.Equal("PlayerWinState", Player.CurrentStateType.Name);
+		Until(() => Game.CurrentState is InGameLevelEndState);
+		PlayerPreservation.Save();
+		Assert.True(PlayerPreservation.IsLevelPassed("C_001"));
+		Assert.Equal(2, PlayerPreservation.GetLevelStarCount("C_001"));
+		Assert.True(PlayerPreservation.IsLevelChallengeModePassed("C_001"));
+		Assert.Equal(2, PlayerPreservation.GetUnsentScore(LeaderboardConfig.LeaderboardTotalGoldenLeaf));
+		Assert.True(Game.FiniteLevelEndScreen.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+}
