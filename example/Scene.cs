@@ -43,6 +43,10 @@ public static class Scene {
 		GameObject scoreMarkerCamera = ((Camera)Get(cameras, "_scoreMarkerCamera")).gameObject;
 		scoreMarkerCamera.AddComponent<ScoreMarkerCamera>();
 		scoreMarkerCamera.SetActive(false);
+		// the alert manager's pop-ups are hidden until shown
+		foreach (PopupWindow popup in managers[Array.IndexOf(Managers, typeof(AlertManager))].GetComponentsInChildren<PopupWindow>(true)) {
+			popup.gameObject.SetActive(false);
+		}
 		Set(preload, "_objects", managers.ToArray());
 		Set(preload, "_debug", debug);
 		foreach (GameObject manager in managers) {
@@ -73,7 +77,9 @@ public static class Scene {
 		FiniteLevelEndScreen levelEnd = inGame.FiniteLevelEndScreen;
 		Fill(levelEnd, "_gradeColors", 4);
 		Fill((Component)Get(levelEnd, "_treasureBoxReward"), "_treasureChests", 3);
-		Fill((Component)Get(levelEnd, "_starsHud"), "_starIcons", 3);
+		foreach (string stars in new[] { "_starIcons", "_starShines", "_audioClips" }) {
+			Fill((Component)Get(levelEnd, "_starsHud"), stars, 3);
+		}
 		Fill((Component)Get(inGame.UI, "_starsHud"), "_starIcons", 3);
 		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
 		foreach (Component root in roots) {

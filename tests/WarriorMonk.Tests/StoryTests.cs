@@ -55,4 +55,63 @@ public class StoryTests : InGameTest {
 		Assert.True(Game.FiniteLevelEndScreen.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void TheLevelEndsChestsGrantTheLevelsRewardsForLeavesAndTheBadge() {
+		Story("C_001", false);
+		StartRunning();
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("GoldenLeaf", 76.5f, 4));
+		Touch(Piece("LevelEnd", 160));
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish, gems = PlayerPreservation.CurrentNumOfGem;
+		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
+		tk2dUIItem accept = (tk2dUIItem)Scene.Get(alert, "_okButton");
+		for (int chest = 0; chest < 3; chest++) {
+			Until(() => alert.gameObject.activeSelf);
+			accept.Click();
+		}
+		Assert.Equal(woodenfish + 300, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(gems + 3, PlayerPreservation.CurrentNumOfGem);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void RestartingALevelTakesItsFeeOrOffersTheShop() {
+		Story("C_001", true);
+		StartRunning();
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		((tk2dUIItem)Scene.Get(Game.UI, "_restartFiniteLevelButton")).Click();
+		Assert.Equal(woodenfish - 100, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(Player.IsStandingBy);
+		Assert.Equal(2, PlayerPreservation.GetNumOfLevelPlayed("C_001"));
+		PlayerPreservation.CurrentNumOfWoodenfish = 50;
+		StartRunning();
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		Game.UI.TouchToRestartButton.GetComponent<tk2dUIItem>().Click();
+		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
+		Assert.True(alert.gameObject.activeSelf);
+		((tk2dUIItem)Scene.Get(alert, "_okButton")).Click();
+		Assert.True(Preload.Instance.ShopScreen.gameObject.activeSelf);
+		Assert.False(Game.UI.gameObject.activeSelf);
+		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ACheckpointMovesTheRespawnAndKeepsTheLeavesBeforeIt() {
+		Story("C_001", true);
+		StartRunning();
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("CheckPoint", 60));
+		Assert.Equal(60f, Player.SpawnPoint.position.x);
+		Assert.Equal(1, Player.Model.FiniteLevelCollectionCount);
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		Game.UI.TouchToRestartButton.GetComponent<tk2dUIItem>().Click();
+		Assert.Equal(60f, Player.transform.position.x);
+		Assert.Equal(1, Player.Model.FiniteLevelCollectionCount);
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(FiniteLevelCollection)), leaf => ((Component)leaf).transform.position.x == 25);
+		Assert.Empty(Host.Exceptions);
+	}
 }
