@@ -58,7 +58,8 @@ public static class Scene {
 
 	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
 	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
-	// screens hidden; the lists the game indexes filled (stand-by window, level end's grades, chests and stars); awake
+	// screens hidden; the lists the game indexes filled (stand-by window, jump voices, level end's grades, chests and
+	// stars); awake
 	public static InGame BuildInGame() {
 		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
 		camera.SetActive(false);
@@ -74,6 +75,7 @@ public static class Scene {
 		}
 		Standby(inGame.StandbyWindow);
 		player.Gourd.AddComponent<Animation>();
+		Fill(player.Audios, "_jumpHaGroup", 3);
 		FiniteLevelEndScreen levelEnd = inGame.FiniteLevelEndScreen;
 		Fill(levelEnd, "_gradeColors", 4);
 		Fill((Component)Get(levelEnd, "_treasureBoxReward"), "_treasureChests", 3);
@@ -189,7 +191,8 @@ public static class Scene {
 		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
 	}
 
-	// fills each empty serialized reference as the scene would: a blank child object carrying the component (a button its sprite)
+	// fills each empty serialized reference as the scene would: a blank child object carrying the component (a button
+	// or an animator with its sprite, a sprite showing one of its collection's, a renderer with a material)
 	// (a prefab for fields named so), a data asset of that class from Resources, art as a blank object,
 	// empty lists, empty strings; each blank object a UI item with the collider it is touched on; a prefab named after a
 	// game class carries it
@@ -252,7 +255,8 @@ public static class Scene {
 			}
 			if (child.GetComponent<tk2dUIItem>() == null) {
 				child.gameObject.AddComponent<tk2dUIItem>();
-			} else if (type == typeof(tk2dUIItem)) {
+			}
+			if (type == typeof(tk2dUIItem) || type == typeof(tk2dSpriteAnimator)) {
 				tk2dSprite sprite = child.gameObject.AddComponent<tk2dSprite>();
 				Wire(sprite, depth + 1);
 				Shows(sprite, name);

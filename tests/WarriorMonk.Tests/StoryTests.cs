@@ -114,4 +114,52 @@ public class StoryTests : InGameTest {
 		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(FiniteLevelCollection)), leaf => ((Component)leaf).transform.position.x == 25);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	// the stand-in reports no ground: a jump stands for the runner's take-off, then frames run until it falls
+	void JumpAndFall() {
+		Player.RunController.Jump();
+		Until(() => Player.MoveData.VerticalSpeed < 0);
+	}
+
+	[Fact]
+	public void TheTutorialTeachesEachMoveOnItsSegmentsThenGoesHomeToTheStandbyWindow() {
+		Enter(InGameData.ResetTutorialGame);
+		StartRunning();
+		GameObject trigger = Game.Tutorial.GetComponentInChildren<TutorialEnterTrigger>().gameObject;
+		Assert.Equal(30f, trigger.transform.position.x);
+		Touch(trigger);
+		Assert.True(Player.RunController.IsJumpEnabled);
+		Player.RunController.Jump();
+		Player.RunController.Jump();
+		Touch(trigger);
+		JumpAndFall();
+		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
+		Host.Frame(0.02f);
+		EasyTouch.RaiseTouchUp(new Gesture());
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		Touch(Piece("TutorialCheckPoint"));
+		for (int stomp = 0; stomp < 2; stomp++) {
+			JumpAndFall();
+			EasyTouch.RaiseSwipeStart(new Gesture());
+			EasyTouch.RaiseSwipe(new Gesture { swipe = EasyTouch.SwipeType.Down, actionTime = 0.1f });
+			Host.Frame(0.02f);
+		}
+		Touch(trigger);
+		Touch(Piece("CoinBig"));
+		Touch(trigger);
+		CloseDialogue();
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		CloseDialogue();
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		for (int jump = 0; jump < 8 && Host.LoadedScene != "HomeScreen"; jump++) {
+			JumpAndFall();
+		}
+		Until(() => Host.LoadedScene == "HomeScreen");
+		Assert.False(Settings.IsTutorialEnabled);
+		Assert.True(HomeScreen.EnterFromTutorial);
+		Assert.Empty(Host.Exceptions);
+	}
 }
