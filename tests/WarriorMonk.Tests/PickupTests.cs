@@ -105,4 +105,87 @@ public class PickupTests : InGameTest {
 		asset.AddComponent<HighEndOnlyAsset>();
 		Assert.Equal(PlatformSetting.IsHighEnd, asset.activeSelf);
 	}
+
+	[Fact]
+	public void HazardsSlowBounceHurtAndDrownTheRunner() {
+		Running(1);
+		GameObject net = Make<SpiderNet>();
+		Touch(net);
+		Assert.Equal(0.8f, Player.MoveData.HorizontalSpeedAttenuation);
+		net.SendMessage("OnTriggerExit", Player.CharacterController);
+		Assert.Equal(1f, Player.MoveData.HorizontalSpeedAttenuation);
+		Touch(Make<Frog>());
+		Assert.True(Player.MoveData.VerticalSpeed > 0f);
+		Touch(Piece("Spike"));
+		Assert.Equal(1, Player.Model.Health);
+		Assert.True(Player.Model.IsUnhurtable);
+		RollingStone stone = Scene.Make<RollingStone>("Stone");
+		stone.gameObject.AddComponent<Rigidbody>();
+		stone.gameObject.SetActive(true);
+		stone.SendMessage("OnCollisionEnter", new Collision(new[] { new ContactPoint(Player.CharacterController, Vector3.right) }));
+		Assert.False(stone.gameObject.activeSelf);
+		Assert.Equal(1, Player.Model.Health);
+		Until(() => Player.MoveData.VerticalSpeed < 0f);
+		Touch(Piece("Water", 0, 20));
+		Assert.True(Player.Model.IsDead);
+		Assert.True(Player.Statistics.IsPlayerKilledByWater());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ProjectilesRopesAndExitsLaunchSwingAndResumeTheRun() {
+		Running();
+		Touch(Make<Projectile>());
+		Assert.Equal(40f, Player.MoveData.HorizontalSpeed);
+		SwingRope rope = Scene.Make<SwingRope>("Rope");
+		Scene.Fill(rope, "_attachPoints", 1);
+		rope.gameObject.AddComponent<BoxCollider>();
+		rope.gameObject.SetActive(true);
+		Touch(rope.gameObject);
+		Assert.True(Player.IsSwingingRope);
+		Host.Frame(0.02f);
+		Assert.True(Player.IsRunning);
+		Assert.Equal(10f, Player.MoveData.VerticalSpeed, 0);
+		Touch(Piece("Lotus"));
+		Touch(Make<TunnelExit>());
+		Assert.True(Player.IsRunning);
+		Assert.False(Player.Model.IsFlyingOnLotus);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void CoinsChargeTheCharactersSkillWhichDoublesCoinsForItsTime() {
+		Settings.IsTutorialEnabled = false;
+		Enter(() => {
+			CharacterManager.Instance.SetCharacter(CharacterType.Wubao);
+			CharacterManager.Instance.SetCharacterCostume(CostumeType.Wubao_Blue);
+			InGameData.ResetInfiniteGame();
+		});
+		StartRunning();
+		Assert.Equal(CharacterType.Wubao, Player.Character.Type);
+		Assert.StartsWith("Wubao_Blue", Player.Character.CostumeMaterial.name);
+		GameObject coin = Piece("CoinBig");
+		for (int i = 0; i < 10; i++) {
+			coin.SetActive(true);
+			Touch(coin);
+		}
+		Assert.True(Player.Model.IsSpecialSkillActive);
+		Assert.Equal(2, Player.Model.CurrentCoinMultiplier);
+		Assert.True(Player.Model.IsAbsorbing);
+		Frames(51);
+		Assert.False(Player.Model.IsSpecialSkillActive);
+		Assert.Equal(1, Player.Model.CurrentCoinMultiplier);
+		Assert.Equal(0, Player.Model.CoinCountForSkill);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheSecondSkillFamilyMirrorsTheCharactersDelegates() {
+		foreach (CharacterType type in System.Enum.GetValues(typeof(CharacterType))) {
+			ICharacterSkillDelegate skill = CharacterSkillDelegateFactory.Create(type);
+			ICharacterDelegate character = CharacterDelegateFactory.Get(type);
+			Assert.Equal(character.HasSpecialSkill(), skill.HasSpecialSkill());
+			Assert.Equal(character.IsSpecialSkillTimed(), skill.IsTimedSkill());
+		}
+	}
 }
