@@ -58,8 +58,8 @@ public static class Scene {
 
 	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
 	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
-	// screens hidden; the lists the game indexes filled (stand-by window, jump voices, level end's grades, chests and
-	// stars); awake
+	// screens hidden; the lists the game indexes filled (stand-by window, jump voices, HUD's health and stars, level
+	// end's grades, chests and stars); awake
 	public static InGame BuildInGame() {
 		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
 		camera.SetActive(false);
@@ -83,6 +83,9 @@ public static class Scene {
 			Fill((Component)Get(levelEnd, "_starsHud"), stars, 3);
 		}
 		Fill((Component)Get(inGame.UI, "_starsHud"), "_starIcons", 3);
+		foreach (string health in new[] { "_levelIcons", "_levelGrayIcons" }) {
+			Fill((Component)Get(inGame.UI, "_healthHud"), health, 4);
+		}
 		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
 		foreach (Component root in roots) {
 			root.gameObject.SetActive(true);

@@ -39,11 +39,10 @@ public abstract class InGameTest : HostTest {
 		Enter(InGameData.ResetInfiniteGame, intro);
 	}
 
-	protected static FiniteLevelConfigs Levels { get { return (FiniteLevelConfigs)Resources.Load("FiniteLevels/FiniteLevelConfigs"); } }
-
 	// the story level by name, with checkpoints or in challenge mode
 	protected void Story(string name, bool checkpoint) {
-		Enter(() => InGameData.ResetFiniteGame(Levels.GetLevel(name), checkpoint));
+		FiniteLevelConfigs levels = (FiniteLevelConfigs)Resources.Load("FiniteLevels/FiniteLevelConfigs");
+		Enter(() => InGameData.ResetFiniteGame(levels.GetLevel(name), checkpoint));
 	}
 
 	// a touch on the left of the screen (a jump with gestures)
@@ -97,10 +96,8 @@ public abstract class InGameTest : HostTest {
 	protected static void PayWithRealMoney() {
 		Host.Platform = RuntimePlatform.Android;
 		ChinaMobilePayManager.Paid = true;
-		IapDelegate billing = Iap.Delegate;
 		typeof(Iap).GetField("_delegate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Iap.Delegate.StartProductListRequest();
-		Iap.Delegate.OnPurchaseSucceeded = billing.OnPurchaseSucceeded;
 	}
 
 	public override void Dispose() {
@@ -111,6 +108,7 @@ public abstract class InGameTest : HostTest {
 			ChinaMobilePayManager.Paid = false;
 		}
 		Host.SceneLoaded -= _onLoaded;
+		HomeScreen.EnterFromTutorial = false;
 		base.Dispose();
 	}
 }

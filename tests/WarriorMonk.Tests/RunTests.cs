@@ -45,6 +45,8 @@ public class RunTests : InGameTest {
 		InfiniteLevel level = (InfiniteLevel)InGameData.CurrentGame.Level;
 		Assert.InRange(Player.Model.DistanceThisRound, 480, 520);
 		Assert.True(level.CurrentSegments.Count > 20);
+		float landing = Player.Model.RushingStartX + Player.Model.CurrentRushingDistance;
+		Assert.DoesNotContain(level.CurrentSegments, s => s.Position.x < landing + 30 && s.Position.x + s.Segment.MaxX - s.Segment.MinX > landing - 5);
 		float x = Player.transform.position.x;
 		LevelComponentConfig[] shown = Object.FindObjectsOfType(typeof(LevelComponentConfig)).Cast<LevelComponentConfig>().ToArray();
 		Assert.NotEmpty(shown);
@@ -219,6 +221,8 @@ public class RunTests : InGameTest {
 		Touch(Piece("CollectableArrow"));
 		Assert.Equal("1", Text(Game.UI, "_coinCount"));
 		Assert.Equal("1", Text(Game.UI, "_arrowsCount"));
+		Component health = (Component)Scene.Get(Game.UI, "_healthHud");
+		Assert.Equal(new[] { true, false }, ((System.Collections.Generic.List<GameObject>)Scene.Get(health, "_levelGrayIcons")).Take(2).Select(icon => icon.activeSelf));
 		int fireworks = Object.FindObjectsOfType(typeof(ParticleEmitter)).Length;
 		Rush();
 		Until(() => Player.Model.DistanceThisRound >= 500);
@@ -298,6 +302,80 @@ public class RunTests : InGameTest {
 		Frames(5);
 		Assert.True(Player.IsRunning);
 		Assert.Equal(2, PlayerPreservation.NumOfSaveMe);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// rules the runs rest on
+
+	[Fact]
+	public void SegmentsAreDrawnByTheStageOfTheirDistanceAndNeverRepeatOrOverlap() {
+		Endless();
+		InfiniteLevel level = (InfiniteLevel)InGameData.CurrentGame.Level;
+		Assert.All(level.CurrentSegments, s => Assert.Equal(LevelDifficulty.Easy, s.Segment.Difficulty));
+		int medium = 0;
+		for (int draw = 0; draw < 300; draw++) {
+			level.ResetLevel(570);
+			medium += level.CurrentSegments[0].Segment.Difficulty == LevelDifficulty.Medium ? 1 : 0;
+		}
+		Assert.InRange(medium, 30, 90);
+		level.ResetLevel(4000);
+		for (int i = 0; i < 300; i++) {
+			level.GetLevelComponent(i);
+		}
+		Assert.Contains(level.CurrentSegments, s => s.Segment.Difficulty == LevelDifficulty.Hard);
+		for (int i = 1; i < level.CurrentSegments.Count; i++) {
+			InfiniteLevel.SegmentData last = level.CurrentSegments[i - 1], next = level.CurrentSegments[i];
+			Assert.NotEqual(last.Segment.Name, next.Segment.Name);
+			Assert.True(next.Position.x >= last.Position.x + last.Segment.MaxX - last.Segment.MinX + 10);
+		}
+	}
+
+	[Fact]
+	public void ResumingAStandingRunnerSkipsTheCountdownAndRevivalsCostMoreEachTime() {
+		Endless();
+		Until(() => Player.IsStandingBy);
+		Game.Pause();
+		Game.Unpause();
+		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
+		Assert.False(Game.PauseCountDownText.gameObject.activeSelf);
+		Assert.Equal(new[] { 1, 1, 2, 4, 8, 16, 16 }, Enumerable.Range(0, 7).Select(PlayerModel.GetSaveMePrice));
+	}
+
+	[Fact]
+	public void WithoutWoodenfishForTheFirstRevivalTheRunEndsAtOnce() {
+		Endless();
+		PlayerPreservation.CurrentNumOfWoodenfish = 50;
+		StartRunning();
+		Until(() => Player.Model.IsDead);
+		Assert.False(Game.UI.SaveMeView.gameObject.activeSelf);
+		Frames(16);
+		Assert.True(Game.CurrentState is InGameLevelEndState);
+		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheGoldenBellMantleTakesAHitInsteadOfHealth() {
+		Endless();
+		StartRunning();
+		Assert.True(Player.Model.IsWithGoldenBellMantle);
+		Touch(Piece("Spike"));
+		Assert.Equal(1, Player.Model.Health);
+		Assert.Equal(0, PlayerPreservation.GetConsumableCount(ConsumableType.GoldenBellMantle));
+		Assert.False(Player.Model.IsWithGoldenBellMantle);
+		Assert.True(Player.Model.IsUnhurtable);
+	}
+
+	[Fact]
+	public void WithButtonControlTheLeftHalfStartsAndTheRightHalfStomps() {
+		Settings.IsButtonControlEnabled = true;
+		Endless();
+		StartRunning();
+		Assert.True(Player.IsRunning);
+		Frames(4, 0.02f);
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(800, 100) });
+		Host.Frame(0.02f);
+		Assert.True(Player.RunController.IsStomping);
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -115,6 +115,32 @@ public class StoryTests : InGameTest {
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// rules the story levels rest on
+
+	[Fact]
+	public void WithCheckpointsTheLevelIsPassedWithoutTheHeroBadge() {
+		Story("C_001", true);
+		StartRunning();
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("LevelEnd", 160));
+		Until(() => Game.CurrentState is InGameLevelEndState);
+		Assert.True(PlayerPreservation.IsLevelPassed("C_001"));
+		Assert.Equal(1, PlayerPreservation.GetLevelStarCount("C_001"));
+		Assert.False(PlayerPreservation.IsLevelChallengeModePassed("C_001"));
+	}
+
+	[Fact]
+	public void InChallengeModeCheckpointsAreHiddenAndDoNotMoveTheRespawn() {
+		Story("C_001", false);
+		StartRunning();
+		LevelComponentConfig checkpoint = LevelComponentFactory.Instance.Create("CheckPoint", new Vector3(60, 0), Quaternion.identity, Vector3.one);
+		Assert.False(checkpoint.gameObject.activeSelf);
+		Touch(Piece("CheckPoint", 60));
+		Assert.Equal(0f, Player.SpawnPoint.position.x);
+	}
+
 	// the stand-in reports no ground: a jump stands for the runner's take-off, then frames run until it falls
 	void JumpAndFall() {
 		Player.RunController.Jump();
