@@ -125,7 +125,8 @@ public class PickupTests : InGameTest {
 		stone.SendMessage("OnCollisionEnter", new Collision(new[] { new ContactPoint(Player.CharacterController, Vector3.right) }));
 		Assert.False(stone.gameObject.activeSelf);
 		Assert.Equal(1, Player.Model.Health);
-		Until(() => Player.MoveData.VerticalSpeed < 0f);
+		Touch(Make<GroundStomp>());
+		Assert.Equal(-40f, Player.MoveData.VerticalSpeed);
 		Touch(Piece("Water", 0, 20));
 		Assert.True(Player.Model.IsDead);
 		Assert.True(Player.Statistics.IsPlayerKilledByWater());

@@ -155,6 +155,7 @@ public class RunTests : InGameTest {
 		Frames(5);
 		Assert.True(Player.IsFlying);
 		Assert.InRange(Player.transform.position.y, 190f, 201f);
+		Assert.StartsWith("SkyParallax", Object.FindObjectOfType(typeof(ParallaxScroller)).name);
 		InfiniteLevel level = (InfiniteLevel)InGameData.CurrentGame.Level;
 		Assert.All(level.CurrentSegments, s => Assert.StartsWith("sky", s.Segment.Name));
 		Until(() => !Player.Model.SkyModeSkill.IsActive);
@@ -342,15 +343,17 @@ public class RunTests : InGameTest {
 	}
 
 	[Fact]
-	public void WithoutWoodenfishForTheFirstRevivalTheRunEndsAtOnce() {
+	public void WithoutWoodenfishForTheFirstRevivalADeadAreaEndsTheRunAtOnce() {
 		Endless();
 		PlayerPreservation.CurrentNumOfWoodenfish = 50;
 		StartRunning();
-		Until(() => Player.Model.IsDead);
+		Touch(Scene.Blank<DeadArea>("DeadArea").gameObject);
+		Assert.True(Player.Model.IsDead);
 		Assert.False(Game.UI.SaveMeView.gameObject.activeSelf);
 		Frames(16);
 		Assert.True(Game.CurrentState is InGameLevelEndState);
 		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(1, PlayerPreservation.GetNumOfHurt(PlayerHurtType.DeadArea));
 		Assert.Empty(Host.Exceptions);
 	}
 
