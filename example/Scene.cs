@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -20,8 +21,7 @@ public static class Scene {
 	static Dictionary<Type, List<string>> _assets;
 	static readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
 	// the objects of the scene being built: a field of one of their classes refers to them, not to a new blank
-	static readonly Dictionary<Type, Component> _sceneObjects = new Dictionary<Type, Component>();
-	static bool _buildingScreen;
+	static Dictionary<Type, Component> _sceneObjects;
 
 	// the Preload scene: Preload, the managers it keeps and the shop screen; the managers wake first
 	public static Preload BuildPreload() {
@@ -36,6 +36,8 @@ public static class Scene {
 		}
 		// the UI camera hears the game when no player camera does
 		((Camera)Get(cameras, "_uiCamera")).gameObject.AddComponent<AudioListener>();
+		// the parallax camera carries the parallax controller
+		((Camera)Get(cameras, "_parallaxCamera")).gameObject.AddComponent<ThinksquirrelSoftware.Thinkscroller.Parallax>();
 		// the score marker camera follows the player camera in a run, off until one starts
 		GameObject scoreMarker = ((Camera)Get(cameras, "_scoreMarkerCamera")).gameObject;
 		scoreMarker.AddComponent<ScoreMarkerCamera>();
@@ -59,31 +61,112 @@ public static class Scene {
 		return preload;
 	}
 
-	// the scene of a screen (HomeScreen, InGame...): the screen, and each window its parts refer to as one of the
-	// scene's own objects, hidden; the screen itself is left inactive
+	// the scene of a screen (HomeScreen, InGame...): the screen wired as one scene, left inactive
 	public static T BuildScreen<T>(string name) where T : Component {
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T screen = go.AddComponent<T>();
-		_sceneObjects[typeof(T)] = screen;
-		_buildingScreen = true;
-		Wire(screen, 0);
-		_buildingScreen = false;
-		_sceneObjects.Clear();
+		T screen = (T)Unwired(typeof(T));
+		screen.name = name;
+		WireScene(screen);
 		return screen;
 	}
 
-	// the HomeScreen scene, awake
+	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
+	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
+	// screens hidden; the lists the game indexes filled (stand-by window, jump voices, HUD's health and stars, level
+	// end's grades, chests and stars); awake
+	public static InGame BuildInGame() {
+		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
+		camera.SetActive(false);
+		InGame inGame = (InGame)Unwired(typeof(InGame));
+		Player player = (Player)Unwired(typeof(Player));
+		player.gameObject.AddComponent<CharacterController>();
+		player.gameObject.tag = Garlalor.WarriorMonk.UnityLayers.PlayerTag;
+		player.SpawnPoint = new GameObject("SpawnPoint").transform;
+		Component[] roots = { inGame, camera.GetComponent<PlayerCamera>(), player, Unwired(typeof(InGameUI)), Unwired(typeof(PlayerChaser)) };
+		WireScene(roots);
+		foreach (Component screen in new Component[] { inGame.PauseMenu, inGame.InfiniteLevelEndScreen, inGame.FiniteLevelEndScreen, inGame.UI.SaveMeView, inGame.UI.TouchToRestartButton }) {
+			screen.gameObject.SetActive(false);
+		}
+		Standby(inGame.StandbyWindow);
+		player.Gourd.AddComponent<Animation>();
+		Fill(player.Audios, "_jumpHaGroup", 3);
+		FiniteLevelEndScreen levelEnd = inGame.FiniteLevelEndScreen;
+		Fill(levelEnd, "_gradeColors", 4);
+		Fill((Component)Get(levelEnd, "_treasureBoxReward"), "_treasureChests", 3);
+		foreach (string stars in new[] { "_starIcons", "_starShines", "_audioClips" }) {
+			Fill((Component)Get(levelEnd, "_starsHud"), stars, 3);
+		}
+		Fill((Component)Get(inGame.UI, "_starsHud"), "_starIcons", 3);
+		foreach (string health in new[] { "_levelIcons", "_levelGrayIcons" }) {
+			Fill((Component)Get(inGame.UI, "_healthHud"), health, 4);
+		}
+		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
+		foreach (Component root in roots) {
+			root.gameObject.SetActive(true);
+		}
+		return inGame;
+	}
+
+	// the HomeScreen scene: the home screen wired as one scene, with its stand-by window; awake
 	public static HomeScreen BuildHomeScreen() {
 		HomeScreen home = BuildScreen<HomeScreen>("HomeScreen");
+		Standby((StandByWindow)Get(home, "_standByWindow"));
 		home.gameObject.SetActive(true);
 		return home;
 	}
 
-	// a window: shown by its Show method, closed by its own close or back button
+	// a scene's list of objects or values (a HUD's icons, a screen's colours): count blank entries
+	public static void Fill(Component owner, string field, int count) {
+		object list = Get(owner, field);
+		Type item = list is Array ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
+		Array entries = Array.CreateInstance(item, count);
+		for (int i = 0; i < count; i++) {
+			entries.SetValue(item.IsValueType ? Activator.CreateInstance(item) : Value(item, field, owner, 1), i);
+		}
+		if (list is Array) {
+			Set(owner, field, entries);
+		} else {
+			foreach (object entry in entries) {
+				((IList)list).Add(entry);
+			}
+		}
+	}
+
+	// the stand-by window's lists as a scene fills them: each character's model, the five life icons
+	static void Standby(StandByWindow window) {
+		List<Character> monks = (List<Character>)Get(window, "_monks");
+		foreach (Garlalor.WarriorMonk.CharacterConfig character in MonoSingleton<CharacterManager>.Instance.Characters) {
+			GameObject model = (GameObject)Object.Instantiate(Resources.Load("Characters/" + character.PrefabName, typeof(GameObject)));
+			model.transform.parent = window.transform;
+			monks.Add(model.GetComponent<Character>());
+		}
+		Fill((Component)Get(window, "_playerLivesHud"), "_lifeIcons", GameConfig.Player_MaxExplicitLives);
+	}
+
+	// wires the objects of one scene (still inactive): a reference of the class of one of them, or of a window (a game
+	// class named ...Window, Screen, Pane or View that has Show: one of each in a scene, its own object, hidden
+	// until shown), gets that object; every other reference as Wire
+	public static void WireScene(params Component[] roots) {
+		_sceneObjects = new Dictionary<Type, Component>();
+		foreach (Component root in roots) {
+			_sceneObjects[root.GetType()] = root;
+		}
+		foreach (Component root in roots) {
+			Wire(root, 0);
+		}
+		_sceneObjects = null;
+	}
+
+	// a window: a game class named ...Window, Screen, Pane or View, or closed by its own close or back button, shown by Show
 	static bool IsWindow(Type type) {
-		return type.GetMethod("Show") != null && Array.Exists(type.GetFields(Fields), f => f.FieldType == typeof(tk2dUIItem)
-			&& (f.Name.IndexOf("close", StringComparison.OrdinalIgnoreCase) >= 0 || f.Name.IndexOf("back", StringComparison.OrdinalIgnoreCase) >= 0));
+		return type.Assembly == typeof(Preload).Assembly && type.GetMethod("Show") != null && (Regex.IsMatch(type.Name, "(Window|Screen|Pane|View)$")
+			|| Array.Exists(type.GetFields(Fields), f => f.FieldType == typeof(tk2dUIItem)
+				&& (f.Name.IndexOf("close", StringComparison.OrdinalIgnoreCase) >= 0 || f.Name.IndexOf("back", StringComparison.OrdinalIgnoreCase) >= 0)));
+	}
+
+	static Component Unwired(Type type) {
+		GameObject go = new GameObject(type.Name);
+		go.SetActive(false);
+		return go.AddComponent(type);
 	}
 
 	// a scene object carrying T, wired and awake
@@ -125,7 +208,8 @@ public static class Scene {
 		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
 	}
 
-	// fills each empty serialized reference as the scene would: a blank child object carrying the component
+	// fills each empty serialized reference as the scene would: a blank child object carrying the component (a button
+	// or an animator with its sprite, a sprite showing one of its collection's, a renderer with a material)
 	// (a prefab for fields named so), a data asset of that class from Resources, art as a blank object,
 	// empty lists, empty strings; each blank object a UI item with the collider it is touched on; a prefab named after a
 	// game class carries it
@@ -151,7 +235,7 @@ public static class Scene {
 	static object Value(Type type, string name, Component owner, int depth) {
 		bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 		Component sceneObject;
-		if (!isPrefab && _sceneObjects.TryGetValue(type, out sceneObject)) {
+		if (!isPrefab && _sceneObjects != null && _sceneObjects.TryGetValue(type, out sceneObject)) {
 			return sceneObject;
 		}
 		if (type == typeof(string)) {
@@ -179,28 +263,32 @@ public static class Scene {
 			if (type.IsAbstract || depth >= 8) {
 				return null;
 			}
-			bool window = _buildingScreen && !isPrefab && IsWindow(type);
+			bool window = _sceneObjects != null && !isPrefab && !_prefabs.Contains(owner.transform.root.gameObject) && IsWindow(type);
 			GameObject go = window ? new GameObject(name.TrimStart('_')) : Child(name, owner, isPrefab);
 			if (window) {
 				go.SetActive(false);
 			}
 			Component child = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			if (window) {
+				_sceneObjects[type] = child;
+			}
 			Renderer renderer = child.GetComponent<Renderer>();
 			if (renderer != null && renderer.material == null) {
 				renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
 			}
-			if (window) {
-				_sceneObjects[type] = child;
-			}
-			// a sprite shows the first sprite of its collection: a blank collection holds it, blank
-			if (child is tk2dSpriteCollectionData) {
-				((tk2dSpriteCollectionData)child).GetSpriteIdByName(name);
-			}
 			if (child.GetComponent<tk2dUIItem>() == null) {
 				child.gameObject.AddComponent<tk2dUIItem>();
 			}
+			if (type == typeof(tk2dUIItem) || type == typeof(tk2dSpriteAnimator)) {
+				tk2dSprite sprite = child.gameObject.AddComponent<tk2dSprite>();
+				Wire(sprite, depth + 1);
+				Shows(sprite, name);
+			}
 			child.gameObject.AddComponent<BoxCollider>();
 			Wire(child, window ? 0 : depth + 1);
+			if (child is tk2dBaseSprite) {
+				Shows((tk2dBaseSprite)child, name);
+			}
 			ListEntry(child.gameObject, owner, isPrefab);
 			return child;
 		}
@@ -214,6 +302,13 @@ public static class Scene {
 			return Activator.CreateInstance(type);
 		}
 		return null;
+	}
+
+	// a sprite in a scene shows one of its collection's sprites
+	static void Shows(tk2dBaseSprite sprite, string name) {
+		if (sprite.Collection != null && sprite.CurrentSprite == null) {
+			sprite.SetSprite(name.TrimStart('_'));
+		}
 	}
 
 	// a prefab of the entries of a list that its owner lays out in an Element2D is an Element2D too,

@@ -1,0 +1,191 @@
+using System.Linq;
+using Garlalor.WarriorMonk;
+using UnityEngine;
+using Xunit;
+
+public class StoryTests : InGameTest {
+	[Fact]
+	public void AStoryLevelPlacesItsPiecesAndCountsThePlay() {
+		Story("C_001", true);
+		Assert.Equal(1, PlayerPreservation.GetNumOfLevelPlayed("C_001"));
+		Assert.True(((Component)Scene.Get(Game.UI, "_checkpointIcon")).gameObject.activeSelf);
+		Assert.False(Player.Chaser.gameObject.activeSelf);
+		Assert.Equal(10, Object.FindObjectsOfType(typeof(Coin)).Length);
+		Assert.Single(Object.FindObjectsOfType(typeof(FiniteLevelCollection)));
+		Assert.Empty(Object.FindObjectsOfType(typeof(CheckPoint)));
+		StartRunning();
+		Assert.True(Player.IsRunning);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void DeathShowsTheLevelsTipAndATouchPaysAndRestarts() {
+		Story("C_001", false);
+		StartRunning();
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		TouchScreenToRestart touch = Game.UI.TouchToRestartButton;
+		Assert.True(touch.gameObject.activeSelf);
+		Assert.Equal(AlertManager.Instance.GetDialogues("C_001_tips")[0].Text, Text(touch, "_tipsText").Replace("\n", ""));
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		touch.GetComponent<tk2dUIItem>().Click();
+		Assert.Equal(woodenfish - 100, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.False(touch.gameObject.activeSelf);
+		Assert.True(Player.IsStandingBy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void FinishingInChallengeModeSavesStarsHeroBadgeAndScore() {
+		Story("C_001", false);
+		StartRunning();
+		PlayerPreservation.UserNetworkID = "runner";
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Frames(5);
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("GoldenLeaf", 76.5f, 4));
+		Touch(Piece("LevelEnd", 160));
+		Assert.Equal("PlayerWinState", Player.CurrentStateType.Name);
+		Until(() => Game.CurrentState is InGameLevelEndState);
+		PlayerPreservation.Save();
+		Assert.True(PlayerPreservation.IsLevelPassed("C_001"));
+		Assert.Equal(2, PlayerPreservation.GetLevelStarCount("C_001"));
+		Assert.True(PlayerPreservation.IsLevelChallengeModePassed("C_001"));
+		Assert.Equal(2, PlayerPreservation.GetUnsentScore(LeaderboardConfig.LeaderboardTotalGoldenLeaf));
+		Assert.True(Game.FiniteLevelEndScreen.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheLevelEndsChestsGrantTheLevelsRewardsForLeavesAndTheBadge() {
+		Story("C_001", false);
+		StartRunning();
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("GoldenLeaf", 76.5f, 4));
+		Touch(Piece("LevelEnd", 160));
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish, gems = PlayerPreservation.CurrentNumOfGem;
+		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
+		tk2dUIItem accept = (tk2dUIItem)Scene.Get(alert, "_okButton");
+		for (int chest = 0; chest < 3; chest++) {
+			Until(() => alert.gameObject.activeSelf);
+			accept.Click();
+		}
+		Assert.Equal(woodenfish + 300, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(gems + 3, PlayerPreservation.CurrentNumOfGem);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void RestartingALevelTakesItsFeeOrOffersTheShop() {
+		Story("C_001", true);
+		StartRunning();
+		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		((tk2dUIItem)Scene.Get(Game.UI, "_restartFiniteLevelButton")).Click();
+		Assert.Equal(woodenfish - 100, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.True(Player.IsStandingBy);
+		Assert.Equal(2, PlayerPreservation.GetNumOfLevelPlayed("C_001"));
+		PlayerPreservation.CurrentNumOfWoodenfish = 50;
+		StartRunning();
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		Game.UI.TouchToRestartButton.GetComponent<tk2dUIItem>().Click();
+		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
+		Assert.True(alert.gameObject.activeSelf);
+		((tk2dUIItem)Scene.Get(alert, "_okButton")).Click();
+		Assert.True(Preload.Instance.ShopScreen.gameObject.activeSelf);
+		Assert.False(Game.UI.gameObject.activeSelf);
+		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ACheckpointMovesTheRespawnAndKeepsTheLeavesBeforeIt() {
+		Story("C_001", true);
+		StartRunning();
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("CheckPoint", 60));
+		Assert.Equal(60f, Player.SpawnPoint.position.x);
+		Assert.Equal(1, Player.Model.FiniteLevelCollectionCount);
+		Until(() => Game.CurrentState is InGameTouchToRestartState);
+		Game.UI.TouchToRestartButton.GetComponent<tk2dUIItem>().Click();
+		Assert.Equal(60f, Player.transform.position.x);
+		Assert.Equal(1, Player.Model.FiniteLevelCollectionCount);
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(FiniteLevelCollection)), leaf => ((Component)leaf).transform.position.x == 25);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// rules the story levels rest on
+
+	[Fact]
+	public void WithCheckpointsTheLevelIsPassedWithoutTheHeroBadge() {
+		Story("C_001", true);
+		StartRunning();
+		Touch(Piece("Lotus"));
+		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
+		Touch(Piece("GoldenLeaf", 25, 4));
+		Touch(Piece("LevelEnd", 160));
+		Until(() => Game.CurrentState is InGameLevelEndState);
+		Assert.True(PlayerPreservation.IsLevelPassed("C_001"));
+		Assert.Equal(1, PlayerPreservation.GetLevelStarCount("C_001"));
+		Assert.False(PlayerPreservation.IsLevelChallengeModePassed("C_001"));
+	}
+
+	[Fact]
+	public void InChallengeModeCheckpointsAreHiddenAndDoNotMoveTheRespawn() {
+		Story("C_001", false);
+		StartRunning();
+		LevelComponentConfig checkpoint = LevelComponentFactory.Instance.Create("CheckPoint", new Vector3(60, 0), Quaternion.identity, Vector3.one);
+		Assert.False(checkpoint.gameObject.activeSelf);
+		Touch(Piece("CheckPoint", 60));
+		Assert.Equal(0f, Player.SpawnPoint.position.x);
+	}
+
+	// the stand-in reports no ground: a jump stands for the runner's take-off, then frames run until it falls
+	void JumpAndFall() {
+		Player.RunController.Jump();
+		Until(() => Player.MoveData.VerticalSpeed < 0);
+	}
+
+	[Fact]
+	public void TheTutorialTeachesEachMoveOnItsSegmentsThenGoesHomeToTheStandbyWindow() {
+		Enter(InGameData.ResetTutorialGame);
+		StartRunning();
+		GameObject trigger = Game.Tutorial.GetComponentInChildren<TutorialEnterTrigger>().gameObject;
+		Assert.Equal(30f, trigger.transform.position.x);
+		Touch(trigger);
+		Assert.True(Player.RunController.IsJumpEnabled);
+		Player.RunController.Jump();
+		Player.RunController.Jump();
+		Touch(trigger);
+		JumpAndFall();
+		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
+		Host.Frame(0.02f);
+		EasyTouch.RaiseTouchUp(new Gesture());
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		Touch(Piece("TutorialCheckPoint"));
+		for (int stomp = 0; stomp < 2; stomp++) {
+			JumpAndFall();
+			EasyTouch.RaiseSwipeStart(new Gesture());
+			EasyTouch.RaiseSwipe(new Gesture { swipe = EasyTouch.SwipeType.Down, actionTime = 0.1f });
+			Host.Frame(0.02f);
+		}
+		Touch(trigger);
+		Touch(Piece("CoinBig"));
+		Touch(trigger);
+		CloseDialogue();
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		CloseDialogue();
+		Touch(Piece("TutorialCheckPoint"));
+		Touch(trigger);
+		for (int jump = 0; jump < 8 && Host.LoadedScene != "HomeScreen"; jump++) {
+			JumpAndFall();
+		}
+		Until(() => Host.LoadedScene == "HomeScreen");
+		Assert.False(Settings.IsTutorialEnabled);
+		Assert.True(HomeScreen.EnterFromTutorial);
+		Assert.Empty(Host.Exceptions);
+	}
+}
