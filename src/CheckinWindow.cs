@@ -37,6 +37,8 @@ public class CheckinWindow : MonoBehaviour {
     public void Show(int daysInARow, bool firstCheckInToday) {
         gameObject.SetActive(true);
         _daysInARowText.text = daysInARow.ToString();
+        // past the last tile, the streak goes round the grid again
+        daysInARow = (daysInARow - 1) % _tiles.Count + 1;
 
         for (int i = 0; i < daysInARow; i++) {
             _tiles[i].SetChecked(true);

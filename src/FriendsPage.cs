@@ -231,7 +231,7 @@ public class FriendsPage : MonoBehaviour
 
     private void OnRetrieveFriendsSucceeded(string friendsData)
     {
-        RemoveTextEntry();
+        ClearList();
         var friends = Json.Deserialize(friendsData) as List<object>;
 
         if (friends != null)

@@ -40,12 +40,6 @@ public class EconomyTests : HostTest {
 		Host.Frame(0.02f);
 	}
 
-	// the game on the home screen, its popups hidden as the scene holds them
-	static new void Boot() {
-		HostTest.Boot();
-		Alert.gameObject.SetActive(false);
-	}
-
 	static AlertWindow Alert { get { return (AlertWindow)Scene.Get(AlertManager.Instance, "_alertWindow"); } }
 
 	static ShopScreen OpenShop() {

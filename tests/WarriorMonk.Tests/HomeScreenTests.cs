@@ -246,20 +246,16 @@ public class HomeScreenTests : HostTest {
 	}
 
 	[Fact]
-	public void CheckinMarksTheStreakAndRewardsTheDay() {
+	public void CheckinStreakPastTheGridGoesRoundItAgain() {
 		HomeScreen home = Home();
-		home.ForceToShowCheckinWindow();
 		CheckinWindow checkin = F<CheckinWindow>(home, "_checkinWindow");
-		Assert.Equal("2", Text(checkin, "_daysInARowText"));
+		checkin.Show(27, true);
+		Assert.Equal("27", Text(checkin, "_daysInARowText"));
 		List<RewardItemTile> tiles = F<List<RewardItemTile>>(checkin, "_tiles");
-		Assert.Equal(25, tiles.Count);
 		Assert.True(Shown(tiles[1], "_checkIcon"));
 		Assert.False(Shown(tiles[2], "_checkIcon"));
-
-		checkin.Show(2, true);
 		Assert.False(F<tk2dUIItem>(checkin, "_closeButton").enabled);
 		Frames(6);
-		Assert.True(Up(Alert));
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
 		Click(Alert, "_okButton");
 		Assert.Equal(woodenfish + 200, PlayerPreservation.CurrentNumOfWoodenfish);

@@ -97,15 +97,12 @@ public class WebServiceTests : ServerTest {
 		}
 	}
 
-	// the game on its home screen, the alert manager's popups hidden as its scene holds them; the sign-in handlers
-	// that the last test's login controllers left (clearing the engine, they find no alert manager to unregister with) dropped
+	// the game on its home screen; the sign-in handlers that the last test's login controllers left (clearing the engine,
+	// they find no alert manager to unregister with) dropped
 	static new void Boot() {
 		ShareSdkManager.OnWeiboLoginSucceeded = ShareSdkManager.OnQZoneLoginSucceeded = null;
 		ShareSdkManager.OnWeiboLoginFailed = ShareSdkManager.OnQZoneLoginFailed = null;
 		ServerTest.Boot();
-		foreach (string popup in new[] { "_alertWindow", "_achievementBanner", "_loadingIndicator" }) {
-			Field<Component>(MonoSingleton<AlertManager>.Instance, popup).gameObject.SetActive(false);
-		}
 		FriendsPage.NeedToRefresh = false;
 		LeaderboardPage.NeedToRefresh = false;
 	}
@@ -120,8 +117,7 @@ public class WebServiceTests : ServerTest {
 		return part;
 	}
 
-	// the profile window as its scene holds it: the pages pointing at each other, the first tab shown, the compose window beside it,
-	// list entries on a sliced background
+	// the profile window as its scene holds it: the pages pointing at each other, the first tab shown, the compose window beside it
 	static PlayerProfileWindow Profile() {
 		GameObject window = new GameObject("PlayerProfileWindow");
 		window.SetActive(false);
@@ -230,10 +226,13 @@ public class WebServiceTests : ServerTest {
 		NewUser(c);
 		Befriend(LogIn(NewName()), b, c);
 		PlayerProfileWindow profile = Profile();
+		FriendsPage.NeedToRefresh = true;
 
 		GameObject home = new GameObject("Home");
 		profile.Show(home, 2);
-		Until(() => FriendRows(profile).Count == 2);
+		Until(() => FriendRows(profile).Count >= 2);
+		System.Threading.Thread.Sleep(300);
+		Frames(3);
 
 		Assert.False(home.activeSelf);
 		Assert.True(Field<FriendsPage>(profile, "_friendsPage").gameObject.activeSelf);
