@@ -14,8 +14,6 @@ namespace UnityEngine {
 			set { _name = value; }
 		}
 
-		public int GetInstanceID() { return _instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal static bool IsNull(Object o) { return (object)o == null || o._destroyed; }
@@ -47,12 +45,6 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) {
 			if (!IsNull(obj)) {
 				Host.QueueDestroy(obj);
-			}
-		}
-
-		public static void DestroyImmediate(Object obj) {
-			if (!IsNull(obj)) {
-				Host.DestroyNow(obj);
 			}
 		}
 

@@ -15,12 +15,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private int _frame = -1;
 	private bool _playing;
 
-	public tk2dSpriteAnimation Library
-	{
-		get { return _library; }
-		set { _library = value; }
-	}
-
 	public tk2dSpriteAnimationClip CurrentClip
 	{
 		get { return _currentClip; }

@@ -17,11 +17,6 @@ public class tk2dUIItem : MonoBehaviour
 
 	private bool _isPressed;
 
-	public bool IsPressed
-	{
-		get { return _isPressed; }
-	}
-
 	private bool AcceptsInput
 	{
 		get { return enabled && gameObject.activeInHierarchy && tk2dUIManager.IsInputOn; }
