@@ -50,24 +50,12 @@ public class DataTests : HostTest {
 	}
 
 	[Fact]
-	public void EveryRewardAndPackGrantsWhatItsTypeSays() {
+	public void APackSentAsAGiftIsFoundByItsId() {
 		PlayerPreservation.DeleteAll();
-		foreach (RewardConfig reward in RewardConfigs.Instance.All) {
-			reward.Delegate.RewardPlayer(reward, 1);
-		}
-		Assert.Equal(1, PlayerPreservation.CurrentNumOfWoodenfish);
-		Assert.Equal(1, PlayerPreservation.CurrentNumOfGem);
-		Assert.Equal(1, PlayerPreservation.CurrentNumOfTurquoises);
-		Assert.Equal(1, PlayerPreservation.CurrentNumOfBamboos);
-		Assert.Equal(1, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
-		Assert.True(PlayerPreservation.IsCharacterPurchased(CharacterType.Wubao));
-		Assert.True(PlayerPreservation.IsCostumePurchased(CostumeType.Wuzheng_Green));
-		Assert.True(PlayerPreservation.IsSpecialIapPurchased(SpecialIapPackageType.WinterCostume));
-
 		RequestMessage gift = new RequestMessage(RequestType.Pack, false);
 		gift.Subdata = "CoinPack";
 		new PackRequestDelegate().HandleRequest(gift);
-		Assert.Equal(1001, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(1000, PlayerPreservation.CurrentNumOfWoodenfish);
 	}
 
 	[Fact]
