@@ -36,6 +36,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in LiveBehaviours(true)) {
 				Send(b, "FixedUpdate");
 			}
+			Physics.ReportTriggers();
 			foreach (MonoBehaviour b in LiveBehaviours(true)) {
 				Send(b, "Update");
 			}
@@ -124,6 +125,7 @@ namespace UnityEngine {
 			LoadedScene = null;
 			IsQuitting = false;
 			Time.Reset();
+			Physics.Reset();
 			Screen.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();

@@ -60,6 +60,14 @@ public abstract class InGameTest : HostTest {
 		Host.Frame(0.02f);
 	}
 
+	// a tap jumps the running runner from the ground; runs to the top of the jump
+	protected void JumpToTheTop() {
+		Frames(4, 0.02f);
+		Tap();
+		Frames(6, 0.02f);
+		Until(() => Player.MoveData.IsInTheAirReachedApex);
+	}
+
 	protected static object Call(object target, string method) {
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, null);
 	}
@@ -80,9 +88,32 @@ public abstract class InGameTest : HostTest {
 		}
 	}
 
-	// the physics message the engine would send for a trigger the player's controller touches
+	// the runner meets a piece: placed where the runner is, the engine reports the piece's trigger on the next frame
 	protected void Touch(GameObject piece) {
-		piece.SendMessage("OnTriggerEnter", Player.CharacterController);
+		piece.transform.position = Player.transform.position;
+		Host.Frame(0.02f);
+	}
+
+	// the runner gets to a spot of the course: carried there high over the course, which streams in as it passes, then
+	// held there while the engine reports what it meets
+	protected void Reach(float x, float y) {
+		for (float at = Player.transform.position.x + 20f; at < x; at += 20f) {
+			Player.transform.position = new Vector3(at, 50f, Player.transform.position.z);
+			Frames(3, 0.02f);
+		}
+		for (int frame = 0; frame < 4; frame++) {
+			Player.transform.position = new Vector3(x, y, Player.transform.position.z);
+			Host.Frame(0.02f);
+		}
+	}
+
+	// a dead area a few steps ahead of the runner (a gap in the course holds one); runs until the runner dies in it
+	protected GameObject RunIntoADeadArea() {
+		DeadArea area = Scene.Blank<DeadArea>("DeadArea");
+		area.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		area.transform.position = Player.transform.position + new Vector3(3f, 0.5f, 0f);
+		Until(() => Player.Model.IsDead);
+		return area.gameObject;
 	}
 
 	// a level piece from its prefab, placed

@@ -14,25 +14,27 @@ public class PickupTests : InGameTest {
 		StartRunning();
 	}
 
-	// a piece with no prefab in Resources, as a scene would hold it
+	// a piece with no prefab in Resources, as a scene would hold it, with the trigger the runner meets
 	static GameObject Make<T>() where T : Component {
-		return Scene.Blank<T>(typeof(T).Name).gameObject;
+		GameObject piece = Scene.Blank<T>(typeof(T).Name).gameObject;
+		BoxCollider trigger = piece.AddComponent<BoxCollider>();
+		trigger.isTrigger = true;
+		trigger.size = new Vector3(1f, 1f, 20f);
+		return piece;
 	}
 
 	[Fact]
-	public void ACoinIsCountedWhenTouchedOrAbsorbedByTheMagnet() {
+	public void ACoinIsCountedWhenRunThroughOrAbsorbedByTheMagnet() {
 		Running();
-		GameObject coin = Piece("CoinSmall");
-		Touch(coin);
+		GameObject coin = Piece("CoinSmall", Player.transform.position.x + 3f, 1f);
+		Until(() => !coin.activeSelf);
 		Assert.Equal(1, Player.Model.CoinCountThisRound);
-		Assert.False(coin.activeSelf);
-		GameObject absorbed = Piece("CoinBig", 3);
-		Touch(absorbed.transform.GetChild(0).gameObject);
+		// over the runner's head: only its absorb area reaches the runner
+		GameObject absorbed = Piece("CoinBig", Player.transform.position.x + 2f, 3.5f);
+		Frames(2, 0.02f);
 		Assert.True(absorbed.activeSelf);
-		Touch(Piece("CoinMagnet"));
-		Touch(absorbed.transform.GetChild(0).gameObject);
-		Frames(6);
-		Assert.False(absorbed.activeSelf);
+		Touch(Piece("CoinMagnet", Player.transform.position.x));
+		Until(() => !absorbed.activeSelf);
 		Assert.Equal(1 + InGameData.CurrentMegaCoinValue, Player.Model.CoinCountThisRound);
 		Assert.Equal(1, Player.Statistics.PowerupUses[PowerupType.MegaCoin]);
 		Assert.Empty(Host.Exceptions);
@@ -112,7 +114,8 @@ public class PickupTests : InGameTest {
 		GameObject net = Make<SpiderNet>();
 		Touch(net);
 		Assert.Equal(0.8f, Player.MoveData.HorizontalSpeedAttenuation);
-		net.SendMessage("OnTriggerExit", Player.CharacterController);
+		net.transform.position += Vector3.up * 50f;
+		Host.Frame(0.02f);
 		Assert.Equal(1f, Player.MoveData.HorizontalSpeedAttenuation);
 		Touch(Make<Frog>());
 		Assert.True(Player.MoveData.VerticalSpeed > 0f);
@@ -127,8 +130,9 @@ public class PickupTests : InGameTest {
 		Assert.Equal(1, Player.Model.Health);
 		Touch(Make<GroundStomp>());
 		Assert.Equal(-40f, Player.MoveData.VerticalSpeed);
-		Touch(Piece("Water", 0, 20));
-		Assert.True(Player.Model.IsDead);
+		// a gap in the course: the ground under the water switches off, the runner falls in and drowns
+		Piece("Water", Player.transform.position.x + 8f);
+		Until(() => Player.Model.IsDead);
 		Assert.True(Player.Statistics.IsPlayerKilledByWater());
 		Assert.Empty(Host.Exceptions);
 	}
@@ -140,17 +144,34 @@ public class PickupTests : InGameTest {
 		Assert.Equal(40f, Player.MoveData.HorizontalSpeed);
 		SwingRope rope = Scene.Make<SwingRope>("Rope");
 		Scene.Fill(rope, "_attachPoints", 1);
-		rope.gameObject.AddComponent<BoxCollider>();
+		BoxCollider grip = rope.gameObject.AddComponent<BoxCollider>();
+		grip.isTrigger = true;
+		grip.size = new Vector3(1f, 1f, 20f);
 		rope.gameObject.SetActive(true);
+		// the blank rope swings through its turn in the frame it is grasped and throws the runner on
 		Touch(rope.gameObject);
-		Assert.True(Player.IsSwingingRope);
-		Host.Frame(0.02f);
 		Assert.True(Player.IsRunning);
 		Assert.Equal(10f, Player.MoveData.VerticalSpeed, 0);
 		Touch(Piece("Lotus"));
 		Touch(Make<TunnelExit>());
 		Assert.True(Player.IsRunning);
 		Assert.False(Player.Model.IsFlyingOnLotus);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ADrumTheRunnerLandsOnBouncesItHigherThanAJump() {
+		Running();
+		JumpToTheTop();
+		float top = Player.transform.position.y;
+		Spring drum = Scene.Make<Spring>("Spring");
+		BoxCollider skin = drum.gameObject.AddComponent<BoxCollider>();
+		skin.size = new Vector3(12f, 1f, 20f);
+		drum.transform.position = Player.transform.position + new Vector3(4f, -Player.transform.position.y - 0.3f, 0f);
+		drum.gameObject.SetActive(true);
+		Until(() => Player.MoveData.CurrentLandObject == drum);
+		Until(() => Player.MoveData.IsInTheAirReachedApex);
+		Assert.True(Player.transform.position.y > top + 3f);
 		Assert.Empty(Host.Exceptions);
 	}
 

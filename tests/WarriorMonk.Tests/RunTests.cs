@@ -67,11 +67,22 @@ public class RunTests : InGameTest {
 	}
 
 	[Fact]
-	public void ATapStartsTheRunAndInTheAirALongTapGlidesAndASwipeDownStomps() {
+	public void ATapStartsTheRunJumpsFromTheGroundAndInTheAirALongTapGlidesAndASwipeDownStomps() {
 		Endless();
 		StartRunning();
 		Assert.True(Player.IsRunning);
 		Frames(4, 0.02f);
+		Assert.True(Player.CharacterController.isGrounded);
+		Assert.Equal(0f, Player.transform.position.y, 3);
+		Assert.Equal(GameConfig.Player_HorizontalSpeedOnGround, Player.MoveData.HorizontalSpeed);
+		Tap();
+		Frames(6, 0.02f);
+		Assert.Equal(1, Player.Statistics.NumOfActions[PlayerActionType.Jump]);
+		Assert.True(Player.transform.position.y > 1f);
+		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
+		Frames(2, 0.02f);
+		Assert.False(Player.RunController.IsGliding);
+		Until(() => Player.MoveData.IsInTheAirReachedApex);
 		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
 		Frames(2, 0.02f);
 		Assert.True(Player.RunController.IsGliding);
@@ -83,6 +94,9 @@ public class RunTests : InGameTest {
 		Assert.True(Player.RunController.IsStomping);
 		Assert.Equal(1, Player.Statistics.NumOfActions[PlayerActionType.Glide]);
 		Assert.Equal(1, Player.Statistics.NumOfActions[PlayerActionType.Stomp]);
+		Until(() => Player.CharacterController.isGrounded);
+		Assert.Equal(0f, Player.transform.position.y, 3);
+		Assert.False(Player.RunController.IsStomping);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -113,6 +127,8 @@ public class RunTests : InGameTest {
 	public void AfterDeathWoodenfishSaveTheRunnerInPlace() {
 		Endless();
 		StartRunning();
+		// the runner is saved where it died, clear of what killed it
+		RunIntoADeadArea().SetActive(false);
 		Until(() => Game.CurrentState is InGameSaveMeState);
 		Assert.True(Game.UI.SaveMeView.gameObject.activeSelf);
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
@@ -132,16 +148,19 @@ public class RunTests : InGameTest {
 		Endless();
 		StartRunning();
 		Rush();
-		Touch(Piece("CoinSmall", Player.transform.position.x));
+		Until(() => Player.IsRunning);
+		Touch(Piece("CoinSmall"));
 		PlayerPreservation.UserNetworkID = "runner";
+		RunIntoADeadArea();
 		Until(() => Game.CurrentState is InGameSaveMeState);
-		int distance = Player.Model.DistanceThisRound, woodenfish = PlayerPreservation.CurrentNumOfWoodenfish;
+		int distance = Player.Model.DistanceThisRound, woodenfish = PlayerPreservation.CurrentNumOfWoodenfish, coins = Player.Model.CoinCountThisRound;
+		Assert.True(coins >= 1);
 		Game.UI.SaveMeView.CloseButton.Click();
 		Assert.True(Game.InfiniteLevelEndScreen.gameObject.activeSelf);
 		PlayerPreservation.Save();
 		Assert.Equal(1, PlayerPreservation.NumOfGamesPlayed);
 		Assert.Equal(distance, PlayerPreservation.BestDistance);
-		Assert.Equal(woodenfish + 1, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Equal(woodenfish + coins, PlayerPreservation.CurrentNumOfWoodenfish);
 		Assert.Equal(distance, PlayerPreservation.GetUnsentScore(LeaderboardConfig.LeaderboardBestDistance));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -172,9 +191,10 @@ public class RunTests : InGameTest {
 		StartRunning();
 		Touch(Piece("CollectableArrow"));
 		Touch(Piece("CoinBig"));
+		RunIntoADeadArea();
 		Until(() => Game.CurrentState is InGameSaveMeState);
 		Game.UI.SaveMeView.ContinueButton.Click();
-		Assert.Equal("0m", Text(Game.InfiniteLevelEndScreen, "_currentDistanceText"));
+		Assert.Equal(Player.Model.DistanceThisRound + "m", Text(Game.InfiniteLevelEndScreen, "_currentDistanceText"));
 		Assert.Equal(InGameData.CurrentMegaCoinValue.ToString(), Text(Game.InfiniteLevelEndScreen, "_currentCoinCountText"));
 		Assert.Equal("1", Text(Game.InfiniteLevelEndScreen, "_currentArrowCountText"));
 		Assert.Equal(1, PlayerPreservation.CurrentNumOfArrows);
@@ -186,6 +206,7 @@ public class RunTests : InGameTest {
 	public void FromTheEndScreenARestartSpendsALifeAndRunsAgainOrHomeLeavesTheRun() {
 		Endless();
 		StartRunning();
+		RunIntoADeadArea();
 		Until(() => Game.CurrentState is InGameSaveMeState);
 		Game.UI.SaveMeView.CloseButton.Click();
 		((tk2dUIItem)Scene.Get(Game.InfiniteLevelEndScreen, "_restartButton")).Click();
@@ -254,7 +275,7 @@ public class RunTests : InGameTest {
 	public void ThePlayersSoundsPlayOnItsSources() {
 		Endless();
 		StartRunning();
-		Frames(4, 0.02f);
+		JumpToTheTop();
 		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
 		Frames(2, 0.02f);
 		AudioSource action = (AudioSource)Scene.Get(Player.Audios, "_actionAudio");
@@ -292,6 +313,7 @@ public class RunTests : InGameTest {
 		Endless();
 		PlayerPreservation.NumOfSaveMe = 1;
 		StartRunning();
+		RunIntoADeadArea().SetActive(false);
 		Until(() => Game.CurrentState is InGameSaveMeState);
 		Assert.Equal("1元", Text(Game.UI.SaveMeView, "_priceText"));
 		Game.UI.SaveMeView.SaveMeButton.Click();
@@ -335,6 +357,9 @@ public class RunTests : InGameTest {
 	public void ResumingAStandingRunnerSkipsTheCountdownAndRevivalsCostMoreEachTime() {
 		Endless();
 		Until(() => Player.IsStandingBy);
+		// standing by on the first tile of ground
+		Frames(10, 0.02f);
+		Assert.Equal(0f, Player.transform.position.y, 3);
 		Game.Pause();
 		Game.Unpause();
 		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
@@ -347,8 +372,7 @@ public class RunTests : InGameTest {
 		Endless();
 		PlayerPreservation.CurrentNumOfWoodenfish = 50;
 		StartRunning();
-		Touch(Scene.Blank<DeadArea>("DeadArea").gameObject);
-		Assert.True(Player.Model.IsDead);
+		RunIntoADeadArea();
 		Assert.False(Game.UI.SaveMeView.gameObject.activeSelf);
 		Frames(16);
 		Assert.True(Game.CurrentState is InGameLevelEndState);
@@ -375,7 +399,8 @@ public class RunTests : InGameTest {
 		Endless();
 		StartRunning();
 		Assert.True(Player.IsRunning);
-		Frames(4, 0.02f);
+		JumpToTheTop();
+		Assert.Equal(1, Player.Statistics.NumOfActions[PlayerActionType.Jump]);
 		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(800, 100) });
 		Host.Frame(0.02f);
 		Assert.True(Player.RunController.IsStomping);

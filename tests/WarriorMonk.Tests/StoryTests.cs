@@ -42,9 +42,9 @@ public class StoryTests : InGameTest {
 		Touch(Piece("Lotus"));
 		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
 		Frames(5);
-		Touch(Piece("GoldenLeaf", 25, 4));
-		Touch(Piece("GoldenLeaf", 76.5f, 4));
-		Touch(Piece("LevelEnd", 160));
+		Reach(25, 4);
+		Reach(76.5f, 4);
+		Reach(160, 0);
 		Assert.Equal("PlayerWinState", Player.CurrentStateType.Name);
 		Until(() => Game.CurrentState is InGameLevelEndState);
 		PlayerPreservation.Save();
@@ -62,9 +62,9 @@ public class StoryTests : InGameTest {
 		StartRunning();
 		Touch(Piece("Lotus"));
 		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
-		Touch(Piece("GoldenLeaf", 25, 4));
-		Touch(Piece("GoldenLeaf", 76.5f, 4));
-		Touch(Piece("LevelEnd", 160));
+		Reach(25, 4);
+		Reach(76.5f, 4);
+		Reach(160, 0);
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish, gems = PlayerPreservation.CurrentNumOfGem;
 		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
 		tk2dUIItem accept = (tk2dUIItem)Scene.Get(alert, "_okButton");
@@ -103,8 +103,8 @@ public class StoryTests : InGameTest {
 	public void ACheckpointMovesTheRespawnAndKeepsTheLeavesBeforeIt() {
 		Story("C_001", true);
 		StartRunning();
-		Touch(Piece("GoldenLeaf", 25, 4));
-		Touch(Piece("CheckPoint", 60));
+		Reach(25, 4);
+		Reach(60, 0);
 		Assert.Equal(60f, Player.SpawnPoint.position.x);
 		Assert.Equal(1, Player.Model.FiniteLevelCollectionCount);
 		Until(() => Game.CurrentState is InGameTouchToRestartState);
@@ -123,8 +123,8 @@ public class StoryTests : InGameTest {
 		StartRunning();
 		Touch(Piece("Lotus"));
 		EasyTouch.RaiseTouchStart(new Gesture { position = new Vector2(100, 100) });
-		Touch(Piece("GoldenLeaf", 25, 4));
-		Touch(Piece("LevelEnd", 160));
+		Reach(25, 4);
+		Reach(160, 0);
 		Until(() => Game.CurrentState is InGameLevelEndState);
 		Assert.True(PlayerPreservation.IsLevelPassed("C_001"));
 		Assert.Equal(1, PlayerPreservation.GetLevelStarCount("C_001"));
@@ -137,14 +137,14 @@ public class StoryTests : InGameTest {
 		StartRunning();
 		LevelComponentConfig checkpoint = LevelComponentFactory.Instance.Create("CheckPoint", new Vector3(60, 0), Quaternion.identity, Vector3.one);
 		Assert.False(checkpoint.gameObject.activeSelf);
-		Touch(Piece("CheckPoint", 60));
+		Reach(60, 0);
 		Assert.Equal(0f, Player.SpawnPoint.position.x);
 	}
 
-	// the stand-in reports no ground: a jump stands for the runner's take-off, then frames run until it falls
-	void JumpAndFall() {
-		Player.RunController.Jump();
-		Until(() => Player.MoveData.VerticalSpeed < 0);
+	// a tap jumps the runner, which comes down on the ground again
+	void JumpAndLand() {
+		JumpToTheTop();
+		Until(() => Player.CharacterController.isGrounded);
 	}
 
 	[Fact]
@@ -153,36 +153,33 @@ public class StoryTests : InGameTest {
 		StartRunning();
 		GameObject trigger = Game.Tutorial.GetComponentInChildren<TutorialEnterTrigger>().gameObject;
 		Assert.Equal(30f, trigger.transform.position.x);
-		Touch(trigger);
+		Reach(trigger.transform.position.x, 0f);
 		Assert.True(Player.RunController.IsJumpEnabled);
-		Player.RunController.Jump();
-		Player.RunController.Jump();
-		Touch(trigger);
-		JumpAndFall();
+		JumpAndLand();
+		JumpAndLand();
+		Reach(trigger.transform.position.x, 0f);
+		JumpToTheTop();
 		EasyTouch.RaiseLongTap(new Gesture { position = new Vector2(100, 100) });
 		Host.Frame(0.02f);
 		EasyTouch.RaiseTouchUp(new Gesture());
 		Touch(Piece("TutorialCheckPoint"));
-		Touch(trigger);
+		Reach(trigger.transform.position.x, 0f);
 		Touch(Piece("TutorialCheckPoint"));
 		for (int stomp = 0; stomp < 2; stomp++) {
-			JumpAndFall();
+			JumpToTheTop();
 			EasyTouch.RaiseSwipeStart(new Gesture());
 			EasyTouch.RaiseSwipe(new Gesture { swipe = EasyTouch.SwipeType.Down, actionTime = 0.1f });
 			Host.Frame(0.02f);
 		}
-		Touch(trigger);
+		Reach(trigger.transform.position.x, 0f);
 		Touch(Piece("CoinBig"));
-		Touch(trigger);
+		Reach(trigger.transform.position.x, 0f);
 		CloseDialogue();
 		Touch(Piece("TutorialCheckPoint"));
-		Touch(trigger);
+		Reach(trigger.transform.position.x, 0f);
 		CloseDialogue();
 		Touch(Piece("TutorialCheckPoint"));
-		Touch(trigger);
-		for (int jump = 0; jump < 8 && Host.LoadedScene != "HomeScreen"; jump++) {
-			JumpAndFall();
-		}
+		Reach(trigger.transform.position.x, 0f);
 		Until(() => Host.LoadedScene == "HomeScreen");
 		Assert.False(Settings.IsTutorialEnabled);
 		Assert.True(HomeScreen.EnterFromTutorial);

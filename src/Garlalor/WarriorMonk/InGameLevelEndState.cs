@@ -83,7 +83,7 @@ namespace Garlalor.WarriorMonk
 			// 4. some statistics report
 			GatherInfiniteGameStats(distance, _game.Player.Model.CoinCountThisRound, _game.Player.RunningTime);
 			List<PlayerHurtInfo> hurtInfos = _game.Player.Statistics.HurtInfos.ToList();
-			PlayerHurtInfo info = hurtInfos.Count > 0 ? hurtInfos[hurtInfos.Count - 1] : new PlayerHurtInfo();
+			PlayerHurtInfo info = hurtInfos[hurtInfos.Count - 1];
 			GatherInfiniteHurtStats(hurtInfos);
 			TalkingDataUtil.OnEndInfiniteGame(info.LevelName);
 			
