@@ -1,5 +1,7 @@
-// Stand-in for the TalkingData game analytics SDK (TalkingDataGA, TDGAAccount, TDGAMission, TDGAVirtualCurrency, TDGAItem): there is no analytics service here, so every call records nothing.
+// Stand-in for the TalkingData game analytics SDK (TalkingDataGA, TDGAAccount, TDGAMission, TDGAVirtualCurrency, TDGAItem): there is no analytics service here, so each call prints one line with its arguments through Debug.Log.
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 
 public enum AccountType
 {
@@ -11,11 +13,20 @@ public enum AccountType
 
 public static class TalkingDataGA
 {
-	public static void OnStart(string appId, string channelId) { }
+	public static void OnStart(string appId, string channelId)
+	{
+		Debug.Log("TalkingDataGA.OnStart " + appId + " " + channelId);
+	}
 
-	public static void OnEnd() { }
+	public static void OnEnd()
+	{
+		Debug.Log("TalkingDataGA.OnEnd");
+	}
 
-	public static void OnEvent(string actionId, Dictionary<string, object> parameters) { }
+	public static void OnEvent(string actionId, Dictionary<string, object> parameters)
+	{
+		Debug.Log("TalkingDataGA.OnEvent " + actionId + " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)));
+	}
 
 	public static string GetDeviceId()
 	{
@@ -29,33 +40,61 @@ public class TDGAAccount
 
 	public static TDGAAccount SetAccount(string accountId)
 	{
+		Debug.Log("TDGAAccount.SetAccount " + accountId);
 		return new TDGAAccount();
 	}
 
-	public void SetAccountType(AccountType type) { }
+	public void SetAccountType(AccountType type)
+	{
+		Debug.Log("TDGAAccount.SetAccountType " + type);
+	}
 
-	public void SetLevel(int level) { }
+	public void SetLevel(int level)
+	{
+		Debug.Log("TDGAAccount.SetLevel " + level);
+	}
 }
 
 public static class TDGAMission
 {
-	public static void OnBegin(string missionId) { }
+	public static void OnBegin(string missionId)
+	{
+		Debug.Log("TDGAMission.OnBegin " + missionId);
+	}
 
-	public static void OnCompleted(string missionId) { }
+	public static void OnCompleted(string missionId)
+	{
+		Debug.Log("TDGAMission.OnCompleted " + missionId);
+	}
 
-	public static void OnFailed(string missionId, string cause) { }
+	public static void OnFailed(string missionId, string cause)
+	{
+		Debug.Log("TDGAMission.OnFailed " + missionId + " " + cause);
+	}
 }
 
 public static class TDGAVirtualCurrency
 {
-	public static void OnChargeRequest(string orderId, string iapId, double currencyAmount, string currencyType, double virtualCurrencyAmount, string paymentType) { }
+	public static void OnChargeRequest(string orderId, string iapId, double currencyAmount, string currencyType, double virtualCurrencyAmount, string paymentType)
+	{
+		Debug.Log("TDGAVirtualCurrency.OnChargeRequest " + orderId + " " + iapId + " " + currencyAmount + " " + currencyType + " " + virtualCurrencyAmount + " " + paymentType);
+	}
 
-	public static void OnChargeSuccess(string orderId) { }
+	public static void OnChargeSuccess(string orderId)
+	{
+		Debug.Log("TDGAVirtualCurrency.OnChargeSuccess " + orderId);
+	}
 
-	public static void OnReward(double virtualCurrencyAmount, string reason) { }
+	public static void OnReward(double virtualCurrencyAmount, string reason)
+	{
+		Debug.Log("TDGAVirtualCurrency.OnReward " + virtualCurrencyAmount + " " + reason);
+	}
 }
 
 public static class TDGAItem
 {
-	public static void OnPurchase(string item, int itemNumber, double priceInVirtualCurrency) { }
+	public static void OnPurchase(string item, int itemNumber, double priceInVirtualCurrency)
+	{
+		Debug.Log("TDGAItem.OnPurchase " + item + " " + itemNumber + " " + priceInVirtualCurrency);
+	}
 }
