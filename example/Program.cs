@@ -21,6 +21,9 @@ public static class Program {
 		for (int frame = 0; frame < 600 && Host.LoadedScene != "HomeScreen"; frame++) {
 			Host.Frame(1f / 30f);
 		}
+		// the Weibo REST paths are answered by the game's server too
+		WeiboStub.UrlBase = WebServiceUtil.UrlBase + "/2";
+		WeiboStub.UrlBaseOld = WebServiceUtil.UrlBase;
 		Host.Frame(1f / 30f);
 		Host.Pause(true);
 		Host.Pause(false);
@@ -35,6 +38,7 @@ public static class Program {
 		Console.WriteLine("lives:          " + PlayerPreservation.NumOfLives);
 		Console.WriteLine("language:       " + LocalizedStrings.GAME_TITLE);
 		Console.WriteLine("server:         " + WebServiceUtil.UrlBase);
+		Console.WriteLine("weibo:          " + WeiboStub.UrlBase);
 		Console.WriteLine("character:      " + MonoSingleton<CharacterManager>.Instance.CurrentCharacter.Type + ", costume " + PlayerPreservation.GetCurrentActiveCostumeType(PlayerPreservation.CurrentActiveCharacterType));
 		Console.WriteLine("save data:      " + Application.persistentDataPath);
 		Console.WriteLine("errors:         " + Host.Exceptions.Count);

@@ -14,12 +14,12 @@ public static class WeiboStub
     public static readonly string WeiboAppKey = "YOUR_WEIBO_APP_KEY";
     public static readonly string WeiboAppSecret = "YOUR_WEIBO_APP_SECRET";
     public static readonly string WeiboCallbackUrl = "https://api.weibo.com/oauth2/default.html";
-    public static readonly string UrlBase = "https://api.weibo.com/2";
+    public static string UrlBase = "https://api.weibo.com/2";
     /// <summary>
     /// The token revocation endpoint sits under the host root rather than the versioned "/2" path,
     /// so it uses this base.
     /// </summary>
-    public static readonly string UrlBaseOld = "https://api.weibo.com";
+    public static string UrlBaseOld = "https://api.weibo.com";
 
     public static void GetUserInfo(string accessToken, string userId, Action<string> onSucceed, Action<string> onFail = null)
     {

@@ -1,4 +1,6 @@
 // Stand-in for the game's web service: users, friends, scores, requests, check-ins and redeem codes kept in memory.
+// It answers the three Weibo REST paths the game calls from its own data too: a Weibo user's name is made from the
+// uid, a user's Weibo friends are the other players signed in with Weibo here, and revoking forgets a token given at sign-in.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,6 +24,8 @@ internal class GameStore {
 	private const string CodeLetters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 
 	private readonly Dictionary<string, Func<Dictionary<string, string>, string>> _routes;
+	private readonly Dictionary<string, Func<Dictionary<string, string>, string>> _weiboRoutes;
+	private readonly HashSet<string> _weiboTokens = new HashSet<string>();
 	private readonly Dictionary<string, User> _users = new Dictionary<string, User>();
 	// "kind:id" (device, weibo, gamecenter, qq) to user id
 	private readonly Dictionary<string, string> _links = new Dictionary<string, string>();
@@ -35,11 +39,11 @@ internal class GameStore {
 		_routes = new Dictionary<string, Func<Dictionary<string, string>, string>> {
 			{ "/auth/device", q => Authenticate("device", Need(q, "deviceID"), Need(q, "name")) },
 			{ "/auth/gamecenter", q => Authenticate("gamecenter", Need(q, "gamecenterID"), Need(q, "gamecenterName")) },
-			{ "/auth/weibo", q => { Need(q, "token"); return Authenticate("weibo", Need(q, "weiboID"), Need(q, "weiboName")); } },
+			{ "/auth/weibo", q => WeiboToken(Need(q, "token"), Authenticate("weibo", Need(q, "weiboID"), Need(q, "weiboName"))) },
 			{ "/auth/qq", q => Authenticate("qq", Need(q, "qqID"), Need(q, "qqName")) },
 			{ "/connect/device", q => Connect(NeedUser(q, "userID"), "device", Need(q, "deviceID"), null, DeviceAlreadyConnected) },
 			{ "/connect/gamecenter", q => Connect(NeedUser(q, "userID"), "gamecenter", Need(q, "gamecenterID"), Need(q, "gamecenterName"), GameCenterAlreadyConnected) },
-			{ "/connect/weibo", q => { Need(q, "token"); return Connect(NeedUser(q, "userID"), "weibo", Need(q, "weiboID"), Need(q, "weiboName"), WeiboAlreadyConnected); } },
+			{ "/connect/weibo", q => WeiboToken(Need(q, "token"), Connect(NeedUser(q, "userID"), "weibo", Need(q, "weiboID"), Need(q, "weiboName"), WeiboAlreadyConnected)) },
 			{ "/connect/qq", q => Connect(NeedUser(q, "userID"), "qq", Need(q, "qqID"), Need(q, "qqName"), IllegalRequest) },
 			{ "/disconnect/weibo", q => DisconnectWeibo(NeedUser(q, "userID")) },
 			{ "/user/setName", q => SetName(NeedUser(q, "userID"), Need(q, "name")) },
@@ -61,6 +65,11 @@ internal class GameStore {
 			{ "/admin/createRedeemCode", q => CreateRedeemCodes(NeedAdmin(q), NeedInt(q, "quantity"), Get(q, "message"), Get(q, "data"), NeedInt(q, "effectiveDays")) },
 			{ "/admin/notify", q => Notify(NeedAdmin(q), Need(q, "scope"), q, Get(q, "message"), Get(q, "data")) },
 		};
+		_weiboRoutes = new Dictionary<string, Func<Dictionary<string, string>, string>> {
+			{ "/2/users/show.json", q => { Need(q, "access_token"); return Json(new Dictionary<string, object> { { "name", "wb" + Need(q, "uid") } }); } },
+			{ "/2/friendships/friends/ids.json", q => { Need(q, "access_token"); return WeiboFriendIds(Need(q, "uid")); } },
+			{ "/oauth2/revokeoauth2", q => RevokeWeiboToken(Need(q, "access_token")) },
+		};
 	}
 
 	public Func<DateTime> Clock { get; set; }
@@ -68,6 +77,9 @@ internal class GameStore {
 	// Returns null for a path that is not served.
 	public string Answer(string path, Dictionary<string, string> query) {
 		Func<Dictionary<string, string>, string> route;
+		if (_weiboRoutes.TryGetValue(path, out route)) {
+			return route(query);
+		}
 		if (!_routes.TryGetValue(path, out route)) {
 			return null;
 		}
@@ -133,6 +145,18 @@ internal class GameStore {
 		return True;
 	}
 
+	private string WeiboToken(string token, string reply) {
+		_weiboTokens.Add(token);
+		return reply;
+	}
+
+	private string RevokeWeiboToken(string token) {
+		if (!_weiboTokens.Remove(token)) {
+			throw new ServiceError(IllegalRequest);
+		}
+		return True;
+	}
+
 	private string SetName(User user, string name) {
 		User other = FindByName(name);
 		if (other != null && other != user) {
@@ -173,6 +197,12 @@ internal class GameStore {
 		}
 		user.Friends.Add(friend.Id);
 		return True;
+	}
+
+	// every other Weibo account signed in here
+	private string WeiboFriendIds(string weiboId) {
+		var ids = _links.Keys.Where(key => key.StartsWith("weibo:")).Select(key => key.Substring(6)).Where(id => id != weiboId).ToList();
+		return Json(new Dictionary<string, object> { { "ids", ids } });
 	}
 
 	private string AddWeiboFriends(User user, List<string> weiboIds) {

@@ -10,6 +10,8 @@ public abstract class ServerTest : HostTest {
 
 	protected ServerTest() {
 		WebServiceUtil.UrlBase = Server.UrlBase;
+		WeiboStub.UrlBase = Server.UrlBase + "/2";
+		WeiboStub.UrlBaseOld = Server.UrlBase;
 	}
 
 	// booting reads the server address from the platform settings: point it at the stand-in again

@@ -644,8 +644,9 @@ public class WebServiceTests : ServerTest {
 	}
 
 	[Fact]
-	public void WithNoWeiboServiceSignInAndFriendImportAlertANetworkError() {
+	public void WithTheWeiboServiceUnreachableSignInAndFriendImportAlertANetworkError() {
 		Boot();
+		WeiboStub.UrlBase = Unreachable();
 		LoginWindow window = Scene.Make<LoginWindow>("LoginWindow");
 		window.Show(new GameObject("Profile"));
 
