@@ -1,5 +1,9 @@
-// Stand-in for the ShareSDK social sign-in and sharing SDK: there is no SDK or network behind it, so authorizing and sharing answer through the given callback on the next frame (the SDK answers through a message to its callback object) with ResponseState.Fail and an error table, nothing is ever authorized, and tokens and user ids are empty.
+// Stand-in for the ShareSDK social sign-in and sharing SDK: there is no SDK or network behind it. Authorizing and sharing answer Success through the given callback on the next frame (the SDK answers through a message to its callback object); an authorized platform's token and this device's one account id (made on first use) are kept in ShareSDK.json under the persistent data path until cancelAuthorie.
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace cn.sharesdk.unity3d
@@ -32,41 +36,65 @@ namespace cn.sharesdk.unity3d
 
 		public static void authorize(PlatformType type, AuthResultEvent resultHandler)
 		{
-			if (resultHandler != null)
+			Answer(() =>
 			{
-				Answer(() => resultHandler(ResponseState.Fail, type, NotAvailable()));
-			}
+				Dictionary<string, string> device = Device();
+				if (!device.ContainsKey("account"))
+				{
+					device["account"] = new System.Random().Next(1000000000, int.MaxValue).ToString();
+				}
+				device[type.ToString()] = Guid.NewGuid().ToString("N");
+				Save(device);
+				if (resultHandler != null)
+				{
+					resultHandler(ResponseState.Success, type, null);
+				}
+			});
 		}
 
-		public static void cancelAuthorie(PlatformType type) { }
+		public static void cancelAuthorie(PlatformType type)
+		{
+			Dictionary<string, string> device = Device();
+			device.Remove(type.ToString());
+			Save(device);
+		}
 
 		public static bool hasAuthorized(PlatformType type)
 		{
-			return false;
+			return Device().ContainsKey(type.ToString());
 		}
 
 		public static string getToken(PlatformType type)
 		{
-			return string.Empty;
+			string token;
+			return Device().TryGetValue(type.ToString(), out token) ? token : string.Empty;
 		}
 
 		public static string getUserId(PlatformType type)
 		{
-			return string.Empty;
+			Dictionary<string, string> device = Device();
+			return device.ContainsKey(type.ToString()) ? device["account"] : string.Empty;
+		}
+
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "ShareSDK.json"); } }
+
+		// this device's account (made on its first authorization) and the tokens of the platforms authorized
+		static Dictionary<string, string> Device()
+		{
+			return File.Exists(FilePath)
+				? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+				: new Dictionary<string, string>();
+		}
+
+		static void Save(Dictionary<string, string> device)
+		{
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(device));
 		}
 
 		// the answer comes on the next frame
 		internal static void Answer(System.Action answer)
 		{
 			new GameObject("ShareSDK answer").AddComponent<ShareSDKAnswer>().Send = answer;
-		}
-
-		internal static Hashtable NotAvailable()
-		{
-			Hashtable error = new Hashtable();
-			error["error_code"] = -1;
-			error["error_msg"] = "social platform not available";
-			return error;
 		}
 	}
 
@@ -87,7 +115,7 @@ namespace cn.sharesdk.unity3d
 		{
 			if (resultHandler != null)
 			{
-				ShareSDK.Answer(() => resultHandler(ResponseState.Fail, (PlatformType)platform, null, ShareSDK.NotAvailable(), true));
+				ShareSDK.Answer(() => resultHandler(ResponseState.Success, (PlatformType)platform, content, null, true));
 			}
 		}
 	}
