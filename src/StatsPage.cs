@@ -68,7 +68,6 @@ public class StatsPage : MonoBehaviour
         {
             if (ShareAdapter.IsWeiboLoggedIn)
             {
-                ShareAdapter.LogoutWeibo();
                 WeiboStub.Logout(
                     cn.sharesdk.unity3d.ShareSDK.getToken(cn.sharesdk.unity3d.PlatformType.SinaWeibo),
                     res =>
@@ -77,6 +76,7 @@ public class StatsPage : MonoBehaviour
                     },
                     null
                 );
+                ShareAdapter.LogoutWeibo();
             }
             else
             {

@@ -715,6 +715,24 @@ public class WebServiceTests : ServerTest {
 	}
 
 	[Fact]
+	public void LoggingOutOfWeiboRevokesTheTokenAndClearsTheAccount() {
+		HomeScreen home = Home();
+		WeiboLogIn();
+		string token = ShareAdapter.GetWeiboToken();
+		StatsPage stats = Field<StatsPage>(Profile(home, 0), "_statsPage");
+		Frames(1);
+
+		Click(stats, "_logoutButton");
+		Until(() => !PlayerPreservation.IsPlayerLoggedIn);
+		Saved();
+
+		Assert.False(ShareAdapter.IsWeiboLoggedIn);
+		Assert.Equal("", PlayerPreservation.UserName);
+		Assert.Equal(20001, (int)Call("/oauth2/revokeoauth2", "access_token", token)["error_code"]);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void WithTheWeiboServiceUnreachableSignInAndFriendImportAlertANetworkError() {
 		Boot();
 		WeiboStub.UrlBase = Unreachable();
