@@ -71,9 +71,11 @@ public class UtilsTests : HostTest {
 
 	[Fact]
 	public void EncryptedTextDecryptsWithTheSameKey() {
-		string cipher = StringUtil.Encrypt("wusengkuaipao", "key");
-		Assert.NotEqual("wusengkuaipao", cipher);
-		Assert.Equal("wusengkuaipao", StringUtil.Decrypt(cipher, "key"));
+		// long enough that the decryptor hands the text back over several reads
+		string text = new string('武', 1000) + new string('w', 4000);
+		string cipher = StringUtil.Encrypt(text, "key");
+		Assert.NotEqual(text, cipher);
+		Assert.Equal(text, StringUtil.Decrypt(cipher, "key"));
 	}
 
 	[Fact]
