@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animation, Animator and particle components: state only, nothing moves (there are no clips: a legacy Animation has a state for any name asked, and plays until told otherwise).
+// Stand-in for Unity's Animation, Animator and particle components: state only, nothing moves (there are no clips: a legacy Animation has a state for any name asked, a blank clip that does not loop and ends after its length in game time).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -13,11 +13,14 @@ namespace UnityEngine {
 		internal string name { get; private set; }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
+		// a blank clip, one second long
+		public float length { get { return 1f; } }
 	}
 
 	public class Animation : Behaviour {
 		private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 		private string _playing;
+		private float _playedAt;
 
 		public AnimationState this[string name] {
 			get {
@@ -30,7 +33,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool IsPlaying(string name) { return _playing == name; }
+		public bool IsPlaying(string name) { return _playing == name && Time.time < _playedAt + this[name].length; }
 
 		// the default clip, which has no name here
 		public bool Play() { return Play(string.Empty); }
@@ -39,6 +42,7 @@ namespace UnityEngine {
 
 		public bool Play(string animation, PlayMode mode) {
 			_playing = this[animation].name;
+			_playedAt = Time.time;
 			return true;
 		}
 

@@ -264,6 +264,18 @@ public class RunTests : InGameTest {
 		AudioSource item = (AudioSource)Scene.Get(Player.Audios, "_itemAudio");
 		Assert.Same(Scene.Get(Player.Audios, "_lotus"), item.clip);
 		Assert.True(item.loop);
+		// a pickup takes a source of the pool until its clip ends; the rocket's loop follows its start clip
+		Touch(Piece("CollectableArrow"));
+		Assert.Single(Player.Audios.GetComponentsInChildren<RecyclableObject>());
+		// high enough that the rocket, with no ground to hold it, rides on past its start clip
+		Player.transform.position = new Vector3(Player.transform.position.x, 30f, Player.transform.position.z);
+		Touch(Scene.Blank<RocketPickup>("RocketPickup").gameObject);
+		AudioSource vehicle = (AudioSource)Scene.Get(Player.Audios, "_vehicleAudio");
+		Assert.Same(Scene.Get(Player.Audios, "_rocketStart"), vehicle.clip);
+		Frames(12);
+		Assert.Empty(Player.Audios.GetComponentsInChildren<RecyclableObject>());
+		Assert.Same(Scene.Get(Player.Audios, "_rocketLoop"), vehicle.clip);
+		Assert.True(vehicle.loop);
 		Assert.Empty(Host.Exceptions);
 	}
 
