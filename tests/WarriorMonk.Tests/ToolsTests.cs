@@ -50,7 +50,8 @@ public class ToolsTests : ServerTest {
 		Frames(1);
 		List<string> before = Server.UnusedRedeemCodes();
 		Scene.Set(admin, "_redeemCodeQuantity", "1");
-		Press(admin, "礼包", "创建兑换码");
+		// the pack list opens on its button, showing the first pack, and a pack is picked from it
+		Press(admin, "礼包", "CoinPack", "GemPack", "创建兑换码");
 		Assert.Equal("是否确定?", AlertText);
 		AlertOk();
 		Until(() => AlertText != null);
@@ -61,8 +62,8 @@ public class ToolsTests : ServerTest {
 		Assert.Single(codes);
 		Assert.Equal("true", Reply(done => RedeemStub.Redeem(PlayerPreservation.UserNetworkID, codes[0], done, done)));
 		string inbox = Reply(done => RequestStub.RetrieveRequests(PlayerPreservation.UserNetworkID, done, done));
-		Assert.Contains("大礼包，打开后可获得" + RewardPacksConfig.Instance.GetPack("CoinPack").GetDescripition(), inbox);
-		Assert.Contains("CoinPack", inbox);
+		Assert.Contains("大礼包，打开后可获得" + RewardPacksConfig.Instance.GetPack("GemPack").GetDescripition(), inbox);
+		Assert.Contains("GemPack", inbox);
 		Assert.Empty(Host.Exceptions);
 	}
 
