@@ -57,7 +57,7 @@ public class DebugInfiniteLevel : MonoBehaviour
 					levelData.Name = segment.Name;
 					levelData.Difficulty = segment.Difficulty;
 					levelData.LevelComponents = segment.LevelComponents;
-					InGameData.ResetFiniteGame(new FiniteLevel(levelData, new FiniteLevelConfig()), 20f);
+					InGameData.ResetFiniteGame(new FiniteLevel(levelData, new FiniteLevelConfig { LevelName = segment.Name, Title = segment.Name }), 20f);
 					LoadingManager.LoadScene("InGame");
 				}
 				GUILayout.Space(5);

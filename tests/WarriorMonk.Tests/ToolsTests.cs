@@ -198,6 +198,9 @@ public class ToolsTests : ServerTest {
 		debug.gameObject.SetActive(true);
 		Press(debug, "Hard", "hard_02");
 		Until(() => Host.LoadedScene == "InGame");
+		// the InGame scene, as loading it builds it: its round starts with the segment's level
+		InGame game = Scene.BuildInGame();
+		Until(() => Scene.Get(game, "_stateMachine") != null && game.CurrentState != null);
 
 		FiniteLevel level = (FiniteLevel)InGameData.CurrentGame.Level;
 		Assert.Equal("hard_02", level.Name);
