@@ -155,10 +155,12 @@ public class EconomyTests : HostTest {
 		Assert.Equal(1000, PlayerPreservation.CurrentNumOfWoodenfish);
 		Assert.Equal(2, wuzheng.CurrentLevel);
 		PlayerPreservation.CurrentNumOfWoodenfish = 0;
-		Tap(Card(wuzheng), "_upgradeButton");
+		string log = TestBehavioursTests.Logged(() => Tap(Card(wuzheng), "_upgradeButton"));
 
 		Saved();
 		Assert.Equal(3, PlayerPreservation.GetCharacterLevel(CharacterType.Wuzheng));
+		// the carrier bills the upgrade's own code (its last three digits)
+		Assert.Contains("bilingCode:036", log);
 		Assert.Empty(Host.Exceptions);
 	}
 
