@@ -342,9 +342,11 @@ public static class Scene {
 		if (_assets == null) {
 			_assets = new Dictionary<Type, List<string>>();
 			string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+			Type[] gameTypes = typeof(Preload).Assembly.GetTypes();
 			foreach (string file in Directory.GetFiles(root, "*.asset", SearchOption.AllDirectories)) {
 				string className = (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["$type"];
-				Type assetType = typeof(Preload).Assembly.GetType(className) ?? typeof(Object).Assembly.GetType("UnityEngine." + className);
+				// the short name, in any namespace
+				Type assetType = Array.Find(gameTypes, t => t.Name == className) ?? typeof(Object).Assembly.GetType("UnityEngine." + className);
 				if (assetType == null) {
 					continue;
 				}

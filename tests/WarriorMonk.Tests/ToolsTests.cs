@@ -190,18 +190,15 @@ public class ToolsTests : ServerTest {
 	[Fact]
 	public void DebugInfiniteLevelPlaysOneSegment() {
 		Boot();
-		LevelSegments segments = ScriptableObject.CreateInstance<LevelSegments>();
-		segments.Group = SceneConfigs.GetScene("InfiniteSceneConfig").InfiniteSegments.GroundSegments;
-		DebugInfiniteLevel debug = Scene.Make<DebugInfiniteLevel>("DebugInfiniteLevel");
-		Scene.Set(debug, "_segments", segments);
-		debug.gameObject.SetActive(true);
-		Press(debug, "Hard", "hard_02");
+		DebugInfiniteLevel debug = Scene.Blank<DebugInfiniteLevel>("DebugInfiniteLevel");
+		LevelSegments segments = (LevelSegments)Scene.Get(debug, "_segments");
+		Press(debug, "Easy", "tutorial_glide");
 		Until(() => Host.LoadedScene == "InGame");
 
 		FiniteLevel level = (FiniteLevel)InGameData.CurrentGame.Level;
-		Assert.Equal("hard_02", level.Name);
-		Assert.Equal(LevelDifficulty.Hard, level.LevelData.Difficulty);
-		Assert.Equal(segments.Group.Find(s => s.Name == "hard_02").LevelComponents, level.LevelData.LevelComponents);
+		Assert.Equal("tutorial_glide", level.Name);
+		Assert.Equal(LevelDifficulty.Easy, level.LevelData.Difficulty);
+		Assert.Equal(segments.Group.Find(s => s.Name == "tutorial_glide").LevelComponents, level.LevelData.LevelComponents);
 		Assert.Equal(20f, LevelComponentManager.LevelOffset);
 		Assert.Empty(Host.Exceptions);
 	}
