@@ -18,8 +18,8 @@ public class InGameScreenTests : HostTest {
 	}
 
 	static StandByWindow StandBy(out HomeScreen home) {
-		home = Home(h => Settings.IsTutorialEnabled = false);
-		Press(F<tk2dUIItem>(home, "_startInfiniteGameButton"), home, "OnStartInfiniteModeClicked");
+		home = Home(() => Settings.IsTutorialEnabled = false);
+		Click(home, "_startInfiniteGameButton");
 		return F<StandByWindow>(home, "_standByWindow");
 	}
 

@@ -7,23 +7,8 @@ using static HomeScreenTests;
 
 // The level map (J33-J37, J44, J46): its marks, a locked level's message, the level detail window and its start.
 public class LevelMapTests : HostTest {
-	// the HomeScreen scene with the map's marks for C_001..C_003, as the scene lays them on the path
-	static LevelsScreen Map() {
-		LevelsScreen levels = null;
-		Home(h => {
-			levels = F<LevelsScreen>(h, "_levelsScreen");
-			FiniteLevelPath path = F<FiniteLevelPath>(levels, "_finiteLevelPath");
-			foreach (FiniteLevelNode node in path.FiniteLevels.AllLevelNodes) {
-				FiniteLevelMark mark = Scene.Make<FiniteLevelMark>(node.Level.LevelName);
-				mark.Level = node.Level;
-				Scene.Set(F<StarsHud>(mark.View, "_stars"), "_starIcons", Blanks(3));
-				mark.transform.parent = path.transform;
-				mark.gameObject.SetActive(true);
-				path.AllMarks.Add(mark);
-			}
-		});
-		return levels;
-	}
+	// the HomeScreen scene's level map, with its marks for C_001..C_003
+	static LevelsScreen Map() { return F<LevelsScreen>(Home(), "_levelsScreen"); }
 
 	static FiniteLevelMarkView View(LevelsScreen levels, int i) { return F<FiniteLevelPath>(levels, "_finiteLevelPath").AllMarks[i].View; }
 
@@ -95,7 +80,7 @@ public class LevelMapTests : HostTest {
 		Assert.Equal("0", Text(detail, "_numOfAttempts"));
 		Assert.Equal("100", Text(detail, "_coinsToPlayText"));
 		Assert.True(Shown(detail, "_checkPointMode"));
-		F<tk2dUIToggleButtonGroup>(detail, "_radioButtonGroup").SelectedIndex = 1;
+		F<tk2dSlicedSprite>(detail, "_challengeButtonBg").GetComponent<tk2dUIItem>().Click();
 		Assert.True(Shown(detail, "_challengeMode"));
 		Assert.False(Shown(detail, "_checkPointMode"));
 		Click(detail, "_closeButton");
