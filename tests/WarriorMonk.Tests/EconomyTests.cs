@@ -446,11 +446,7 @@ public class EconomyTests : HostTest {
 	[Fact]
 	public void TheLuckyDrawSpinsAndGrantsItsPrize() {
 		Boot();
-		LuckyDrawView view = Scene.Make<LuckyDrawView>("LuckyDraw");
-		System.Collections.Generic.List<LuckyDrawItemCard> cards = (System.Collections.Generic.List<LuckyDrawItemCard>)Scene.Get(view, "_luckyDrawItemCards");
-		for (int i = 0; i < 8; i++) {
-			cards.Add(Scene.Blank<LuckyDrawItemCard>("Card"));
-		}
+		LuckyDrawView view = (LuckyDrawView)Scene.Get(Scene.BuildHomeScreen(), "_luckyDraw");
 		view.Show();
 		Frames(2);
 		tk2dUIItem start = (tk2dUIItem)Scene.Get(view, "_startButton");
