@@ -121,7 +121,15 @@ public static class Scene {
 		Toggles((Component)Get(levels, "_levelDetailWindow"), "_radioButtonGroup", "_checkButtonBg", "_challengeButtonBg");
 		PlayerProfileWindow profile = (PlayerProfileWindow)Get(home, "_playerProfileWindow");
 		Toggles(profile, "_toggleButtonGroup", "_statsTabButton", "_leaderboardTabButton", "_friendsTabButton");
-		Toggles((Component)Get(profile, "_leaderboardPage"), "_scopeButtonsGroup", "_friendsScopeButton", "_globalScopeButton");
+		Component leaderboard = (Component)Get(profile, "_leaderboardPage");
+		Toggles(leaderboard, "_scopeButtonsGroup", "_friendsScopeButton", "_globalScopeButton");
+		// the leaderboard marks the friends of the profile's friends page; the first tab's page alone is shown
+		GameObject copy = ((Component)Get(leaderboard, "_friendsPage")).gameObject;
+		copy.SetActive(false);
+		Object.Destroy(copy);
+		Set(leaderboard, "_friendsPage", Get(profile, "_friendsPage"));
+		leaderboard.gameObject.SetActive(false);
+		((Component)Get(profile, "_friendsPage")).gameObject.SetActive(false);
 		// the lucky draw holds a card per prize
 		LuckyDrawView draw = (LuckyDrawView)Get(home, "_luckyDraw");
 		Fill(draw, "_luckyDrawItemCards", ((LuckyDrawItemConfigs)Get(draw, "_luckyDrawModel")).LuckyDrawItems.Count);
