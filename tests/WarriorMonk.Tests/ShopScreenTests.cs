@@ -30,6 +30,7 @@ public class ShopScreenTests : HostTest {
 		ItemManager items = MonoSingleton<ItemManager>.Instance;
 		Assert.Equal("2000", Text(shop, "_woodenfishCountText"));
 		Assert.True(Page(shop, "_powerupPage").gameObject.activeSelf);
+		Assert.False(Page(shop, "_consumablePage").gameObject.activeSelf);
 		Assert.Equal(items.Powerups.Count(p => p.IsAvailable), Page(shop, "_powerupPage").ChildElements.Count);
 		Assert.Equal(LocalizedStrings.Get(items.Powerups.First(p => p.IsAvailable).Name), Page(shop, "_powerupPage").ChildElements[0].GetComponent<ShopItemCard>().ItemName);
 		Assert.Equal(items.Consumables.Count(c => c.IsAvailable()), Page(shop, "_consumablePage").ChildElements.Count);
@@ -63,11 +64,13 @@ public class ShopScreenTests : HostTest {
 		Assert.Equal(level + 1, PlayerPreservation.GetPowerupLevel(config.Type));
 		Assert.Equal(PlayerPreservation.CurrentNumOfWoodenfish.ToString(), Text(shop, "_woodenfishCountText"));
 
-		shop.Content.ShowConsumablePage();
+		F<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
+		Frames(1);
 		Click(Card(shop, "_consumablePage", d => ((ConsumableItemConfig)d).Type == ConsumableType.LifeCharge), "_buyButton");
 		Assert.Equal(11, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
 
-		shop.Content.ShowCharacterPage();
+		F<ShopTabButton>(shop.Content, "_characterButton").UIItem.Click();
+		Frames(1);
 		Click(Card(shop, "_characterPage", d => ((CharacterConfig)d).Type == CharacterType.Wubao), "_activateButton");
 		Assert.Equal(CharacterType.Wubao, PlayerPreservation.CurrentActiveCharacterType);
 		Assert.Empty(Host.Exceptions);
