@@ -30,6 +30,7 @@ public class InGameScreenTests : HostTest {
 		List<Character> monks = F<List<Character>>(standBy, "_monks");
 		Assert.Equal(CharacterType.Wuzheng, standBy.CurrentCharacter.Type);
 		Assert.Equal(standBy.CurrentCharacter.Data.Name, Text(standBy, "_name"));
+		Assert.Equal(new[] { true, false, false, false }, F<List<GameObject>>(F<LevelHud>(standBy, "_healthHud"), "_levelIcons").ConvertAll(g => g.activeSelf).ToArray());
 		Assert.Equal("2000", Text(standBy, "_woodenFishCount"));
 		Assert.False(Shown(standBy, "_lock"));
 		Assert.False(Shown(standBy, "_buyButton"));
@@ -203,12 +204,6 @@ public class InGameScreenTests : HostTest {
 	[Fact]
 	public void HudsShowTheirValues() {
 		Boot();
-		LevelHud level = Scene.Make<LevelHud>("LevelHud");
-		Scene.Set(level, "_levelIcons", Blanks(4));
-		Scene.Set(level, "_levelGrayIcons", Blanks(4));
-		level.SetLevel(2, 3);
-		Assert.Equal(new[] { true, true, false, false }, F<List<GameObject>>(level, "_levelIcons").ConvertAll(g => g.activeSelf).ToArray());
-		Assert.Equal(new[] { true, true, true, false }, F<List<GameObject>>(level, "_levelGrayIcons").ConvertAll(g => g.activeSelf).ToArray());
 		DistanceHud distance = Scene.Blank<DistanceHud>("DistanceHud");
 		distance.SetDistance(42);
 		Assert.Equal(LocalizedStrings.CURRENT_DISTANCE + "42", distance.GetComponent<TextMesh>().text);

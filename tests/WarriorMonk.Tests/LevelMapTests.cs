@@ -115,11 +115,13 @@ public class LevelMapTests : HostTest {
 	public void LevelAskedOnLoadOpensItsDetails() {
 		LevelsScreen levels = Map();
 		PlayerPreservation.UnlockLevel("C_002");
+		PlayerPreservation.SetLevelStarCount("C_002", 2);
 		LevelsScreen.LevelNeedToShowOnLoad = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_002");
 		levels.Show();
 		Frames(1);
 		Assert.True(Detail(levels).gameObject.activeSelf);
 		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_002_TITLE"), Text(Detail(levels), "_title"));
+		Assert.Equal(new[] { true, true, false }, F<List<GameObject>>(F<StarsHud>(Detail(levels), "_starsHud"), "_starIcons").ConvertAll(g => g.activeSelf).ToArray());
 		Assert.Null(LevelsScreen.LevelNeedToShowOnLoad);
 	}
 

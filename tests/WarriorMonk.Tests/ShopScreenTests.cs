@@ -62,6 +62,7 @@ public class ShopScreenTests : HostTest {
 		Assert.Equal(180f, F<GameObject>(powerup, "_cards").transform.eulerAngles.y, 3);
 		powerup.UpgradeButton.GetComponent<tk2dUIItem>().Click();
 		Assert.Equal(level + 1, PlayerPreservation.GetPowerupLevel(config.Type));
+		Assert.Equal(level + 2, F<List<GameObject>>(F<LevelHud>(powerup, "_frontStarRateHud"), "_levelIcons").Count(g => g.activeSelf));
 		Assert.Equal(PlayerPreservation.CurrentNumOfWoodenfish.ToString(), Text(shop, "_woodenfishCountText"));
 
 		F<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
