@@ -170,7 +170,7 @@ public static class Scene {
 	}
 
 	// the stand-by window's lists as a scene fills them: each character's model, the five life icons, the level HUDs' icons
-	// (its own and its upgrade pane's)
+	// (its own and its upgrade pane's), the consumables
 	static void Standby(StandByWindow window) {
 		List<Character> monks = (List<Character>)Get(window, "_monks");
 		foreach (Garlalor.WarriorMonk.CharacterConfig character in MonoSingleton<CharacterManager>.Instance.Characters) {
@@ -180,6 +180,16 @@ public static class Scene {
 		}
 		Fill((Component)Get(window, "_playerLivesHud"), "_lifeIcons", GameConfig.Player_MaxExplicitLives);
 		LevelIcons(window, "_healthHud", "_starRateHud");
+		// the consumable pane's entries: the consumables a run takes, bought at their changing price
+		Garlalor.WarriorMonk.ConsumableType[] consumables = {
+			Garlalor.WarriorMonk.ConsumableType.WalkOnWater, Garlalor.WarriorMonk.ConsumableType.GoldenBellMantle, Garlalor.WarriorMonk.ConsumableType.Rush
+		};
+		Fill(window, "_consumables", consumables.Length);
+		List<ConsumableEntryView> entries = (List<ConsumableEntryView>)Get(window, "_consumables");
+		for (int i = 0; i < consumables.Length; i++) {
+			entries[i].transform.parent = ((GameObject)Get(window, "_consumablePane")).transform;
+			Set(entries[i], "_consumableType", consumables[i]);
+		}
 		LevelIcons((Component)Get(window, "_upgradeDetailsPane"), "_starRateHudBefore", "_healthHudBefore", "_starRateHudAfter", "_healthHudAfter");
 	}
 
