@@ -87,7 +87,7 @@ public static class Scene {
 		player.gameObject.AddComponent<CharacterController>();
 		player.gameObject.tag = Garlalor.WarriorMonk.UnityLayers.PlayerTag;
 		player.SpawnPoint = new GameObject("SpawnPoint").transform;
-		Component[] roots = { inGame, camera.GetComponent<PlayerCamera>(), player, Unwired(typeof(InGameUI)), Unwired(typeof(PlayerChaser)) };
+		Component[] roots = { inGame, camera.GetComponent<PlayerCamera>(), player, Unwired(typeof(InGameUI)), Unwired(typeof(PlayerChaser)), Unwired(typeof(EasyTouch)) };
 		WireScene(roots);
 		foreach (Component screen in new Component[] { inGame.PauseMenu, inGame.InfiniteLevelEndScreen, inGame.FiniteLevelEndScreen, inGame.UI.SaveMeView, inGame.UI.TouchToRestartButton }) {
 			screen.gameObject.SetActive(false);

@@ -168,9 +168,8 @@ public class ToolsTests : ServerTest {
 	[Fact]
 	public void DebugInGamePageFixesDifficultyAndSpeed() {
 		DebugConsole console = Console();
-		Player player = Monk();
-		new GameObject("EasyTouch").AddComponent<EasyTouch>();
 		InGameData.ResetInfiniteGame();
+		Player player = Scene.BuildInGame().Player;
 		Press(console, "InGame", "Debug无限关卡 Debug Infinite Levels", "困难", "固定速度 Debug speed", "20", "Disable Camera");
 		float speed = InGameData.DebugSpeed;
 		bool fixedSpeed = InGameData.IsEnforcingFixedGroundSpeed;
