@@ -105,6 +105,9 @@ public static class Scene {
 		foreach (string health in new[] { "_levelIcons", "_levelGrayIcons" }) {
 			Fill((Component)Get(inGame.UI, "_healthHud"), health, 4);
 		}
+		// the tutorial writes to the UI's tutorial HUD: one object in the scene
+		Object.Destroy(inGame.Tutorial.Hud.gameObject);
+		Set(inGame.Tutorial, "_hud", inGame.UI.TutorialHud);
 		Set(MonoSingleton<CameraManager>.Instance, "_playerCamera", camera.GetComponent<Camera>());
 		foreach (Component root in roots) {
 			root.gameObject.SetActive(true);

@@ -155,6 +155,8 @@ public class StoryTests : InGameTest {
 		Assert.Equal(30f, trigger.transform.position.x);
 		Touch(trigger);
 		Assert.True(Player.RunController.IsJumpEnabled);
+		Assert.True(Game.UI.TutorialHud.TutorialText.gameObject.activeSelf);
+		Assert.Equal(LocalizedStrings.TUTORIAL_JUMP, Game.UI.TutorialHud.TutorialText.text);
 		Player.RunController.Jump();
 		Player.RunController.Jump();
 		Touch(trigger);
