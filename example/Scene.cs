@@ -75,10 +75,10 @@ public static class Scene {
 		return screen;
 	}
 
-	// the InGame scene: InGame, its UI, the player (tagged, with its controller, a spawn point and the gourd's animation),
-	// its chaser and the player camera (from its prefab, the camera manager's player camera) wired as one scene; the
-	// screens hidden; the lists the game indexes filled (stand-by window, jump voices, HUD's health and stars, level
-	// end's grades, chests and stars); awake
+	// the InGame scene: InGame, its UI, the player (tagged, on the Player layer, with its controller, a spawn point and the
+	// gourd's animation), its chaser, the player camera (from its prefab, the camera manager's player camera) and EasyTouch
+	// wired as one scene; the screens hidden; the lists the game indexes filled (stand-by window, jump voices, HUD's health
+	// and stars, level end's grades, chests and stars); one tutorial HUD; the profile window's groups; awake
 	public static InGame BuildInGame() {
 		GameObject camera = (GameObject)Object.Instantiate(Resources.Load("PlayerCamera", typeof(GameObject)));
 		camera.SetActive(false);
@@ -110,6 +110,7 @@ public static class Scene {
 		foreach (string health in new[] { "_levelIcons", "_levelGrayIcons" }) {
 			Fill((Component)Get(inGame.UI, "_healthHud"), health, 4);
 		}
+		Profile((PlayerProfileWindow)Get(levelEnd, "_playerProfileWindow"));
 		// the tutorial writes to the UI's tutorial HUD: one object in the scene
 		Object.Destroy(inGame.Tutorial.Hud.gameObject);
 		Set(inGame.Tutorial, "_hud", inGame.UI.TutorialHud);
@@ -135,17 +136,7 @@ public static class Scene {
 		Component detail = (Component)Get(levels, "_levelDetailWindow");
 		Toggles(detail, "_radioButtonGroup", "_checkButtonBg", "_challengeButtonBg");
 		Fill((Component)Get(detail, "_starsHud"), "_starIcons", 3);
-		PlayerProfileWindow profile = (PlayerProfileWindow)Get(home, "_playerProfileWindow");
-		Toggles(profile, "_toggleButtonGroup", "_statsTabButton", "_leaderboardTabButton", "_friendsTabButton");
-		Component leaderboard = (Component)Get(profile, "_leaderboardPage");
-		Toggles(leaderboard, "_scopeButtonsGroup", "_friendsScopeButton", "_globalScopeButton");
-		// the leaderboard marks the friends of the profile's friends page; the first tab's page alone is shown
-		GameObject copy = ((Component)Get(leaderboard, "_friendsPage")).gameObject;
-		copy.SetActive(false);
-		Object.Destroy(copy);
-		Set(leaderboard, "_friendsPage", Get(profile, "_friendsPage"));
-		leaderboard.gameObject.SetActive(false);
-		((Component)Get(profile, "_friendsPage")).gameObject.SetActive(false);
+		Profile((PlayerProfileWindow)Get(home, "_playerProfileWindow"));
 		// the lucky draw holds a card per prize
 		LuckyDrawView draw = (LuckyDrawView)Get(home, "_luckyDraw");
 		Fill(draw, "_luckyDrawItemCards", ((LuckyDrawItemConfigs)Get(draw, "_luckyDrawModel")).LuckyDrawItems.Count);
@@ -199,6 +190,20 @@ public static class Scene {
 			Set(entries[i], "_consumableType", consumables[i]);
 		}
 		LevelIcons((Component)Get(window, "_upgradeDetailsPane"), "_starRateHudBefore", "_healthHudBefore", "_starRateHudAfter", "_healthHudAfter");
+	}
+
+	// the profile window's tab and scope groups; the leaderboard marks the friends of the profile's friends page; the
+	// first tab's page alone is shown
+	static void Profile(PlayerProfileWindow profile) {
+		Toggles(profile, "_toggleButtonGroup", "_statsTabButton", "_leaderboardTabButton", "_friendsTabButton");
+		Component leaderboard = (Component)Get(profile, "_leaderboardPage");
+		Toggles(leaderboard, "_scopeButtonsGroup", "_friendsScopeButton", "_globalScopeButton");
+		GameObject copy = ((Component)Get(leaderboard, "_friendsPage")).gameObject;
+		copy.SetActive(false);
+		Object.Destroy(copy);
+		Set(leaderboard, "_friendsPage", Get(profile, "_friendsPage"));
+		leaderboard.gameObject.SetActive(false);
+		((Component)Get(profile, "_friendsPage")).gameObject.SetActive(false);
 	}
 
 	// the icons of the owner's level HUDs, as many as the game's levels

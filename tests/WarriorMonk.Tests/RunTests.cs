@@ -200,6 +200,12 @@ public class RunTests : InGameTest {
 		Assert.Equal("1", Text(Game.InfiniteLevelEndScreen, "_currentArrowCountText"));
 		Assert.Equal(1, PlayerPreservation.CurrentNumOfArrows);
 		Assert.True(Game.GiftBagPane.gameObject.activeSelf);
+		// its leaderboard button opens the profile on the leaderboard tab, whose tabs switch the pages
+		((tk2dUIItem)Scene.Get(Game.InfiniteLevelEndScreen, "_leaderboardButton")).Click();
+		PlayerProfileWindow profile = (PlayerProfileWindow)Scene.Get(Game.InfiniteLevelEndScreen, "_playerProfileWindow");
+		((tk2dUIItem)Scene.Get(profile, "_friendsTabButton")).Click();
+		Assert.True(((Component)Scene.Get(profile, "_friendsPage")).gameObject.activeSelf);
+		Assert.False(((Component)Scene.Get(profile, "_leaderboardPage")).gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 
