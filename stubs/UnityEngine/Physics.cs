@@ -90,7 +90,7 @@ namespace UnityEngine {
 			Bounds box = bounds;
 			float allowed = Mathf.Abs(delta);
 			Collider hit = null;
-			foreach (Collider c in Physics.Colliders(~(1 << LayerMask.NameToLayer("Ignore Raycast")))) {
+			foreach (Collider c in Physics.Colliders(~(1 << Physics.IgnoreRaycastLayer))) {
 				Bounds other = c.bounds;
 				float gap = delta < 0f ? Physics.Axis(box.min, axis) - Physics.Axis(other.max, axis) : Physics.Axis(other.min, axis) - Physics.Axis(box.max, axis);
 				if (!c.isTrigger && gap >= -Physics.Skin && gap < allowed && Physics.Overlap(box, other, axis) && !Physics.Within(c.transform, transform)) {
@@ -166,6 +166,9 @@ namespace UnityEngine {
 	public static class Physics {
 		// overlaps this thin count as touching
 		internal const float Skin = 0.001f;
+		internal static readonly int IgnoreRaycastLayer = LayerMask.NameToLayer("Ignore Raycast");
+		private static readonly int GhostPlayerLayer = LayerMask.NameToLayer("GhostPlayer");
+		private static readonly int PlayerTriggerableLayer = LayerMask.NameToLayer("PlayerTriggerable");
 		private static HashSet<KeyValuePair<Collider, Collider>> _triggers = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
@@ -223,8 +226,9 @@ namespace UnityEngine {
 				if (!(mover is CharacterController) && (body == null || body.isKinematic)) {
 					continue;
 				}
+				Bounds box = mover.bounds;
 				foreach (Collider trigger in colliders) {
-					if (trigger != mover && trigger.isTrigger && Meet(trigger, mover) && Overlap(mover.bounds, trigger.bounds, -1)) {
+					if (trigger != mover && trigger.isTrigger && Meet(trigger, mover) && Overlap(box, trigger.bounds, -1)) {
 						KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(trigger, mover);
 						Send(pair, _triggers.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
 						// a collider switched off by the message leaves the contact: switched on again, it enters again
@@ -246,8 +250,8 @@ namespace UnityEngine {
 
 		// the game's layer settings: a ghost player (a rushing runner) passes what only the player triggers
 		private static bool Meet(Collider a, Collider b) {
-			int ghost = LayerMask.NameToLayer("GhostPlayer"), triggerable = LayerMask.NameToLayer("PlayerTriggerable");
-			return !(a.gameObject.layer == ghost && b.gameObject.layer == triggerable) && !(a.gameObject.layer == triggerable && b.gameObject.layer == ghost);
+			int layerA = a.gameObject.layer, layerB = b.gameObject.layer;
+			return !(layerA == GhostPlayerLayer && layerB == PlayerTriggerableLayer) && !(layerA == PlayerTriggerableLayer && layerB == GhostPlayerLayer);
 		}
 
 		private static void Send(KeyValuePair<Collider, Collider> pair, string message) {

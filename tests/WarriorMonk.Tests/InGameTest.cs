@@ -109,17 +109,25 @@ public abstract class InGameTest : HostTest {
 
 	// a dead area a few steps ahead of the runner (a gap in the course holds one); runs until the runner dies in it
 	protected GameObject RunIntoADeadArea() {
-		DeadArea area = Scene.Blank<DeadArea>("DeadArea");
-		area.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		GameObject area = Make<DeadArea>();
 		area.transform.position = Player.transform.position + new Vector3(3f, 0.5f, 0f);
 		Until(() => Player.Model.IsDead);
-		return area.gameObject;
+		return area;
 	}
 
 	// a level piece from its prefab, placed
 	protected static GameObject Piece(string name, float x = 0f, float y = 0f) {
 		GameObject piece = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("LevelComponents/" + name, typeof(GameObject)));
 		piece.transform.position = new Vector3(x, y, 0f);
+		return piece;
+	}
+
+	// a piece with no prefab in Resources, as a scene would hold it, with the trigger the runner meets
+	protected static GameObject Make<T>() where T : Component {
+		GameObject piece = Scene.Blank<T>(typeof(T).Name).gameObject;
+		BoxCollider trigger = piece.AddComponent<BoxCollider>();
+		trigger.isTrigger = true;
+		trigger.size = new Vector3(1f, 1f, 20f);
 		return piece;
 	}
 

@@ -14,15 +14,6 @@ public class PickupTests : InGameTest {
 		StartRunning();
 	}
 
-	// a piece with no prefab in Resources, as a scene would hold it, with the trigger the runner meets
-	static GameObject Make<T>() where T : Component {
-		GameObject piece = Scene.Blank<T>(typeof(T).Name).gameObject;
-		BoxCollider trigger = piece.AddComponent<BoxCollider>();
-		trigger.isTrigger = true;
-		trigger.size = new Vector3(1f, 1f, 20f);
-		return piece;
-	}
-
 	[Fact]
 	public void ACoinIsCountedWhenRunThroughOrAbsorbedByTheMagnet() {
 		Running();

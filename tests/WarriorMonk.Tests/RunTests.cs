@@ -295,9 +295,7 @@ public class RunTests : InGameTest {
 		// a pickup takes a source of the pool until its clip ends; the rocket's loop follows its start clip
 		Touch(Piece("CollectableArrow"));
 		Assert.Single(Player.Audios.GetComponentsInChildren<RecyclableObject>());
-		GameObject rocket = Scene.Blank<RocketPickup>("RocketPickup").gameObject;
-		rocket.AddComponent<BoxCollider>().isTrigger = true;
-		Touch(rocket);
+		Touch(Make<RocketPickup>());
 		AudioSource vehicle = (AudioSource)Scene.Get(Player.Audios, "_vehicleAudio");
 		Assert.Same(Scene.Get(Player.Audios, "_rocketStart"), vehicle.clip);
 		Frames(12);
