@@ -45,13 +45,6 @@ public class HomeScreenTests : HostTest {
 		return list;
 	}
 
-	// a button whose handler the scene connects: its message target and method
-	internal static void Press(tk2dUIItem item, Component target, string method) {
-		item.sendMessageTarget = target.gameObject;
-		item.SendMessageOnClickMethodName = method;
-		item.Click();
-	}
-
 	internal static void Click(object o, string field) { F<tk2dUIItem>(o, field).Click(); }
 
 	[Fact]
@@ -347,7 +340,7 @@ public class HomeScreenTests : HostTest {
 		F<ShopButton>(home, "_shopButton").UIItem.Click();
 		Assert.True(Shop.gameObject.activeInHierarchy);
 		Assert.False(Up(home));
-		Press(F<tk2dUIItem>(Shop, "_backButton"), Shop, "Hide");
+		Click(Shop, "_backButton");
 		Assert.False(Up(Shop));
 		Assert.True(Up(home));
 		Assert.Empty(Host.Exceptions);

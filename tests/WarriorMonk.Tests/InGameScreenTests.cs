@@ -87,7 +87,7 @@ public class InGameScreenTests : HostTest {
 		Click(F<PlayerLivesHud>(standBy, "_playerLivesHud"), "_buyLifeBottleButton");
 		Assert.False(Up(standBy));
 		Assert.True(F<Element2D>(Shop.Content, "_consumablePage").gameObject.activeInHierarchy);
-		Shop.Hide();
+		Click(Shop, "_backButton");
 		Assert.True(Up(standBy));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -143,7 +143,7 @@ public class InGameScreenTests : HostTest {
 		Click(pane, "_closeButton");
 		F<ShopButton>(end, "_shopButton").UIItem.Click();
 		Assert.False(Up(end));
-		Shop.Hide();
+		Click(Shop, "_backButton");
 		Assert.True(Up(end));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -196,7 +196,7 @@ public class InGameScreenTests : HostTest {
 		Click(Alert, "_okButton");
 		Assert.False(Up(end));
 		Assert.True(F<Element2D>(Shop.Content, "_coinsPage").gameObject.activeInHierarchy);
-		Shop.Hide();
+		Click(Shop, "_backButton");
 		Assert.True(Up(end));
 		Assert.Empty(Host.Exceptions);
 	}

@@ -76,6 +76,11 @@ public abstract class InGameTest : HostTest {
 		return ((TextMesh)Scene.Get(owner, field)).text;
 	}
 
+	// the pause button of the HUD
+	protected void PressPause() {
+		((GameObject)Scene.Get(Game.UI, "_pauseButton")).GetComponent<tk2dUIItem>().Click();
+	}
+
 	// the rush button of the HUD
 	protected void Rush() {
 		((tk2dUIItem)Scene.Get(Scene.Get(Game.UI, "_consumableButtonGroup"), "_rushButton")).Click();

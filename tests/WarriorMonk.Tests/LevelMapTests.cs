@@ -22,7 +22,7 @@ public class LevelMapTests : HostTest {
 		PlayerPreservation.PassLevel("C_001");
 		PlayerPreservation.SetLevelStarCount("C_001", 2);
 		PlayerPreservation.PassLevelChallengeMode("C_001");
-		Press(new GameObject("LevelsButton").AddComponent<tk2dUIItem>(), home, "EnterLevelSelectionScreen");
+		Array.Find(home.GetComponentsInChildren<tk2dUIItem>(true), b => b.name == "LevelsButton").Click();
 		Frames(1);
 		Assert.False(Up(home));
 		Assert.True(Up(levels));
@@ -101,7 +101,7 @@ public class LevelMapTests : HostTest {
 		Click(Alert, "_okButton");
 		Assert.True(Shop.gameObject.activeSelf);
 		Assert.False(Up(levels));
-		Shop.Hide();
+		Click(Shop, "_backButton");
 
 		PlayerPreservation.CurrentNumOfWoodenfish = 150;
 		Click(detail, "_startButton");

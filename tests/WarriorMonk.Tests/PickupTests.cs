@@ -129,6 +129,16 @@ public class PickupTests : InGameTest {
 	}
 
 	[Fact]
+	public void TheChaserReachingTheRunnerBitesOnceThenCoolsDown() {
+		Running(1);
+		Player.Chaser.transform.position = Player.transform.position + Vector3.left * 3.5f;
+		Frames(5, 0.02f);
+		Assert.Equal(1, Player.Model.Health);
+		Assert.True(Player.Chaser.IsCoolingdown);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void ProjectilesRopesAndExitsLaunchSwingAndResumeTheRun() {
 		Running();
 		Touch(Make<Projectile>());

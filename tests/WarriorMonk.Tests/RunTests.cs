@@ -102,6 +102,21 @@ public class RunTests : InGameTest {
 	}
 
 	[Fact]
+	public void ALandingsDustIsFreedAfterItsClipAndStandsInNobodysWay() {
+		Endless();
+		StartRunning();
+		JumpToTheTop();
+		Until(() => Player.CharacterController.isGrounded);
+		tk2dSpriteAnimator dust = EffectManager.Instance.GetComponentsInChildren<tk2dSpriteAnimator>().First(a => a.name.StartsWith("dust"));
+		dust.transform.position = Player.transform.position + Vector3.right * 2f;
+		Frames(10, 0.02f);
+		Assert.True(Player.transform.position.x > dust.transform.position.x + 1f);
+		Frames(45, 0.02f);
+		Assert.False(dust.gameObject.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void PausingStopsTheRunAndResumingCountsDownThreeTwoOne() {
 		Endless();
 		StartRunning();
@@ -206,6 +221,11 @@ public class RunTests : InGameTest {
 		((tk2dUIItem)Scene.Get(profile, "_friendsTabButton")).Click();
 		Assert.True(((Component)Scene.Get(profile, "_friendsPage")).gameObject.activeSelf);
 		Assert.False(((Component)Scene.Get(profile, "_leaderboardPage")).gameObject.activeSelf);
+		// its home button leaves the run for the home screen
+		((tk2dUIItem)Scene.Get(profile, "_backButton")).Click();
+		((tk2dUIItem)Scene.Get(Game.InfiniteLevelEndScreen, "_homeButton")).Click();
+		Until(() => Host.LoadedScene == "HomeScreen");
+		Assert.False(HomeScreen.GoToLevelsScreen);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -225,7 +245,11 @@ public class RunTests : InGameTest {
 		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
 		Assert.False(Game.StandbyWindow.gameObject.activeSelf);
 		Assert.Equal(0, Player.Model.DistanceThisRound);
-		Game.BackToHome();
+		// the HUD's pause button pauses the run; the pause menu's home button leaves it
+		PressPause();
+		Assert.True(Game.IsPaused);
+		Assert.True(Game.PauseMenu.gameObject.activeSelf);
+		((tk2dUIItem)Scene.Get(Game.PauseMenu, "_backToHomeButton")).Click();
 		Until(() => Host.LoadedScene == "HomeScreen");
 		Assert.Equal(1, PlayerPreservation.NumOfGamesPlayed);
 		Assert.Empty(Host.Exceptions);
@@ -313,7 +337,7 @@ public class RunTests : InGameTest {
 		TimedSkill magnet = Player.Model.CoinMagnetSkill;
 		Assert.True(magnet.IsActive);
 		Assert.Equal(5f, magnet.Duration);
-		Game.Pause();
+		PressPause();
 		Frames(10);
 		Assert.Equal(5f, magnet.RemainingTime);
 		Game.Unpause();
@@ -377,7 +401,7 @@ public class RunTests : InGameTest {
 		// standing by on the first tile of ground
 		Frames(10, 0.02f);
 		Assert.Equal(0f, Player.transform.position.y, 3);
-		Game.Pause();
+		PressPause();
 		Game.Unpause();
 		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
 		Assert.False(Game.PauseCountDownText.gameObject.activeSelf);

@@ -46,7 +46,7 @@ public class ShopScreenTests : HostTest {
 		Assert.True(Page(shop, "_characterPage").gameObject.activeSelf);
 		Assert.Same(F<ShopTabButton>(shop.Content, "_characterButton"), ShopTabButton.CurrentSelection);
 
-		Press(F<tk2dUIItem>(shop, "_backButton"), shop, "Hide");
+		Click(shop, "_backButton");
 		Assert.True(hidden);
 		Assert.False(Up(shop));
 		Assert.Empty(Host.Exceptions);

@@ -53,6 +53,10 @@ public class StoryTests : InGameTest {
 		Assert.True(PlayerPreservation.IsLevelChallengeModePassed("C_001"));
 		Assert.Equal(2, PlayerPreservation.GetUnsentScore(LeaderboardConfig.LeaderboardTotalGoldenLeaf));
 		Assert.True(Game.FiniteLevelEndScreen.gameObject.activeSelf);
+		// once its stars are shown and touches are on again, its home button leaves for the home screen
+		Until(() => tk2dUIManager.Instance.InputEnabled);
+		((tk2dUIItem)Scene.Get(Game.FiniteLevelEndScreen, "_homeButton")).Click();
+		Until(() => Host.LoadedScene == "HomeScreen");
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -96,6 +100,20 @@ public class StoryTests : InGameTest {
 		Assert.True(Preload.Instance.ShopScreen.gameObject.activeSelf);
 		Assert.False(Game.UI.gameObject.activeSelf);
 		Assert.Equal(50, PlayerPreservation.CurrentNumOfWoodenfish);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ThePauseMenusLevelsButtonLeavesTheLevelForTheMap() {
+		Story("C_001", true);
+		StartRunning();
+		PressPause();
+		Assert.True(Game.IsPaused);
+		((tk2dUIItem)Scene.Get(Game.PauseMenu, "_backToLevelsButton")).Click();
+		Until(() => Host.LoadedScene == "HomeScreen");
+		LevelsScreen map = (LevelsScreen)Scene.Get(Scene.BuildHomeScreen(), "_levelsScreen");
+		Frames(1);
+		Assert.True(map.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -28,9 +28,10 @@ public static class TalkingDataGA
 		Debug.Log("TalkingDataGA.OnEvent " + actionId + " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)));
 	}
 
+	// this device's id: the machine's name, as the game's own device id
 	public static string GetDeviceId()
 	{
-		return string.Empty;
+		return System.Environment.MachineName;
 	}
 }
 

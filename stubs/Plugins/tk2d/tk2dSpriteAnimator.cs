@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's sprite animation (tk2dSpriteAnimator, tk2dSpriteAnimation, clips and frames): plays a clip's frames on the sprite at the clip's rate and reports a finished one-shot clip.
+// Stand-in for 2D Toolkit's sprite animation (tk2dSpriteAnimator, tk2dSpriteAnimation, clips and frames): plays a clip's frames on the sprite at the clip's rate and reports a finished one-shot clip; where there is no clip, a blank one that does not loop ends after 1 s in game time.
 using System;
 using UnityEngine;
 
@@ -9,6 +9,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	[SerializeField] private bool _playAutomatically = false;
 
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
+
+	// played where there is no clip: no frames shown, over after its length
+	private static readonly tk2dSpriteAnimationClip Blank = new tk2dSpriteAnimationClip { name = string.Empty, fps = 1f, wrapMode = tk2dSpriteAnimationClip.WrapMode.Once };
 
 	private tk2dSpriteAnimationClip _currentClip;
 	private float _clipTime;
@@ -62,11 +65,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	private void Play(tk2dSpriteAnimationClip clip, float startTime)
 	{
-		if (clip == null || clip.frames.Length == 0)
-		{
-			return;
-		}
-		_currentClip = clip;
+		_currentClip = clip == null || clip.frames.Length == 0 ? Blank : clip;
 		_clipTime = startTime;
 		_frame = -1;
 		_playing = true;
@@ -95,7 +94,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 			return;
 		}
 		_clipTime += deltaTime;
-		int count = _currentClip.frames.Length;
+		int count = Mathf.Max(_currentClip.frames.Length, 1);
 		int frame = Mathf.FloorToInt(_clipTime * _currentClip.fps);
 		bool finished = false;
 		if (_currentClip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop)
@@ -111,7 +110,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		{
 			_frame = frame;
 			tk2dBaseSprite sprite = Sprite;
-			if (sprite != null)
+			if (sprite != null && _currentClip != Blank)
 			{
 				tk2dSpriteAnimationFrame f = _currentClip.frames[frame];
 				sprite.SetSprite(f.spriteCollection ?? sprite.Collection, f.spriteId);
