@@ -195,8 +195,10 @@ public class PickupTests : InGameTest {
 		Assert.True(Player.Model.IsSpecialSkillActive);
 		Assert.Equal(2, Player.Model.CurrentCoinMultiplier);
 		Assert.True(Player.Model.IsAbsorbing);
-		Frames(51);
-		Assert.False(Player.Model.IsSpecialSkillActive);
+		// for its time; the frame it stops, its charge starts again from none (the runner goes on meeting coins)
+		Frames(49);
+		Assert.True(Player.Model.IsSpecialSkillActive);
+		Until(() => !Player.Model.IsSpecialSkillActive);
 		Assert.Equal(1, Player.Model.CurrentCoinMultiplier);
 		Assert.Equal(0, Player.Model.CoinCountForSkill);
 		Assert.Empty(Host.Exceptions);
