@@ -104,12 +104,16 @@ public static class Scene {
 		Component[] roots = { inGame, camera.GetComponent<PlayerCamera>(), player, Unwired(typeof(InGameUI)), chaser, Unwired(typeof(EasyTouch)) };
 		WireScene(roots);
 		// the buttons with no handler in code send their click to InGame: the HUD's pause, the results' and the pause
-		// menu's home, the pause menu's levels
+		// menu's home, the pause menu's levels, endless restart and resume (no field: a child of the menu)
 		Target(((GameObject)Get(inGame.UI, "_pauseButton")).AddComponent<tk2dUIItem>(), inGame, "Pause");
 		Target((tk2dUIItem)Get(inGame.InfiniteLevelEndScreen, "_homeButton"), inGame, "BackToHome");
 		Target((tk2dUIItem)Get(inGame.FiniteLevelEndScreen, "_homeButton"), inGame, "BackToHome");
 		Target((tk2dUIItem)Get(inGame.PauseMenu, "_backToHomeButton"), inGame, "BackToHome");
 		Target((tk2dUIItem)Get(inGame.PauseMenu, "_backToLevelsButton"), inGame, "BackToLevelsScreen");
+		Target((tk2dUIItem)Get(inGame.PauseMenu, "_restartButtonNormal"), inGame, "Restart");
+		tk2dUIItem resumeButton = new GameObject("ResumeButton").AddComponent<tk2dUIItem>();
+		resumeButton.transform.parent = inGame.PauseMenu.transform;
+		Target(resumeButton, inGame, "Unpause");
 		foreach (Component screen in new Component[] { inGame.PauseMenu, inGame.InfiniteLevelEndScreen, inGame.FiniteLevelEndScreen, inGame.UI.SaveMeView, inGame.UI.TouchToRestartButton }) {
 			screen.gameObject.SetActive(false);
 		}

@@ -81,15 +81,23 @@ public abstract class InGameTest : HostTest {
 		((GameObject)Scene.Get(Game.UI, "_pauseButton")).GetComponent<tk2dUIItem>().Click();
 	}
 
+	// the pause menu's resume button
+	protected void PressResume() {
+		Array.Find(Game.PauseMenu.GetComponentsInChildren<tk2dUIItem>(true), button => button.name == "ResumeButton").Click();
+	}
+
 	// the rush button of the HUD
 	protected void Rush() {
 		((tk2dUIItem)Scene.Get(Scene.Get(Game.UI, "_consumableButtonGroup"), "_rushButton")).Click();
 	}
 
+	protected static bool DialogueShown() {
+		return ((Component)Scene.Get(AlertManager.Instance, "_dialogueWindow")).gameObject.activeSelf;
+	}
+
 	protected static void CloseDialogue() {
-		Component dialogue = (Component)Scene.Get(AlertManager.Instance, "_dialogueWindow");
-		while (dialogue.gameObject.activeSelf) {
-			((tk2dUIItem)Scene.Get(dialogue, "_okButton")).Click();
+		while (DialogueShown()) {
+			((tk2dUIItem)Scene.Get(Scene.Get(AlertManager.Instance, "_dialogueWindow"), "_okButton")).Click();
 		}
 	}
 

@@ -127,7 +127,7 @@ public class RunTests : InGameTest {
 		Frames(5);
 		Assert.Equal(position, Player.transform.position);
 		Host.Pause(false);
-		Game.Unpause();
+		PressResume();
 		Assert.Equal("3", Game.PauseCountDownText.text);
 		Frames(15);
 		Assert.Equal("2", Game.PauseCountDownText.text);
@@ -233,7 +233,7 @@ public class RunTests : InGameTest {
 	public void FromTheEndScreenARestartSpendsALifeAndRunsAgainOrHomeLeavesTheRun() {
 		Endless();
 		StartRunning();
-		RunIntoADeadArea();
+		RunIntoADeadArea().SetActive(false);
 		Until(() => Game.CurrentState is InGameSaveMeState);
 		Game.UI.SaveMeView.CloseButton.Click();
 		((tk2dUIItem)Scene.Get(Game.InfiniteLevelEndScreen, "_restartButton")).Click();
@@ -245,10 +245,18 @@ public class RunTests : InGameTest {
 		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
 		Assert.False(Game.StandbyWindow.gameObject.activeSelf);
 		Assert.Equal(0, Player.Model.DistanceThisRound);
-		// the HUD's pause button pauses the run; the pause menu's home button leaves it
+		// the HUD's pause button pauses the run; the pause menu's restart starts a new round, its home button leaves it
+		StartRunning();
+		Frames(20, 0.02f);
+		Assert.True(Player.Model.DistanceThisRound > 0);
 		PressPause();
 		Assert.True(Game.IsPaused);
 		Assert.True(Game.PauseMenu.gameObject.activeSelf);
+		((tk2dUIItem)Scene.Get(Game.PauseMenu, "_restartButtonNormal")).Click();
+		Assert.Equal(0, Player.Model.DistanceThisRound);
+		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
+		Assert.False(Game.PauseMenu.gameObject.activeSelf);
+		PressPause();
 		((tk2dUIItem)Scene.Get(Game.PauseMenu, "_backToHomeButton")).Click();
 		Until(() => Host.LoadedScene == "HomeScreen");
 		Assert.Equal(1, PlayerPreservation.NumOfGamesPlayed);
@@ -340,7 +348,7 @@ public class RunTests : InGameTest {
 		PressPause();
 		Frames(10);
 		Assert.Equal(5f, magnet.RemainingTime);
-		Game.Unpause();
+		PressResume();
 		Frames(31);
 		Frames(10);
 		Assert.Equal(4f, magnet.RemainingTime, 1);
@@ -402,7 +410,7 @@ public class RunTests : InGameTest {
 		Frames(10, 0.02f);
 		Assert.Equal(0f, Player.transform.position.y, 3);
 		PressPause();
-		Game.Unpause();
+		PressResume();
 		Assert.Equal("InGamePlayingState", Game.CurrentStateType.Name);
 		Assert.False(Game.PauseCountDownText.gameObject.activeSelf);
 		Assert.Equal(new[] { 1, 1, 2, 4, 8, 16, 16 }, Enumerable.Range(0, 7).Select(PlayerModel.GetSaveMePrice));

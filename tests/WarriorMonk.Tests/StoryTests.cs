@@ -192,14 +192,21 @@ public class StoryTests : InGameTest {
 			Host.Frame(0.02f);
 		}
 		Reach(trigger.transform.position.x, 0f);
+		// the course's lotus flies him to the big coin; he lands at the fly end's exit and runs on through the mantle and
+		// water steps, walking on the water
+		Until(() => Player.Model.IsFlyingOnLotus);
 		Touch(Piece("CoinBig"));
-		Reach(trigger.transform.position.x, 0f);
+		Until(() => !Player.Model.IsFlyingOnLotus);
+		Assert.InRange(Player.transform.position.x - ((TunnelExit)Object.FindObjectOfType(typeof(TunnelExit))).transform.position.x, -1f, 1f);
+		Until(() => Player.CharacterController.isGrounded);
+		Assert.True(Player.IsRunning);
+		Until(DialogueShown);
 		CloseDialogue();
-		Touch(Piece("TutorialCheckPoint"));
-		Reach(trigger.transform.position.x, 0f);
+		Until(() => Player.Model.IsWithGoldenBellMantle);
+		Until(DialogueShown);
 		CloseDialogue();
-		Touch(Piece("TutorialCheckPoint"));
-		Reach(trigger.transform.position.x, 0f);
+		Until(() => Player.Model.WalkOnWaterSkill.IsActive);
+		Assert.True(Player.IsRunning);
 		Until(() => Host.LoadedScene == "HomeScreen");
 		Assert.False(Settings.IsTutorialEnabled);
 		Assert.True(HomeScreen.EnterFromTutorial);
