@@ -24,6 +24,8 @@ public class AchievementBanner : MonoBehaviour
 
 	private Action OnOkButtonClicked;
 
+	private Coroutine _delayedPopoffRoutine;
+
 	private void Awake()
 	{
 		_okButton.OnClick += () =>
@@ -51,11 +53,17 @@ public class AchievementBanner : MonoBehaviour
 			.localPosition(_expandLocalPosition)
 			.setEaseType(GoEaseType.BounceOut));
 
+		if(_delayedPopoffRoutine != null)
+		{
+			StopCoroutine(_delayedPopoffRoutine);
+			_delayedPopoffRoutine = null;
+		}
+
 		// A displayTime of zero or less keeps the banner up until OK. Otherwise the wait includes
 		// the 0.3-second entry tween, so 2 seconds of display waits 2.3.
 		if(displayTime > 0)
 		{
-			StartCoroutine(DelayedPopoff(displayTime + 0.3f));
+			_delayedPopoffRoutine = StartCoroutine(DelayedPopoff(displayTime + 0.3f));
 		}
 
 		MonoSingleton<AudioManager>.Instance.PlayUIAudio(_achievementAudio);

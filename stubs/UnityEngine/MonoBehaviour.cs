@@ -41,6 +41,10 @@ namespace UnityEngine {
 			}
 		}
 
+		public void StopCoroutine(Coroutine routine) {
+			routine.Stop();
+		}
+
 		public void StopAllCoroutines() {
 			foreach (Coroutine c in Coroutines.ToArray()) {
 				c.Stop();
