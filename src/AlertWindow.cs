@@ -101,6 +101,7 @@ public class AlertWindow : PopupWindow {
         OnOKClicked = () => {
             onOKClicked(_singleInput.Message);
         };
+        OnCancelClicked = null;
         Show();
     }
     #endregion
