@@ -44,7 +44,7 @@ public class AnimManager : AutoMonoSingleton<AnimManager>
 
     private void StartAnim(Anim anim, bool isWithAttachedObject, Object attachedObject)
     {
-        if (_curActiveAnims.Contains(anim) || anim.Parent != null)
+        if (anim.Parent != null || !_curActiveAnims.Add(anim))
         {
             return;
         }
