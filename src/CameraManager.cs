@@ -99,10 +99,7 @@ public class CameraManager : MonoSingleton<CameraManager>
     {
         _uiCamera.clearFlags = CameraClearFlags.Color;
 
-        if (_playerCamera == null)
-        {
-            _uiCamera.GetComponent<AudioListener>().enabled = true;
-        }
+        _uiCamera.GetComponent<AudioListener>().enabled = true;
 
         _uiCamera.orthographicSize = 10f;
     }
