@@ -64,7 +64,9 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 
     public CharacterConfig GetCharacterThatCostumeBelongsTo(CostumeType costumeType)
     {
-        return _costumeTypeToCharacter[costumeType];
+        CharacterConfig characterConfig;
+        _costumeTypeToCharacter.TryGetValue(costumeType, out characterConfig);
+        return characterConfig;
     }
 
     public bool IsDefaultCostume(CostumeType costumeType)
