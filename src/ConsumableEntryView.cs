@@ -71,5 +71,9 @@ public class ConsumableEntryView : MonoBehaviour
 		{
 			_woodenfishGroup.SetActive(false);
 		}
+		else
+		{
+			_woodenfishGroup.SetActive(true);
+		}
 	}
 }
