@@ -85,7 +85,7 @@ public class DraggableElement : DraggableArea
     {
         get
         {
-            return _isHorizontalMode ? _leftMargin - _elementTransform.position.x : _topMargin + _elementTransform.position.y;
+            return _isHorizontalMode ? _leftMargin - _elementTransform.position.x : _elementTransform.position.y - _topMargin;
         }
         set
         {
@@ -96,7 +96,7 @@ public class DraggableElement : DraggableArea
             }
             else
             {
-                float v = value - _topMargin;
+                float v = _topMargin + value;
                 _elementTransform.SetPositionY(Mathf.Clamp(v, _topMargin, _bottomMargin));
             }
         }
