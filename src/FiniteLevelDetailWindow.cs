@@ -138,7 +138,7 @@ public class FiniteLevelDetailWindow : MonoBehaviour
                         LocalizedStrings.OK, 
                         LocalizedStrings.CANCEL,
                         _levelsScreen.EnterShopCoinsPage, 
-                        () => { OnEnable(); });
+                        () => { OnDisable(); OnEnable(); });
                 }
             }
         };
@@ -188,6 +188,8 @@ public class FiniteLevelDetailWindow : MonoBehaviour
         DraggableArea.InputEnabled = true;
         _radioButtonGroup.OnChange -= this.RadioButtonGroup_OnChange;
         _upgradeButton.OnUpgradeButtonClicked -= ShowUpgradeDetailPane;
+        Go.killAllTweensWithTarget(_checkButtonBg);
+        Go.killAllTweensWithTarget(_challengeButtonBg);
     }
 
     private void RadioButtonGroup_OnChange(tk2dUIToggleButtonGroup radioButtonGroup)
