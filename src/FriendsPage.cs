@@ -154,7 +154,7 @@ public class FriendsPage : MonoBehaviour
             () => { OnSendMessageClicked(entryView); }, 
             () => { OnSendLifeClicked(entryView); });
         
-        if (PlayerLivesManager.CanSendGiftToFriend(friendName))
+        if (!PlayerLivesManager.CanSendGiftToFriend(friendName))
         {
             entryView.HideGiftButton();
         }
