@@ -127,7 +127,10 @@ public static class GameKitPlatform {
 	
 	public static Player[] GetFriendsInfo() {
 #if UNITY_IPHONE
-		return GameKitXT.localPlayer.friends;
+		if (IsAuthenticated()) {
+			return GameKitXT.localPlayer.friends;
+		}
+		return null;
 #else
 		return null;
 #endif		
@@ -148,7 +151,7 @@ public static class GameKitPlatform {
 				requestLeaderboard.playerScope = GKLeaderboardPlayerScope.Global;
 			}
 			requestLeaderboard.timeScope = timeScope;
-			requestLeaderboard.range = new NSRange((uint)start, (uint)end);
+			requestLeaderboard.range = new NSRange((uint)start, (uint)(end - start + 1));
 		
 			requestLeaderboard.LoadScores((scores, error) => {
 				if (error != null) {
@@ -179,6 +182,8 @@ public static class GameKitPlatform {
 								onRetrieveSucceeded(list, friendScoreOnly);	
 							}
 						});
+					} else if (onRetrieveSucceeded != null) {
+						onRetrieveSucceeded(new List<ScoreInfo>(), friendScoreOnly);
 					}
 				}
 			});
