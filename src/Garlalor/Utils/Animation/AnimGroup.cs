@@ -65,19 +65,17 @@ namespace Garlalor.Utils.Animation
 
         protected override void UpdateMore()
         {
+            foreach (var anim in _childAnims)
+            {
+                if (anim.IsAnimating)
+                {
+                    anim.Update();
+                }
+            }
+
             if (Time.time > StartTime + Duration)
             {
                 Stop();
-            }
-            else
-            {
-                foreach (var anim in _childAnims)
-                {
-                    if (anim.IsAnimating)
-                    {
-                        anim.Update();
-                    }
-                }
             }
         }
 
