@@ -53,7 +53,7 @@ namespace Garlalor.Utils.Animation
 
         public static Vector3Anim LocalScaleTo(this Transform transform, Vector3 targetScale, float duratioin, AnimEaseType easeType, AnimLoopType loopType) 
         {
-            var anim = new Vector3Anim(transform.localScale, targetScale, duratioin, easeType);
+            var anim = new Vector3Anim(transform.localScale, targetScale, duratioin, easeType, loopType);
             // Re-reads the scale when the animation starts, so it grows from the scale at that
             // moment rather than the scale at creation. UpdateStartValue ignores the value if the
             // animation already counts as running.
