@@ -66,7 +66,7 @@ namespace Garlalor.WarriorMonk
 
         public bool HaveEnoughWoodenfishToPlay()
         {
-            return PlayerPreservation.CurrentNumOfWoodenfish >= ConfigData.NumOfWoodenfishToPlay;
+            return PlayerPreservation.CurrentNumOfWoodenfish >= GetNumOfWoodenfishToPlay();
         }
 
         public bool IsLevelFinished()
