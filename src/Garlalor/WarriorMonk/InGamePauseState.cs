@@ -29,7 +29,7 @@ namespace Garlalor.WarriorMonk
 			_game.Audios.PlayCountdown();
 			while (Time.realtimeSinceStartup < pauseEndTime)
 			{
-				int newCountdown = 3;
+				int newCountdown = countdown;
 				if (Time.realtimeSinceStartup <= number3)
 				{
 					newCountdown = 3;
