@@ -133,7 +133,7 @@ namespace Garlalor.WarriorMonk
         }
 
         /// <summary>
-        /// Each boundary is the segment's MinX plus its stored x. A position beyond the last
+        /// Each boundary is the segment's stored x, which already includes its MinX. A position beyond the last
         /// boundary returns the last segment. The loop then checks neighbouring pairs back to index
         /// 1, and anything earlier falls back to segment 0. For example, with boundaries 30, 120
         /// and 200, x 150 gives the second segment. Returns null when nothing has been generated
@@ -147,7 +147,7 @@ namespace Garlalor.WarriorMonk
             }
             
             var lastSegmentData = _currentLevelSegments[_currentLevelSegments.Count - 1];
-            if (position.x > lastSegmentData.Segment.MinX + lastSegmentData.Position.x)
+            if (position.x > lastSegmentData.Position.x)
             {
                 return lastSegmentData.Segment;
             }
@@ -156,8 +156,8 @@ namespace Garlalor.WarriorMonk
             {
                 var currentSegmentData = _currentLevelSegments[i];
                 var nextSegmentData = _currentLevelSegments[i + 1];
-                if (position.x > currentSegmentData.Segment.MinX + currentSegmentData.Position.x &&
-                    position.x < nextSegmentData.Segment.MinX + nextSegmentData.Position.x)
+                if (position.x > currentSegmentData.Position.x &&
+                    position.x < nextSegmentData.Position.x)
                 {
                     return currentSegmentData.Segment;
                 }
@@ -427,7 +427,7 @@ namespace Garlalor.WarriorMonk
         private LevelSegment GetRandomSegmentByDifficulty(LevelDifficulty difficulty, bool canGenerateSpecialSegment = true)
         {
             List<LevelSegment> availableSegments;
-            if (!Scene.TryGetSegmentsWithDifficulty(difficulty, out availableSegments) && availableSegments.Count > 1)
+            if (!Scene.TryGetSegmentsWithDifficulty(difficulty, out availableSegments) || availableSegments.Count == 0)
             {
                 Debug.LogError("couldn't find enough segments with difficulty [" + difficulty + "]");
                 return null;
@@ -436,7 +436,7 @@ namespace Garlalor.WarriorMonk
             // Draws again until the pick differs by name from the previous segment and, when
             // specials are barred, is not a lotus-rocket segment.
             var newSegment = availableSegments[UnityEngine.Random.Range(0, availableSegments.Count)];
-            while (IsInvalidSegment(newSegment, canGenerateSpecialSegment))
+            while (availableSegments.Count > 1 && IsInvalidSegment(newSegment, canGenerateSpecialSegment))
             {
                 newSegment = availableSegments[UnityEngine.Random.Range(0, availableSegments.Count)];
             }
