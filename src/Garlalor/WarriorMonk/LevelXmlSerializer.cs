@@ -67,7 +67,7 @@ namespace Garlalor.WarriorMonk {
                         MaxX = max;
                     }
                 } else {
-                    Debug.LogError("Couldn't find level component [" + subcomponent.ID + "] from scene [" + scene.name + "] for level segment [" + Name + "]");
+                    Debug.LogError("Couldn't find level component [null] from scene [" + scene.name + "] for level segment [" + Name + "]");
                     continue;
                 }
             }
