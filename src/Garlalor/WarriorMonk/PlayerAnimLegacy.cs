@@ -114,6 +114,7 @@ namespace Garlalor.WarriorMonk
         {
             if (!_currentAnimName.Equals("SitOnLotus"))
             {
+                _currentAnimName = "SitOnLotus";
                 _anim.Play("SitOnLotus", PlayMode.StopAll);
             }
         }
