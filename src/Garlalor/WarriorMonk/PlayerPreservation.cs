@@ -668,7 +668,7 @@ namespace Garlalor.WarriorMonk
 					}
 				}
 				// adding compensation for old players 10 lives
-				SetConsumableCount (ConsumableType.LifeCharge, 10);
+				SetConsumableCount (ConsumableType.LifeCharge, GetConsumableCount (ConsumableType.LifeCharge) + 10);
 			}
 
 		}
