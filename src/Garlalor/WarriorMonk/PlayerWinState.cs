@@ -7,6 +7,7 @@ namespace Garlalor.WarriorMonk
     internal class PlayerWinState : IState
     {
         private Player _player;
+        private bool _isActive;
 
         public PlayerWinState(Player player)
         {
@@ -19,11 +20,13 @@ namespace Garlalor.WarriorMonk
         {
             _player.Input.Enabled = false;
             _player.RunController.StopGlide();
+            _isActive = true;
             Job.Make(DelayedPlayWinAnim(0.8f));
         }
 
         public void OnExit()
         {
+            _isActive = false;
         }
 
         public void OnUpdate()
@@ -38,6 +41,9 @@ namespace Garlalor.WarriorMonk
         private IEnumerator DelayedPlayWinAnim(float time)
         {
             yield return new WaitForSeconds(time);
+
+            if (!_isActive)
+                yield break;
 
             _player.GetComponent<CharacterController>().enabled = false;
             _player.MoveData.IsMovingEnabled = false;
