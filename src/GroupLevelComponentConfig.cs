@@ -67,6 +67,12 @@ public class GroupLevelComponentConfig : LevelComponentConfig
                     Max.y = subMax.y;
                 }
             }
+
+            if (float.IsPositiveInfinity(Min.x))
+            {
+                Min = Vector2.zero;
+                Max = Vector2.zero;
+            }
         }
     }
 }
