@@ -50,6 +50,7 @@ public class HomeScreen : MonoBehaviour {
 	public static bool GoToLevelsScreen { set; get; }
 	public static bool EnterFromTutorial { set; get; }
 	private int _numOfEmptyDrumsHit;
+	private bool _salesmanDialoguePending;
 
 	public void ForceToShowLuckyDraw() {
 		if (!_luckyDraw.gameObject.activeSelf) {
@@ -199,6 +200,10 @@ public class HomeScreen : MonoBehaviour {
 	}
 	
 	void OnEnable() {
+		if (_salesmanDialoguePending) {
+			_salesmanDialoguePending = false;
+			StartCoroutine(PopupSalesmanDialogue());
+		}
 		_settingsButton.OnClick += ShowSettingsWindow;
 		
 		_shopButton.Show();
@@ -288,8 +293,10 @@ public class HomeScreen : MonoBehaviour {
 			CheckinWindow.TryCheckIn((daysInARow, firstCheckInToday) => {
 				if (firstCheckInToday) {
 					_checkinWindow.Show(daysInARow, firstCheckInToday);
-				}else {
+				}else if (gameObject.activeSelf) {
 					StartCoroutine(PopupSalesmanDialogue());
+				}else {
+					_salesmanDialoguePending = true;
 				}
 			});
 		}
