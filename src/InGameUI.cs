@@ -362,7 +362,7 @@ public class InGameUI : MonoBehaviour {
   private void SetCoinCount(int oldCoinCount, int coinCount) {
     if (coinCount > oldCoinCount) {
       if (_coinIconTween == null || _coinIconTween.totalElapsedTime >= 0.1f) {
-        Go.killAllTweensWithTarget(_coinSprite);
+        Go.killAllTweensWithTarget(_coinSprite.transform);
         _coinIconTween = Go.to(
             _coinSprite.transform,
             0.2f,
@@ -375,7 +375,7 @@ public class InGameUI : MonoBehaviour {
   public void SetArrowsCount(int oldArrowCount, int arrowCount) {
     if (arrowCount > oldArrowCount) {
       if (_arrowconTween == null || _arrowconTween.totalElapsedTime >= 0.1f) {
-        Go.killAllTweensWithTarget(_arrowSprite);
+        Go.killAllTweensWithTarget(_arrowSprite.transform);
         _arrowconTween = Go.to(
             _arrowSprite.transform,
             0.2f,
