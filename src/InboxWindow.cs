@@ -33,8 +33,8 @@ public class InboxWindow : MonoBehaviour
             BeginLoading();
             _lastReloadTime = Time.realtimeSinceStartup;
             RequestStub.RetrieveRequests(PlayerPreservation.UserNetworkID,
-                (string res) => { if (gameObject != null) { OnRetrieveMessagesSucceeded(res); } },
-                (string error) => { AddTextEntry(LocalizedStrings.MESSAGE_NETWORK_ERROR); RefreshList(); EndLoading(); });
+                (string res) => { if (this != null) { OnRetrieveMessagesSucceeded(res); } },
+                (string error) => { if (this != null) { AddTextEntry(LocalizedStrings.MESSAGE_NETWORK_ERROR); RefreshList(); EndLoading(); } });
         }
         else
         {
@@ -76,6 +76,11 @@ public class InboxWindow : MonoBehaviour
 
     private void Awake()
     {
+        if (_inboxEntryCache != null)
+        {
+            return;
+        }
+
         _inboxEntryCache = new List<RequestMessage>();
         CreateTextEntry();
     }
@@ -197,7 +202,7 @@ public class InboxWindow : MonoBehaviour
 
     private void OnRetrieveMessagesSucceeded(string requestsData)
     {
-        RemoveTextEntry();
+        ClearList();
         List<object> deserializedList = MiniJSON.Json.Deserialize(requestsData) as List<object>;
         if (deserializedList != null)
         {

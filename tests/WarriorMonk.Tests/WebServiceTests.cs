@@ -485,6 +485,29 @@ public class WebServiceTests : ServerTest {
 	}
 
 	[Fact]
+	public void TheInboxOpenedWhileItLoadsListsEachMessageOnce() {
+		Boot();
+		string friendId = NewUser(NewName());
+		LogIn(NewName());
+		Call("/requests/sendMessage", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "first");
+		Call("/requests/sendMessage", "userID", friendId, "recipientName", PlayerPreservation.UserName, "message", "second");
+		InboxButton button = Scene.Make<InboxButton>("InboxButton");
+		InboxWindow window = Field<InboxWindow>(button, "_inboxWindow");
+		window.gameObject.SetActive(false);
+		// the web calls run as jobs; none left means both replies were handled
+		System.Collections.IList jobs = (System.Collections.IList)typeof(MonoBehaviour)
+			.GetField("Coroutines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Garlalor.Utils.JobManager.Instance);
+
+		button.gameObject.SetActive(true);
+		Frames(1);
+		Click(button, "_button");
+		Until(() => jobs.Count == 0);
+
+		Assert.Equal(2, Field<Element2D>(window, "_list").ChildElements.Count(e => Field<TextMesh>(e.GetComponent<InboxEntryView>(), "_name").gameObject.activeSelf));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void CheckingInOnTheSecondDayShowsTheStreakAndGivesItsReward() {
 		Boot();
 		string id = LogIn(NewName());
