@@ -57,6 +57,7 @@ public class LeaderboardPage : MonoBehaviour
         {
             if (_leaderboardIds[i].Equals(name))
             {
+                _currentLeaderboardIndex = i;
                 SetCurrentLeaderboardByIndex(i);
                 return;
             }
@@ -415,25 +416,35 @@ public class LeaderboardPage : MonoBehaviour
 
     void RequestFriend(string friendName)
     {
+        EntryView requestEntry = _currentRequestFriendEntry;
         FriendsStub.AddFriend(PlayerPreservation.UserNetworkID, friendName,
             delegate(string res)
             {
                 bool succeed = false;
                 if (bool.TryParse(res, out succeed) && succeed)
                 {
-                    _currentRequestFriendEntry.HideButton();
+                    if (requestEntry != null)
+                    {
+                        requestEntry.HideButton();
+                    }
                     AlertManager.Instance.PopupAchievement("添加好友成功", 2, null);
                     FriendsPage.NeedToRefresh = true;
                 }
                 else
                 {
-                    _currentRequestFriendEntry.UpdateButtonText(LocalizedStrings.ADD_FRIEND);
+                    if (requestEntry != null)
+                    {
+                        requestEntry.UpdateButtonText(LocalizedStrings.ADD_FRIEND);
+                    }
                     AlertManager.Instance.PopupAchievement("添加好友失败，请稍候再试", 2, null);
                 }
             },
             delegate(string error)
             {
-                _currentRequestFriendEntry.UpdateButtonText(LocalizedStrings.ADD_FRIEND);
+                if (requestEntry != null)
+                {
+                    requestEntry.UpdateButtonText(LocalizedStrings.ADD_FRIEND);
+                }
                 AlertUtil.AlertNetworkError();
             });
     }

@@ -343,6 +343,21 @@ public class WebServiceTests : ServerTest {
 	}
 
 	[Fact]
+	public void OpenedOnTheGoldenLeafBoardTheLeaderboardLoadsThatBoard() {
+		Boot();
+		string me = NewName();
+		string id = LogIn(me, 7);
+		Call("/score/report", "userID", id, "leaderboardName", LeaderboardConfig.LeaderboardTotalGoldenLeaf, "score", "3");
+		PlayerProfileWindow profile = Profile();
+		profile.Show(new GameObject("Home"), 1);
+		profile.SetLeaderboard(LeaderboardConfig.LeaderboardTotalGoldenLeaf);
+		Until(() => BoardRows(profile).Any(r => r.StartsWith(me)));
+
+		Assert.Equal(new[] { me + " 3个" }, BoardRows(profile));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void PullingTheLeaderboardPastItsTopReloadsIt() {
 		Boot();
 		string friend = NewName();
