@@ -114,7 +114,7 @@ class LevelEditHelp : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.R))
+        if (Input.GetKeyDown(KeyCode.R))
         {
             monk.RespawnAndResetLevel();
         }
