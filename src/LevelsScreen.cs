@@ -227,7 +227,7 @@ public class LevelsScreen : MonoBehaviour
         if (curSelection.GetComponent<FiniteLevelMarkView>() != null)
         {
             float cameraHalfWidth = MonoSingleton<CameraManager>.Instance.UICamera.GetCameraHalfWidth();
-            float halfWidth = curSelection.GetComponent<BoxCollider>().size.x;
+            float halfWidth = curSelection.GetComponent<BoxCollider>().size.x / 2.0f;
 
             if (curSelection.transform.position.x + halfWidth > cameraHalfWidth)
             {
