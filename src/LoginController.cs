@@ -9,7 +9,7 @@ public class LoginController : MonoBehaviour {
 		if (!string.IsNullOrEmpty (deviceID)) {
 			Debug.Log ("log in with device: " + deviceID);
 			MonoSingleton<AlertManager>.Instance.ShowLoadingIndicator (LocalizedStrings.MESSAGE_LOGGING_SERVER);
-			AuthenticationStub.AuthenticateWithDevice (GetDeviceID (), GetDeviceID (), OnLoginServerSucceeded, null);
+			AuthenticationStub.AuthenticateWithDevice (GetDeviceID (), GetDeviceID (), OnLoginServerSucceeded, OnLoginServerFailed);
 		}		
 	}
 	public static void ConnectDevice () {
