@@ -58,6 +58,7 @@ public class ParallaxScroller : MonoBehaviour {
         Parallax.ResetAllObjectLayers();
         _startX = _target.position.x;
         _curScrollX = 0;
+        _scrollVector.x = 0;
         _curScrollY = 0;
         UpdateCurScrollY(false);
         _skipUpdateScroll = true;
