@@ -251,6 +251,7 @@ public class PlayerAudios : MonoBehaviour, IView {
 	}
 
 	private void DisableAudios() {
+		_isSfxEnabled = false;
 		_voiceAudio.mute = true;
 		_actionAudio.mute = true;
 		_footstepAudio.mute = true;
