@@ -86,8 +86,8 @@ public class PlayerFlyController : MonoBehaviour {
 
 	private void OnDrawGizmos() {
 		// Draws the base ceiling only, without the sky-mode 200.
-		Gizmos.DrawLine (new Vector3 (_transform.position.x - 5, InGameData.CurrentMaxHeightOnLotus),
-		                 new Vector3 (_transform.position.x + 5, InGameData.CurrentMaxHeightOnLotus));
+		Gizmos.DrawLine (new Vector3 (transform.position.x - 5, InGameData.CurrentMaxHeightOnLotus),
+		                 new Vector3 (transform.position.x + 5, InGameData.CurrentMaxHeightOnLotus));
 	}
 
 	void OnControllerColliderHit(ControllerColliderHit hit) {
