@@ -32,7 +32,7 @@ public static class PlayerLivesManager {
 			var ds = PlayerPreservation.LifeChargeStartTime;
             var d = string.IsNullOrEmpty(ds) ? DateTime.MinValue : DateTime.Parse(ds);
 			
-			var secondsPassed = (int) (DateTime.Now - d).TotalSeconds;
+			var secondsPassed = (int) Math.Min(int.MaxValue, (DateTime.Now - d).TotalSeconds);
 			var generatedLives = secondsPassed / NumOfSecondsToChargeLife;
 			if (generatedLives > 0) {
 				PlayerPreservation.NumOfLives = Math.Min(GameConfig.Player_MaxExplicitLives, PlayerPreservation.NumOfLives + generatedLives);
@@ -87,7 +87,7 @@ public static class PlayerLivesManager {
 	}
     
     public static bool CanSendGiftToFriend(string friendName) {
-        return _friendsAlreadySentGifts.Contains(friendName);
+        return !_friendsAlreadySentGifts.Contains(friendName);
     }
     
     public static bool CanSendGiftToFriends() {

@@ -279,7 +279,7 @@ public class WebServiceTests : ServerTest {
 		Assert.Equal(LocalizedStrings.MESSAGE_SEND_LIFE_TO_YOU, (string)gift["message"]);
 		Assert.Equal(RequestType.Life, RequestMessage.ParseTypeFromJson((string)gift["data"]));
 		Assert.Contains(b, PlayerPreservation.GiftedFriends);
-		Assert.True(PlayerLivesManager.CanSendGiftToFriend(b));
+		Assert.False(PlayerLivesManager.CanSendGiftToFriend(b));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -815,7 +815,7 @@ public class WebServiceTests : ServerTest {
 		Until(() => AlertText != null);
 		Assert.Equal(LocalizedStrings.MESSAGE_NETWORK_ERROR, AlertText);
 		Assert.True(Field<tk2dUIItem>(FriendRows(profile)[0], "_giftedButton").gameObject.activeSelf);
-		Assert.False(PlayerLivesManager.CanSendGiftToFriend(friend));
+		Assert.True(PlayerLivesManager.CanSendGiftToFriend(friend));
 		AlertOk();
 		friends.RoloadFriends();
 		FriendEntryView text = Field<Element2D>(friends, "_textEntry").GetComponent<FriendEntryView>();
