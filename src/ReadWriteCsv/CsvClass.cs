@@ -100,22 +100,24 @@ namespace ReadWriteCsv
         /// <returns></returns>
         public bool ReadRow(CsvRow row)
         {
-            // ReadLine gives null at the end of the stream. An empty line is treated the same way,
-            // so a blank line in mid-file also makes this return false.
+            // ReadLine gives null at the end of the stream. An empty line reads as a single empty
+            // field.
             row.LineText = ReadLine();
-            if (String.IsNullOrEmpty(row.LineText))
+            if (row.LineText == null)
                 return false;
 
             int pos = 0;
             // Number of fields filled so far on this line.
             int rows = 0;
+            // True while another field is still to be read from this line.
+            bool more = true;
 
-            while (pos < row.LineText.Length)
+            while (more)
             {
                 string value;
 
                 // 于字段用引号。
-                if (row.LineText[pos] == '"')
+                if (pos < row.LineText.Length && row.LineText[pos] == '"')
                 {
                     pos++;
 
@@ -176,12 +178,16 @@ namespace ReadWriteCsv
                     pos++;
                 }
                 // 跳过逗号
+                more = false;
                 if (pos < row.LineText.Length)
+                {
                     pos++;
+                    more = true;
+                }
             }
 
-            // Drops fields left over from a longer earlier line. A trailing comma ends the loop
-            // without adding an empty field, so a, reads as a single value.
+            // Drops fields left over from a longer earlier line. A trailing comma adds an empty
+            // last field, so a, reads as a and an empty value.
             while (row.Count > rows)
             {
                 row.RemoveAt(rows);
