@@ -21,6 +21,9 @@ public class SaveMeWindow : MonoBehaviour {
     [SerializeField]
     tk2dUIItem _closeButton = null;
 
+    GoTween _saveMeTween;
+    Vector3 _saveMeButtonScale;
+
     public tk2dUIItem SaveMeButton { get { return _saveMeButton; } }
     public tk2dUIItem ContinueButton { get { return _continueButton; } }
     public UpgradeButton UpgradeButton { get { return _upgradeButton; } }
@@ -58,6 +61,12 @@ public class SaveMeWindow : MonoBehaviour {
 
         _continueButton.transform.SetPositionY(MonoSingleton<CharacterManager>.Instance.CurrentCharacter.IsMaxLevel ? _saveMeButton.transform.position.y : _continueButtonPositionY);
 
-        Go.to(_saveMeButton.transform, 1.0f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
+        if (_saveMeTween == null) {
+            _saveMeButtonScale = _saveMeButton.transform.localScale;
+        } else {
+            _saveMeTween.destroy();
+            _saveMeButton.transform.localScale = _saveMeButtonScale;
+        }
+        _saveMeTween = Go.to(_saveMeButton.transform, 1.0f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
     }
 }
