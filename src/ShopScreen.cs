@@ -93,7 +93,7 @@ public class ShopScreen : MonoBehaviour
         _draggableElement.BoundsMax = new Vector2(elemMax, _draggableElement.BoundsMax.y);
 
         _leftArrow.transform.SetPositionX(-screenHalfWidth + _leftArrow.GetBounds().extents.x);
-        _rightArrow.transform.SetPositionX(screenHalfWidth - _leftArrow.GetBounds().extents.x);
+        _rightArrow.transform.SetPositionX(screenHalfWidth - _rightArrow.GetBounds().extents.x);
     }
 
     void OnEnable()
