@@ -82,13 +82,13 @@ public static class SocialAdapter
             // A stored value of zero or less is never sent; it is cleared instead.
             if (unsentScore > 0)
             {
-                // Only one leaderboard ID is held, so OnReportScoreSucceeded clears whichever
-                // board was sent last. No failure callback is passed, so a failed send leaves the
-                // score stored.
+                // Each reply sets the held leaderboard ID to its own board before
+                // OnReportScoreSucceeded clears it. No failure callback is passed, so a failed send
+                // leaves the score stored.
                 _curLeaderboardID = leaderboardID;
 
                 LeaderboardStub.ReportScore(PlayerPreservation.UserNetworkID, leaderboardID, unsentScore,
-                    (res) => { OnReportScoreSucceeded(); }, null);
+                    (res) => { _curLeaderboardID = leaderboardID; OnReportScoreSucceeded(); }, null);
             }
             else
             {
