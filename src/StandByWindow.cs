@@ -120,6 +120,8 @@ public class StandByWindow : MonoBehaviour
 
 	private float _paneXPositionInWindow;
 
+	private GoTween _fullUpgradeTween;
+
 	public Character CurrentCharacter
 	{
 		get { return _monks[_currentCharacterID]; }
@@ -274,7 +276,7 @@ public class StandByWindow : MonoBehaviour
 
 		_playerLivesHud.GoToShopToChargeLife += GoToShopToChargeLife;
 
-		Go.to(_fullUpgradeButton.transform, 0.5f, 
+		_fullUpgradeTween = Go.to(_fullUpgradeButton.transform, 0.5f, 
 		      new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
 	}
 
@@ -296,6 +298,12 @@ public class StandByWindow : MonoBehaviour
 		}
 
 		_playerLivesHud.GoToShopToChargeLife -= GoToShopToChargeLife;
+
+		if (_fullUpgradeTween != null)
+		{
+			_fullUpgradeTween.destroy();
+			_fullUpgradeTween = null;
+		}
 	}
 
 	private void GoToShopToChargeLife()
@@ -480,6 +488,7 @@ public class StandByWindow : MonoBehaviour
 		
 		CurrentCharacter.Anim.WalkIn();
 
+		StopAllCoroutines();
 		StartCoroutine(WalkIntoWindow());
 		
 		UpdateCharacterInfo();
