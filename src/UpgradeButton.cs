@@ -40,7 +40,7 @@ public class UpgradeButton : MonoBehaviour
 		_transformWithTween = tweenItem != null ? tweenItem.transform : null;
 		if(_transformWithTween!=null)
 		{
-			_tweenOriScale = _transformWithTween.lossyScale.x;
+			_tweenOriScale = _transformWithTween.localScale.x;
 		}
 	}
 
