@@ -20,26 +20,26 @@ public class InGameScreenTests : HostTest {
 	static StandByWindow StandBy(out HomeScreen home) {
 		home = Home(() => Settings.IsTutorialEnabled = false);
 		Click(home, "_startInfiniteGameButton");
-		return F<StandByWindow>(home, "_standByWindow");
+		return Field<StandByWindow>(home, "_standByWindow");
 	}
 
 	[Fact]
 	public void StandByShowsAndBrowsesCharacters() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
-		List<Character> monks = F<List<Character>>(standBy, "_monks");
+		List<Character> monks = Field<List<Character>>(standBy, "_monks");
 		Assert.Equal(CharacterType.Wuzheng, standBy.CurrentCharacter.Type);
 		Assert.Equal(standBy.CurrentCharacter.Data.Name, Text(standBy, "_name"));
-		Assert.Equal(new[] { true, false, false, false }, F<List<GameObject>>(F<LevelHud>(standBy, "_healthHud"), "_levelIcons").ConvertAll(g => g.activeSelf).ToArray());
+		Assert.Equal(new[] { true, false, false, false }, Field<List<GameObject>>(Field<LevelHud>(standBy, "_healthHud"), "_levelIcons").ConvertAll(g => g.activeSelf).ToArray());
 		Assert.Equal("2000", Text(standBy, "_woodenFishCount"));
 		Assert.False(Shown(standBy, "_lock"));
 		Assert.False(Shown(standBy, "_buyButton"));
 		Assert.True(Shown(standBy, "_startButton"));
-		F<UpgradeButton>(standBy, "_upgradeButton").GetComponent<tk2dUIItem>().Click();
+		Field<UpgradeButton>(standBy, "_upgradeButton").GetComponent<tk2dUIItem>().Click();
 		Frames(4);
-		Assert.True(Up(F<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane")));
+		Assert.True(Up(Field<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane")));
 		Assert.False(Shown(standBy, "_consumablePane"));
-		Click(F<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane"), "_backButton");
+		Click(Field<UpgradeDetailsPane>(standBy, "_upgradeDetailsPane"), "_backButton");
 		Assert.True(Shown(standBy, "_consumablePane"));
 		Click(standBy, "_rightButton");
 		Assert.True(monks[1].gameObject.activeSelf);
@@ -59,13 +59,13 @@ public class InGameScreenTests : HostTest {
 	public void StandByStartSpendsALife() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
-		PlayerLivesHud lives = F<PlayerLivesHud>(standBy, "_playerLivesHud");
+		PlayerLivesHud lives = Field<PlayerLivesHud>(standBy, "_playerLivesHud");
 		Frames(1);
 		Assert.Equal("已满", Text(lives, "_chargeTimer"));
 		Assert.Equal("10", Text(lives, "_numOfLifeBottles"));
 		Click(standBy, "_startButton");
 		Assert.Equal(4, PlayerPreservation.NumOfLives);
-		Assert.False(F<List<GameObject>>(lives, "_lifeIcons")[4].activeSelf);
+		Assert.False(Field<List<GameObject>>(lives, "_lifeIcons")[4].activeSelf);
 		Until(() => Host.LoadedScene == "InGame");
 		Assert.Equal("InfiniteGameMode", InGameData.CurrentGame.GetType().Name);
 		Assert.Empty(Host.Exceptions);
@@ -75,8 +75,8 @@ public class InGameScreenTests : HostTest {
 	public void StandByGiftBagAndLifeBottleButtons() {
 		HomeScreen home;
 		StandByWindow standBy = StandBy(out home);
-		GiftBagPane pane = F<GiftBagPane>(home, "_giftBagPane");
-		F<GiftBagButton>(standBy, "_gifBagButton").UIItem.Click();
+		GiftBagPane pane = Field<GiftBagPane>(home, "_giftBagPane");
+		Field<GiftBagButton>(standBy, "_gifBagButton").UIItem.Click();
 		Assert.True(pane.gameObject.activeInHierarchy);
 		Assert.Same(standBy.transform, pane.transform.parent);
 		Assert.False(Shown(pane, "_grayMask"));
@@ -84,9 +84,9 @@ public class InGameScreenTests : HostTest {
 		Click(pane, "_closeButton");
 		Assert.True(Shown(standBy, "_consumablePane"));
 
-		Click(F<PlayerLivesHud>(standBy, "_playerLivesHud"), "_buyLifeBottleButton");
+		Click(Field<PlayerLivesHud>(standBy, "_playerLivesHud"), "_buyLifeBottleButton");
 		Assert.False(Up(standBy));
-		Assert.True(F<Element2D>(Shop.Content, "_consumablePage").gameObject.activeInHierarchy);
+		Assert.True(Field<Element2D>(Shop.Content, "_consumablePage").gameObject.activeInHierarchy);
 		Click(Shop, "_backButton");
 		Assert.True(Up(standBy));
 		Assert.Empty(Host.Exceptions);
@@ -96,7 +96,7 @@ public class InGameScreenTests : HostTest {
 	public void SaveMeShowsPriceAndRanking() {
 		SaveMeWindow saveMe = Window(g => g.Player.InGameUI.SaveMeView);
 		saveMe.gameObject.SetActive(true);
-		Assert.Equal("WoodenFish", F<tk2dSprite>(saveMe, "_currencyIcon").CurrentSprite.name);
+		Assert.Equal("WoodenFish", Field<tk2dSprite>(saveMe, "_currencyIcon").CurrentSprite.name);
 		Assert.True(saveMe.UpgradeButton.gameObject.activeSelf);
 		saveMe.Price = 3;
 		Assert.Equal("300", Text(saveMe, "_priceText"));
@@ -111,18 +111,18 @@ public class InGameScreenTests : HostTest {
 	[Fact]
 	public void EndlessEndScreenShowsTheRunAndItsButtons() {
 		InfiniteLevelEndScreen end = Window(g => g.InfiniteLevelEndScreen);
-		GiftBagPane pane = F<InGame>(end, "_ingame").GiftBagPane;
-		PlayerProfileWindow profile = F<PlayerProfileWindow>(end, "_playerProfileWindow");
+		GiftBagPane pane = Field<InGame>(end, "_ingame").GiftBagPane;
+		PlayerProfileWindow profile = Field<PlayerProfileWindow>(end, "_playerProfileWindow");
 		EntryRow(profile);
 		end.gameObject.SetActive(true);
 		end.CurrentDistance = 1234;
 		end.CurrentCoinCount = 56;
 		end.CurrentArrowCount = 7;
 		Assert.Equal("1234m 56 7", Text(end, "_currentDistanceText") + " " + Text(end, "_currentCoinCountText") + " " + Text(end, "_currentArrowCountText"));
-		MissionWindow missions = F<MissionWindow>(end, "_missionWindow");
+		MissionWindow missions = Field<MissionWindow>(end, "_missionWindow");
 		Assert.True(missions.gameObject.activeInHierarchy);
 		Assert.False(Shown(missions, "_closeButton"));
-		Transform windows = F<Transform>(end, "_windowsParent");
+		Transform windows = Field<Transform>(end, "_windowsParent");
 		Click(end, "_missionButton");
 		Frames(7);
 		Assert.Equal(-20f, windows.localPosition.y, 3);
@@ -137,11 +137,11 @@ public class InGameScreenTests : HostTest {
 		Assert.False(Up(end));
 		Click(profile, "_backButton");
 		Assert.True(Up(end));
-		F<GiftBagButton>(end, "_giftBagButton").UIItem.Click();
+		Field<GiftBagButton>(end, "_giftBagButton").UIItem.Click();
 		Assert.True(Up(pane));
 		Assert.True(Shown(pane, "_grayMask"));
 		Click(pane, "_closeButton");
-		F<ShopButton>(end, "_shopButton").UIItem.Click();
+		Field<ShopButton>(end, "_shopButton").UIItem.Click();
 		Assert.False(Up(end));
 		Click(Shop, "_backButton");
 		Assert.True(Up(end));
@@ -151,11 +151,11 @@ public class InGameScreenTests : HostTest {
 	static FiniteLevelEndScreen StoryEnd() {
 		FiniteLevelEndScreen end = Window(g => g.FiniteLevelEndScreen);
 		Scene.Set(end, "_gradeColors", new[] { Color.white, Color.green, Color.blue, Color.yellow });
-		StarsHud stars = F<StarsHud>(end, "_starsHud");
+		StarsHud stars = Field<StarsHud>(end, "_starsHud");
 		Scene.Set(stars, "_starIcons", Blanks(3));
 		Scene.Set(stars, "_starShines", new List<ParticleEmitter> { null, null, null });
 		Scene.Set(stars, "_audioClips", new List<AudioClip> { null, null, null });
-		TreasureChestsView chests = F<TreasureChestsView>(end, "_treasureBoxReward");
+		TreasureChestsView chests = Field<TreasureChestsView>(end, "_treasureBoxReward");
 		Scene.Set(chests, "_treasureChests", Blanks(3).ConvertAll(g => Scene.Blank<tk2dSprite>("Chest")));
 		end.gameObject.SetActive(true);
 		FiniteLevel level = MonoSingleton<Preload>.Instance.FiniteLevelConfigs.GetLevel("C_001");
@@ -175,14 +175,14 @@ public class InGameScreenTests : HostTest {
 		end.LevelStarCount = 3;
 		end.SetLevelResult(true, 0, 3, false, false);
 		Assert.Equal(LocalizedStrings.FINITE_MES_PERFECT, Text(end, "_gradeText"));
-		Assert.Equal(Color.yellow, F<tk2dSprite>(end, "_grade").color);
+		Assert.Equal(Color.yellow, Field<tk2dSprite>(end, "_grade").color);
 		end.SetModeBasedOnLevelResult();
-		GameObject star = F<List<GameObject>>(F<StarsHud>(end, "_starsHud"), "_starIcons")[2];
+		GameObject star = Field<List<GameObject>>(Field<StarsHud>(end, "_starsHud"), "_starIcons")[2];
 		Assert.Equal(Vector3.zero, star.transform.localScale);
 		Assert.False(Up(Alert));
 		Until(() => Alert.gameObject.activeSelf);
 		Assert.Equal(Vector3.one, star.transform.localScale);
-		Assert.Equal("TreasureChest_Empty", F<List<tk2dSprite>>(F<TreasureChestsView>(end, "_treasureBoxReward"), "_treasureChests")[0].CurrentSprite.name);
+		Assert.Equal("TreasureChest_Empty", Field<List<tk2dSprite>>(Field<TreasureChestsView>(end, "_treasureBoxReward"), "_treasureChests")[0].CurrentSprite.name);
 		Click(Alert, "_okButton");
 		Assert.Equal(2100, PlayerPreservation.CurrentNumOfWoodenfish);
 		Assert.Empty(Host.Exceptions);
@@ -195,7 +195,7 @@ public class InGameScreenTests : HostTest {
 		Click(end, "_restartButton");
 		Click(Alert, "_okButton");
 		Assert.False(Up(end));
-		Assert.True(F<Element2D>(Shop.Content, "_coinsPage").gameObject.activeInHierarchy);
+		Assert.True(Field<Element2D>(Shop.Content, "_coinsPage").gameObject.activeInHierarchy);
 		Click(Shop, "_backButton");
 		Assert.True(Up(end));
 		Assert.Empty(Host.Exceptions);

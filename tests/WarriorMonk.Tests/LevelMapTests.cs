@@ -8,16 +8,16 @@ using static HomeScreenTests;
 // The level map (J33-J37, J44, J46): its marks, a locked level's message, the level detail window and its start.
 public class LevelMapTests : HostTest {
 	// the HomeScreen scene's level map, with its marks for C_001..C_003
-	static LevelsScreen Map() { return F<LevelsScreen>(Home(), "_levelsScreen"); }
+	static LevelsScreen Map() { return Field<LevelsScreen>(Home(), "_levelsScreen"); }
 
-	static FiniteLevelMarkView View(LevelsScreen levels, int i) { return F<FiniteLevelPath>(levels, "_finiteLevelPath").AllMarks[i].View; }
+	static FiniteLevelMarkView View(LevelsScreen levels, int i) { return Field<FiniteLevelPath>(levels, "_finiteLevelPath").AllMarks[i].View; }
 
-	static FiniteLevelDetailWindow Detail(LevelsScreen levels) { return F<FiniteLevelDetailWindow>(levels, "_levelDetailWindow"); }
+	static FiniteLevelDetailWindow Detail(LevelsScreen levels) { return Field<FiniteLevelDetailWindow>(levels, "_levelDetailWindow"); }
 
 	[Fact]
 	public void MapShowsLocksStarsBadgesAndDistances() {
 		LevelsScreen levels = Map();
-		HomeScreen home = F<HomeScreen>(levels, "_homeScreen");
+		HomeScreen home = Field<HomeScreen>(levels, "_homeScreen");
 		PlayerPreservation.UnlockLevel("C_001");
 		PlayerPreservation.PassLevel("C_001");
 		PlayerPreservation.SetLevelStarCount("C_001", 2);
@@ -29,7 +29,7 @@ public class LevelMapTests : HostTest {
 		Assert.False(Shown(View(levels, 0), "_lock"));
 		Assert.True(Shown(View(levels, 0), "_thumbupIcon"));
 		Assert.True(Shown(View(levels, 0), "_heroRing"));
-		List<GameObject> stars = F<List<GameObject>>(F<StarsHud>(View(levels, 0), "_stars"), "_starIcons");
+		List<GameObject> stars = Field<List<GameObject>>(Field<StarsHud>(View(levels, 0), "_stars"), "_starIcons");
 		Assert.True(stars[1].activeSelf);
 		Assert.False(stars[2].activeSelf);
 		Assert.True(Shown(View(levels, 2), "_lock"));
@@ -80,7 +80,7 @@ public class LevelMapTests : HostTest {
 		Assert.Equal("0", Text(detail, "_numOfAttempts"));
 		Assert.Equal("100", Text(detail, "_coinsToPlayText"));
 		Assert.True(Shown(detail, "_checkPointMode"));
-		F<tk2dSlicedSprite>(detail, "_challengeButtonBg").GetComponent<tk2dUIItem>().Click();
+		Field<tk2dSlicedSprite>(detail, "_challengeButtonBg").GetComponent<tk2dUIItem>().Click();
 		Assert.True(Shown(detail, "_challengeMode"));
 		Assert.False(Shown(detail, "_checkPointMode"));
 		Click(detail, "_closeButton");
@@ -121,7 +121,7 @@ public class LevelMapTests : HostTest {
 		Frames(1);
 		Assert.True(Detail(levels).gameObject.activeSelf);
 		Assert.Equal(LocalizedStrings.Get("FINITE_LEVEL_C_002_TITLE"), Text(Detail(levels), "_title"));
-		Assert.Equal(new[] { true, true, false }, F<List<GameObject>>(F<StarsHud>(Detail(levels), "_starsHud"), "_starIcons").ConvertAll(g => g.activeSelf).ToArray());
+		Assert.Equal(new[] { true, true, false }, Field<List<GameObject>>(Field<StarsHud>(Detail(levels), "_starsHud"), "_starIcons").ConvertAll(g => g.activeSelf).ToArray());
 		Assert.Null(LevelsScreen.LevelNeedToShowOnLoad);
 	}
 

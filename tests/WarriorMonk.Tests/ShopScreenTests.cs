@@ -17,7 +17,7 @@ public class ShopScreenTests : HostTest {
 		return Shop;
 	}
 
-	static Element2D Page(ShopScreen shop, string page) { return F<Element2D>(shop.Content, page); }
+	static Element2D Page(ShopScreen shop, string page) { return Field<Element2D>(shop.Content, page); }
 
 	static ShopItemCard Card(ShopScreen shop, string page, Func<object, bool> data) {
 		return Page(shop, page).ChildElements.Select(e => e.GetComponent<ShopItemCard>()).First(c => data(c.Data));
@@ -39,12 +39,12 @@ public class ShopScreenTests : HostTest {
 		Assert.NotEmpty(Page(shop, "_costumPage").ChildElements);
 		Assert.False(Shown(shop.Content, "_gemsButton"));
 
-		F<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
+		Field<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
 		Assert.True(Page(shop, "_consumablePage").gameObject.activeSelf);
 		Assert.False(Page(shop, "_powerupPage").gameObject.activeSelf);
-		F<ShopTabButton>(shop.Content, "_characterButton").UIItem.Click();
+		Field<ShopTabButton>(shop.Content, "_characterButton").UIItem.Click();
 		Assert.True(Page(shop, "_characterPage").gameObject.activeSelf);
-		Assert.Same(F<ShopTabButton>(shop.Content, "_characterButton"), ShopTabButton.CurrentSelection);
+		Assert.Same(Field<ShopTabButton>(shop.Content, "_characterButton"), ShopTabButton.CurrentSelection);
 
 		Click(shop, "_backButton");
 		Assert.True(hidden);
@@ -59,18 +59,18 @@ public class ShopScreenTests : HostTest {
 		PowerupItemConfig config = (PowerupItemConfig)powerup.Data;
 		int level = PlayerPreservation.GetPowerupLevel(config.Type);
 		Click(powerup, "_flipButton");
-		Assert.Equal(180f, F<GameObject>(powerup, "_cards").transform.eulerAngles.y, 3);
+		Assert.Equal(180f, Field<GameObject>(powerup, "_cards").transform.eulerAngles.y, 3);
 		powerup.UpgradeButton.GetComponent<tk2dUIItem>().Click();
 		Assert.Equal(level + 1, PlayerPreservation.GetPowerupLevel(config.Type));
-		Assert.Equal(level + 2, F<List<GameObject>>(F<LevelHud>(powerup, "_frontStarRateHud"), "_levelIcons").Count(g => g.activeSelf));
+		Assert.Equal(level + 2, Field<List<GameObject>>(Field<LevelHud>(powerup, "_frontStarRateHud"), "_levelIcons").Count(g => g.activeSelf));
 		Assert.Equal(PlayerPreservation.CurrentNumOfWoodenfish.ToString(), Text(shop, "_woodenfishCountText"));
 
-		F<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
+		Field<ShopTabButton>(shop.Content, "_consumableButton").UIItem.Click();
 		Frames(1);
 		Click(Card(shop, "_consumablePage", d => ((ConsumableItemConfig)d).Type == ConsumableType.LifeCharge), "_buyButton");
 		Assert.Equal(11, PlayerPreservation.GetConsumableCount(ConsumableType.LifeCharge));
 
-		F<ShopTabButton>(shop.Content, "_characterButton").UIItem.Click();
+		Field<ShopTabButton>(shop.Content, "_characterButton").UIItem.Click();
 		Frames(1);
 		Click(Card(shop, "_characterPage", d => ((CharacterConfig)d).Type == CharacterType.Wubao), "_activateButton");
 		Assert.Equal(CharacterType.Wubao, PlayerPreservation.CurrentActiveCharacterType);

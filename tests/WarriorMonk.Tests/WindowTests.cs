@@ -11,7 +11,7 @@ using static HomeScreenTests;
 public class WindowTests : HostTest {
 	static AlertManager Alerts { get { return MonoSingleton<AlertManager>.Instance; } }
 
-	static T Popup<T>(string field) where T : Component { return F<T>(Alerts, field); }
+	static T Popup<T>(string field) where T : Component { return Field<T>(Alerts, field); }
 
 	static Camera UI { get { return MonoSingleton<CameraManager>.Instance.UICamera; } }
 
@@ -44,7 +44,7 @@ public class WindowTests : HostTest {
 		Boot();
 		string typed = null;
 		Alerts.AlertSingleInput("name?", 8, "OK", "No", text => typed = text);
-		SingleInput input = F<SingleInput>(Alert, "_singleInput");
+		SingleInput input = Field<SingleInput>(Alert, "_singleInput");
 		Assert.True(Up(input));
 		Assert.False(Shown(Alert, "_messageText"));
 		Assert.Equal("name?", input.Title.text);
@@ -139,7 +139,7 @@ public class WindowTests : HostTest {
 		LoadingManager.DisplayMask(0.5f, 0.5f, () => black = true);
 		Frames(5);
 		Assert.True(Shown(loading, "_mask"));
-		Assert.Equal(Color.black, F<tk2dSprite>(loading, "_mask").color);
+		Assert.Equal(Color.black, Field<tk2dSprite>(loading, "_mask").color);
 		Frames(6);
 		Assert.True(black);
 		Assert.False(Shown(loading, "_mask"));
@@ -154,7 +154,7 @@ public class WindowTests : HostTest {
 	public void InboxButtonOpensTheInbox() {
 		Boot();
 		InboxButton button = Scene.Make<InboxButton>("InboxButton");
-		InboxWindow inbox = F<InboxWindow>(button, "_inboxWindow");
+		InboxWindow inbox = Field<InboxWindow>(button, "_inboxWindow");
 		inbox.gameObject.SetActive(false);
 		inbox.transform.parent = null;
 		button.gameObject.SetActive(true);
@@ -163,7 +163,7 @@ public class WindowTests : HostTest {
 		Click(button, "_button");
 		Assert.True(Up(inbox));
 		Assert.False(MonoSingleton<Preload>.Instance.AllowToPopupQuitDialog);
-		Element2D list = F<Element2D>(inbox, "_list");
+		Element2D list = Field<Element2D>(inbox, "_list");
 		Assert.Equal(LocalizedStrings.MESSAGE_NOT_LOGIN, Text(list.ChildElements[0].GetComponent<InboxEntryView>(), "_message"));
 		Click(inbox, "_closeButton");
 		Assert.False(Up(inbox));
