@@ -4,8 +4,8 @@ using Garlalor.WarriorMonk;
 using UnityEngine;
 using Xunit;
 
-// The home screen and the windows it opens (J09-J15, J83, J109-J113, check-in, gift bag, lucky draw, login, missions,
-// profile, shop, stand-by), on the HomeScreen scene as Scene builds it after boot.
+// The home screen and the windows it opens (check-in, gift bag, lucky draw, login, missions, profile, shop,
+// stand-by), on the HomeScreen scene as Scene builds it after boot.
 public class HomeScreenTests : HostTest {
 	internal static T Field<T>(object o, string field) { return (T)Scene.Get(o, field); }
 

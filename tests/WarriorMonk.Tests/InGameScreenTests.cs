@@ -6,7 +6,7 @@ using Xunit;
 using static HomeScreenTests;
 
 // The stand-by window (at home), and the InGame scene's windows and HUDs on their own: the save-me window, both end
-// screens (J42, J44), the HUDs. The InGame object itself is left asleep: the run is not started here.
+// screens, the HUDs. The InGame object itself is left asleep: the run is not started here.
 public class InGameScreenTests : HostTest {
 	// a window of the InGame scene taken out of the sleeping InGame object, still hidden
 	static T Window<T>(Func<InGame, T> window) where T : Component {

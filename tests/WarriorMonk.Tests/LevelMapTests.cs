@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static HomeScreenTests;
 
-// The level map (J33-J37, J44, J46): its marks, a locked level's message, the level detail window and its start.
+// The level map: its marks, a locked level's message, the level detail window and its start.
 public class LevelMapTests : HostTest {
 	// the HomeScreen scene's level map, with its marks for C_001..C_003
 	static LevelsScreen Map() { return Field<LevelsScreen>(Home(), "_levelsScreen"); }

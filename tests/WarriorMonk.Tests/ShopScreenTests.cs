@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static HomeScreenTests;
 
-// The shop screen (J65): its pages list a card per item of ItemManager and CharacterManager, tabs switch pages, a card's
+// The shop screen: its pages list a card per item of ItemManager and CharacterManager, tabs switch pages, a card's
 // buttons reach its item, back hands over to the caller.
 public class ShopScreenTests : HostTest {
 	static ShopScreen Open(Action onHide, CharacterType owned = CharacterType.Wuzheng) {

@@ -5,7 +5,7 @@ using Garlalor.WarriorMonk;
 using UnityEngine;
 using Xunit;
 
-// App start and life cycle (J01-J08, J104), from the splash scene and the Preload scene.
+// App start and life cycle, from the splash scene and the Preload scene.
 public class StartTests : HostTest {
 	static string SavedFile(string name) { return File.ReadAllText(Path.Combine(Application.persistentDataPath, name)); }
 

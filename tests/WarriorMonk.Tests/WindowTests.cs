@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 using static HomeScreenTests;
 
-// The alerts and popups of AlertManager (J82), the loading screen and masks (J11, J12), the inbox window, and the UI
-// parts screens are built of (J138, J139, J145, J146), on the Preload scene after boot.
+// The alerts and popups of AlertManager, the loading screen and masks, the inbox window, and the UI
+// parts screens are built of, on the Preload scene after boot.
 public class WindowTests : HostTest {
 	static AlertManager Alerts { get { return MonoSingleton<AlertManager>.Instance; } }
 
