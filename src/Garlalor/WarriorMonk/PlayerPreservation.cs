@@ -638,7 +638,7 @@ namespace Garlalor.WarriorMonk
 		{
 			// choose a default costume for WuZheng
 			int defaultCostumeForWuzheng = (int)CharacterManager.Instance.GetDefaultCostumeType(CharacterType.Wuzheng);
-			int currentActiveCostumeOfWuZheng = (int)PlayerPrefs
+			int currentActiveCostumeOfWuZheng = PlayerPrefs
 				.GetInt(Keys.ActiveCostumeType, defaultCostumeForWuzheng);
 			if (currentActiveCostumeOfWuZheng != defaultCostumeForWuzheng) {
 				PlayerPrefs.SetInt(Keys.ActiveCostumeTypeOf + CharacterType.Wuzheng,
