@@ -51,7 +51,6 @@ public class GiftBagPane : MonoBehaviour
 
 	private bool _isItemPackSmall;
 	private Action _onHide;
-	private GoTween _buyButtonTween;
 	private Vector3 _buyButtonScale;
 
 	public void Show(bool popupMode, bool itemPackSmall, Action onHide = null)
@@ -81,19 +80,15 @@ public class GiftBagPane : MonoBehaviour
 		_closeButton.OnClick += OnCloseButtonClicked;
 		_buyButton.OnClick += OnBuyButtonClicked;
 		_buyButtonScale = _buyButton.transform.localScale;
-		_buyButtonTween = Go.to(_buyButton.transform, 0.8f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
+		Go.to(_buyButton.transform, 0.8f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
 	}
 
 	private void OnDisable()
 	{
 		_closeButton.OnClick -= OnCloseButtonClicked;
 		_buyButton.OnClick -= OnBuyButtonClicked;
-		if (_buyButtonTween != null)
-		{
-			_buyButtonTween.destroy();
-			_buyButtonTween = null;
-			_buyButton.transform.localScale = _buyButtonScale;
-		}
+		Go.killAllTweensWithTarget(_buyButton.transform);
+		_buyButton.transform.localScale = _buyButtonScale;
 	}
 
 	private void OnCloseButtonClicked()

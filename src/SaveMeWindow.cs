@@ -21,7 +21,6 @@ public class SaveMeWindow : MonoBehaviour {
     [SerializeField]
     tk2dUIItem _closeButton = null;
 
-    GoTween _saveMeTween;
     Vector3 _saveMeButtonScale;
 
     public tk2dUIItem SaveMeButton { get { return _saveMeButton; } }
@@ -61,12 +60,12 @@ public class SaveMeWindow : MonoBehaviour {
 
         _continueButton.transform.SetPositionY(MonoSingleton<CharacterManager>.Instance.CurrentCharacter.IsMaxLevel ? _saveMeButton.transform.position.y : _continueButtonPositionY);
 
-        if (_saveMeTween == null) {
-            _saveMeButtonScale = _saveMeButton.transform.localScale;
-        } else {
-            _saveMeTween.destroy();
-            _saveMeButton.transform.localScale = _saveMeButtonScale;
-        }
-        _saveMeTween = Go.to(_saveMeButton.transform, 1.0f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
+        _saveMeButtonScale = _saveMeButton.transform.localScale;
+        Go.to(_saveMeButton.transform, 1.0f, new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
+    }
+
+    void OnDisable() {
+        Go.killAllTweensWithTarget(_saveMeButton.transform);
+        _saveMeButton.transform.localScale = _saveMeButtonScale;
     }
 }

@@ -120,8 +120,6 @@ public class StandByWindow : MonoBehaviour
 
 	private float _paneXPositionInWindow;
 
-	private GoTween _fullUpgradeTween;
-
 	public Character CurrentCharacter
 	{
 		get { return _monks[_currentCharacterID]; }
@@ -276,7 +274,7 @@ public class StandByWindow : MonoBehaviour
 
 		_playerLivesHud.GoToShopToChargeLife += GoToShopToChargeLife;
 
-		_fullUpgradeTween = Go.to(_fullUpgradeButton.transform, 0.5f, 
+		Go.to(_fullUpgradeButton.transform, 0.5f, 
 		      new GoTweenConfig().scale(1.1f).setIterations(-1, GoLoopType.PingPong));
 	}
 
@@ -299,11 +297,7 @@ public class StandByWindow : MonoBehaviour
 
 		_playerLivesHud.GoToShopToChargeLife -= GoToShopToChargeLife;
 
-		if (_fullUpgradeTween != null)
-		{
-			_fullUpgradeTween.destroy();
-			_fullUpgradeTween = null;
-		}
+		Go.killAllTweensWithTarget(_fullUpgradeButton.transform);
 	}
 
 	private void GoToShopToChargeLife()

@@ -19,11 +19,6 @@ public abstract class AbstractGoTween
 		Go.AddTween(this);
 	}
 
-	public void destroy()
-	{
-		Go.removeTween(this);
-	}
-
 	// moves the tween on by deltaTime; true once it has finished
 	internal abstract bool Advance(float deltaTime);
 
