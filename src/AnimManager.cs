@@ -69,7 +69,6 @@ public class AnimManager : AutoMonoSingleton<AnimManager>
         foreach (var info in _toBeAddedAnimInfos)
         {
             _allAnimInfos.Add(info);
-            _curActiveAnims.Add(info.Anim);
             info.Anim.Start();
         }
         _toBeAddedAnimInfos.Clear();
