@@ -76,9 +76,9 @@ public class ButtonPlayerInput : PlayerInputBase {
     }
 
     void OnLongTapEnd(Gesture gesture) {
-        if (!IsInputEnabled || IfHitGUI(gesture)) return;
-
         _isTapping = false;
+
+        if (!IsInputEnabled || IfHitGUI(gesture)) return;
 
 		if (IsRightAreaForJump && gesture.IsInRect(_rightRect) || 
 			!IsRightAreaForJump && gesture.IsInRect(_leftRect)) {

@@ -62,6 +62,7 @@ public class StoryTests : InGameTest {
 
 	[Fact]
 	public void TheLevelEndsChestsGrantTheLevelsRewardsForLeavesAndTheBadge() {
+		Settings.IsButtonControlEnabled = true;
 		Story("C_001", false);
 		StartRunning();
 		Touch(Piece("Lotus"));
@@ -69,6 +70,9 @@ public class StoryTests : InGameTest {
 		Reach(25, 4);
 		Reach(76.5f, 4);
 		Reach(160, 0);
+		// the button held to fly is let go at the end, where input is off: it is up again
+		EasyTouch.RaiseTouchUp(new Gesture { position = new Vector2(100, 100) });
+		Assert.False(Player.Input.IsJumping);
 		int woodenfish = PlayerPreservation.CurrentNumOfWoodenfish, gems = PlayerPreservation.CurrentNumOfGem;
 		Component alert = (Component)Scene.Get(AlertManager.Instance, "_alertWindow");
 		tk2dUIItem accept = (tk2dUIItem)Scene.Get(alert, "_okButton");
